@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlayDoorOpeningSound : MonoBehaviour {
+	
+	public void PlaySound () {
+        SoundManager.PlaySound(GameSounds.DoorOpening);
+	}
+}
