@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UnityEngine.Networking;
+using DRASAREX;
 
 public class DailyGiftManager : MonoBehaviour
 {

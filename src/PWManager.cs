@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ProgressBar;
 using System.Collections.Generic;
+using DRASAREX;
 
 public class PWManager : MonoBehaviour
 {

@@ -20,6 +20,8 @@ public class Scores : MonoBehaviour
     public static ScoreRecord highScores { get; private set; }
 
     public static string scoreWording; 
+    public static string prefKey = "HighScores";
+    public static string scoreKey = "score";
 
     void ScoresToPrefs(ScoreRecord scores, string scoreType)
     {

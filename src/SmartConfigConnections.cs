@@ -714,7 +714,7 @@ public class SmartConfigConnections:MonoBehaviour {
 
         IEnumerator ResetWeekly()
         {
-            string urlResetWeekly = "https://smartconfig.example/cron/checkLeaderboards";
+            string urlResetWeekly = urlSmartConfProd + "cron/checkLeaderboards";
             
             WWW wwwResetWeekly = new WWW(urlResetWeekly);
    

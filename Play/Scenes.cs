@@ -1,0 +1,102 @@
+// The host's part: Unity's scene files are not here, so this builds each level the code loads, with the objects
+// named as the code finds them and the project's scripts on them, as the scene would have held them.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes {
+
+	public const int levelBoot = 0, levelGame = 1, levelLoading = 2, levelCredits = 3, levelChooser = 4;
+
+	public static void Register() {
+		Engine.RegisterLevel(levelBoot, "StartVideo", BuildBoot);
+		Engine.RegisterLevel(levelGame, "Game", BuildGame);
+		Engine.RegisterLevel(levelLoading, "Loading", () => Add("Loading", typeof(LoadingScript)));
+		Engine.RegisterLevel(levelCredits, "Credits", () => Add("Credits"));
+		Engine.RegisterLevel(levelChooser, "LevelChooser", () => Add("LvlChanger", typeof(LvlChanger)));
+	}
+
+	/// The studio's servers are replaced by the stand-in at this url (setting GAME_SERVER).
+	public static void PointServer(string url) {
+		SmartConfigConnections.urlSmartConfProd = url;
+		SmartConfigConnections.urlBaseUserDRASAREXProd = url;
+	}
+
+	public static GameObject Add(string name, params Type[] scripts) {
+		GameObject go = new GameObject(name);
+		foreach (Type t in scripts) {
+			go.AddComponent(t);
+		}
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] scripts) {
+		GameObject go = Add(name, scripts);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	static void BuildBoot() {
+		Add("IntroDecor").tag = "IntroDecor";
+		Add("StartVideo", typeof(StartVideo));
+	}
+
+	const string boosterList = "Canvas_MainMenu_/MainMenu_Panel_Shop_/Shop_Panel_ShopBooster_/ShopBooster_Panel_ScrollRect_/ScrollRect_Panel_BoosterList_/BoosterList_Panel_";
+
+	static void BuildGame() {
+		GameObject controller = Add("Controller", typeof(Rigidbody), typeof(TubeAndGyro), typeof(CollisionHandler), typeof(CalibrationStarter), typeof(TutorialTriggersScript));
+		controller.tag = "Player";
+		GameObject cam = Child(controller, "MainCameraPrefab", typeof(Camera));
+		cam.tag = "MainCamera";
+		Child(cam, "SparksL", typeof(ParticleEmitter));
+		Child(cam, "SparksR", typeof(ParticleEmitter));
+		Child(cam, "SpeedParticlesGenerator", typeof(SpeedParticleGenerator));
+		Child(controller, "Interface3DPosition", typeof(ComputeInterface3DPosition));
+		Child(controller, "RaycastTrigger", typeof(RaycastTrigger));
+
+		Add("Scores", typeof(ScoresCounter), typeof(Scores), typeof(DistanceMeter));
+		Add("ObstacleTrigger", typeof(ObstacleTrigger));
+		Add("IntroAnim_Container", typeof(CanvasAnimMainMenu));
+		Add("Canvas_FeedBack", typeof(GUIAnimateAlpha));
+		Add("nullTocreatePath", typeof(CreatePath), typeof(AlgorithmArrayManager), typeof(BasketPicker), typeof(DynamicPortionManager), typeof(ItemController));
+
+		GameObject gui = Add("GUIObject", typeof(EventGame), typeof(JsonReader), typeof(LeaderBoardManager), typeof(SmartConfigConnections), typeof(Store), typeof(StorePlatformManager),
+			typeof(EditableValues), typeof(GUIController), typeof(PlayerInfo), typeof(SocialCrossPlateformsConnect), typeof(DailyGiftManager), typeof(TutorialFollowManager),
+			typeof(ShopEndManager), typeof(CoreManager), typeof(ConsumableManager), typeof(PWManager), typeof(AdManager), typeof(AdMobGUI), typeof(UnityAdsGUI),
+			typeof(HelperNotifications), typeof(AudioSource), typeof(MusicManager), typeof(SoundManager), typeof(WeeklyRewards), typeof(MATScript), typeof(DoOnMainThread));
+		FillShop(gui);
+		MusicManager music = gui.GetComponent<MusicManager>();
+		music.GameSceneMusic = new[] { new AudioClip { name = "Game" } };
+		music.MenuSceneMusic = new[] { new AudioClip { name = "Menu" } };
+		music.HighScoreSceneMusic = new[] { new AudioClip { name = "HighScore" } };
+		foreach (string booster in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Panel_ShieldLvl_", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Panel_MagnetLvl_", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Panel_MultiLvl_" }) {
+			GameObject levels = GameObject.Find(boosterList + booster);
+			for (int i = 0; i < 5; i++) {
+				Child(levels, "Lvl" + i, typeof(Image));
+			}
+			Child(levels, "LvlLabel", typeof(Text));
+		}
+		gui.AddComponent<GameLoader>();
+	}
+
+	/// The shop's packs: five coin packs, the no-ads pack and the life packs, each with its button.
+	static void FillShop(GameObject gui) {
+		Store store = gui.GetComponent<Store>();
+		store.CoinsPacks = new List<Store.Pack>();
+		for (int i = 1; i <= 5; i++) {
+			store.CoinsPacks.Add(new Store.Pack { name = "pack" + i, type = "coin", ID = "coins.pack" + i, item = ShopItem<StoreItem>(gui, "CoinsPack" + i) });
+		}
+		store.adItems = new List<Store.Pack> { new Store.Pack { name = "premium", type = "ad", ID = "noads.premium", item = ShopItem<StoreItem>(gui, "NoAdsPack") } };
+		CoreManager core = gui.GetComponent<CoreManager>();
+		core.coreShop = new List<CoreManager.CorePacks>();
+		for (int i = 0; i < 3; i++) {
+			core.coreShop.Add(new CoreManager.CorePacks { id = i, item = ShopItem<CoreItem>(gui, "CorePack" + i) });
+		}
+	}
+
+	static T ShopItem<T>(GameObject gui, string name) where T : Component {
+		GameObject go = Child(gui, name, typeof(Button));
+		return go.AddComponent<T>();
+	}
+}

@@ -1,0 +1,6 @@
+public enum BoosterType
+{
+	multi,
+	magnet,
+	shield
+}

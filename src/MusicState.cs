@@ -1,0 +1,6 @@
+public enum MusicState
+{
+	Menu,
+	Game,
+	HighScore
+}

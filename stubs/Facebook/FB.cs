@@ -1,0 +1,49 @@
+// Stand-in for the Facebook SDK's FB entry point (not here): Init succeeds, login signs in one local stand-in user, shares succeed; no network.
+using System;
+using System.Collections.Generic;
+using Facebook.Unity;
+using UnityEngine;
+
+public static class FB {
+	const string localUserId = "10000000000001";
+
+	public static bool IsInitialized { get; private set; }
+	public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+	public static string UserId { get { return IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : ""; } }
+
+	// Test hook: not initialized, logged out (a fresh world).
+	public static void ResetForTest() {
+		IsInitialized = false;
+		AccessToken.CurrentAccessToken = null;
+	}
+
+	public static void Init(Action onInit = null) {
+		Engine.Later(() => {
+			IsInitialized = true;
+			onInit?.Invoke();
+		});
+	}
+
+	public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) {
+		Engine.Later(() => {
+			AccessToken.CurrentAccessToken = new AccessToken(localUserId);
+			callback?.Invoke(new FacebookResult("{\"user_id\":\"" + localUserId + "\",\"email\":\"player@localhost\"}"));
+		});
+	}
+
+	public static void LogOut() {
+		AccessToken.CurrentAccessToken = null;
+	}
+
+	public static void ShareLink(Uri contentURL, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null) {
+		Shared(callback);
+	}
+
+	public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null) {
+		Shared(callback);
+	}
+
+	static void Shared(FacebookDelegate<IShareResult> callback) {
+		Engine.Later(() => callback?.Invoke(new FacebookResult("{}")));
+	}
+}

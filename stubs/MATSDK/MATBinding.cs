@@ -1,0 +1,50 @@
+// Stand-in for the MAT (Mobile App Tracking) SDK binding (not here): records the settings, sessions and events it is given; sends nothing.
+using System.Collections.Generic;
+
+namespace MATSDK {
+	public static class MATBinding {
+		public static string AdvertiserId;
+		public static string ConversionKey;
+		public static string PackageName;
+		public static bool DebugMode;
+		public static bool AllowDuplicates;
+		// Every measure in order: a session is recorded as the event "session", a named event as a MATEvent of that name.
+		public static readonly List<MATEvent> Measured = new List<MATEvent>();
+
+		// Test hook: forget everything recorded.
+		public static void ResetForTest() {
+			AdvertiserId = ConversionKey = PackageName = null;
+			DebugMode = AllowDuplicates = false;
+			Measured.Clear();
+		}
+
+		public static void Init(string advertiserId, string conversionKey) {
+			AdvertiserId = advertiserId;
+			ConversionKey = conversionKey;
+		}
+
+		public static void SetPackageName(string packageName) {
+			PackageName = packageName;
+		}
+
+		public static void SetDebugMode(bool debugMode) {
+			DebugMode = debugMode;
+		}
+
+		public static void SetAllowDuplicates(bool allowDuplicates) {
+			AllowDuplicates = allowDuplicates;
+		}
+
+		public static void MeasureSession() {
+			Measured.Add(new MATEvent("session"));
+		}
+
+		public static void MeasureEvent(string eventName) {
+			Measured.Add(new MATEvent(eventName));
+		}
+
+		public static void MeasureEvent(MATEvent matEvent) {
+			Measured.Add(matEvent);
+		}
+	}
+}

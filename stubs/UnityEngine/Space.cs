@@ -1,0 +1,4 @@
+// Stand-in for the Unity engine (not rebuilt): Space.
+namespace UnityEngine {
+	public enum Space { World = 0, Self = 1 }
+}

@@ -1,0 +1,49 @@
+// Test helper: a fresh world booted as the start program boots it (Program.Boot), against the server stand-in
+// on a free loopback port, with PlayerPrefs in a temporary folder.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public sealed class World : IDisposable {
+
+	public readonly GameServer.GameServer Server;
+	public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+	/// serverUp false: the url points at a closed loopback port (no server, no internet answer).
+	public World(bool serverUp = true, Action<string> beforeBoot = null) {
+		Prime31.GoogleIAB.ResetForTest();
+		PlayGameServices.ResetForTest();
+		UnityEngine.Advertisements.Advertisement.ResetForTest();
+		FB.ResetForTest();
+		MATSDK.MATBinding.ResetForTest();
+		UTNotifications.Manager.ResetForTest();
+		Server = new GameServer.GameServer(0, Path.Combine(AppContext.BaseDirectory, "Resources/Plugins/StreamLanguage/conf_base.json"));
+		if (serverUp) {
+			Server.Start();
+		}
+		Directory.CreateDirectory(DataPath);
+		if (beforeBoot != null) {
+			beforeBoot(DataPath);
+		}
+		Program.Boot(DataPath, serverUp ? Server.BaseUrl : "http://127.0.0.1:" + GameServer.GameServer.FreePort() + "/");
+	}
+
+	public static string Text(string path) {
+		return Program.Show(path);
+	}
+
+	public static void Tap(string target, params string[] args) {
+		Program.Tap(target, args);
+		Engine.Step();
+	}
+
+	public void Dispose() {
+		Server.Dispose();
+		Engine.Reset(DataPath);
+		Directory.Delete(DataPath, true);
+	}
+}
