@@ -55,14 +55,14 @@ public static class Scenes {
 		Child(controller, "Interface3DPosition", typeof(ComputeInterface3DPosition));
 		Child(controller, "RaycastTrigger", typeof(RaycastTrigger));
 
-		Add("Scores", typeof(ScoresCounter), typeof(Scores), typeof(DistanceMeter));
+		Child(controller, "Scores", typeof(ScoresCounter), typeof(Scores), typeof(DistanceMeter));
 		Add("ObstacleTrigger", typeof(ObstacleTrigger));
 		Add("IntroAnim_Container", typeof(CanvasAnimMainMenu));
-		Add("Canvas_FeedBack", typeof(GUIAnimateAlpha));
+		controller.GetComponent<CollisionHandler>().deathAnimation = Add("Canvas_FeedBack", typeof(GUIAnimateAlpha)).GetComponent<GUIAnimateAlpha>();
 		Add("nullTocreatePath", typeof(CreatePath), typeof(AlgorithmArrayManager), typeof(BasketPicker), typeof(DynamicPortionManager), typeof(ItemController));
 
 		GameObject gui = Add("GUIObject", typeof(EventGame), typeof(JsonReader), typeof(LeaderBoardManager), typeof(SmartConfigConnections), typeof(Store), typeof(StorePlatformManager),
-			typeof(EditableValues), typeof(GUIController), typeof(PlayerInfo), typeof(SocialCrossPlateformsConnect), typeof(DailyGiftManager), typeof(TutorialFollowManager),
+			typeof(EditableValues), typeof(GUIController), typeof(PlayerInfo), typeof(SocialCrossPlateformsConnect), typeof(DailyGiftManager), typeof(TutorialFollowManager), typeof(TutorialManager),
 			typeof(ShopEndManager), typeof(CoreManager), typeof(ConsumableManager), typeof(PWManager), typeof(AdManager), typeof(AdMobGUI), typeof(UnityAdsGUI),
 			typeof(HelperNotifications), typeof(AudioSource), typeof(MusicManager), typeof(SoundManager), typeof(WeeklyRewards), typeof(MATScript), typeof(DoOnMainThread));
 		FillShop(gui);

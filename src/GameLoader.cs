@@ -59,11 +59,6 @@ public class GameLoader : MonoBehaviour {
 	IEnumerator StartAfterManagers() {
 		yield return null;
 
-		// JsonStart reads guiController.optionScreen, found by InitGUIObject above.
-		jr.InitLangSystem();
-		// The reminders take their texts from the language file.
-		HelperNotifications.instance.Initialize();
-
 		// On a first run conf.json does not exist and LoadConf throws, so the server's error and
 		// timeout paths could not fall back. The bundled base config is saved in its place.
 		try {
@@ -79,6 +74,11 @@ public class GameLoader : MonoBehaviour {
 		// Weekly reward of the last week, for a player with an account.
 		if(SmartConfigConnections.isSubscribe == 1)
 			smartConfig.GetOldRank();
+
+		// JsonStart reads guiController.optionScreen, found by InitGUIObject above.
+		jr.InitLangSystem();
+		// The reminders take their texts from the language file.
+		HelperNotifications.instance.Initialize();
 	}
 
 	public static bool CheckInternetConnection() {
