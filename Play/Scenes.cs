@@ -66,6 +66,7 @@ public static class Scenes {
 			typeof(ShopEndManager), typeof(CoreManager), typeof(ConsumableManager), typeof(PWManager), typeof(AdManager), typeof(AdMobGUI), typeof(UnityAdsGUI),
 			typeof(HelperNotifications), typeof(AudioSource), typeof(MusicManager), typeof(SoundManager), typeof(WeeklyRewards), typeof(MATScript), typeof(DoOnMainThread));
 		FillShop(gui);
+		FillLeaderboard(gui.GetComponent<LeaderBoardManager>());
 		MusicManager music = gui.GetComponent<MusicManager>();
 		music.GameSceneMusic = new[] { new AudioClip { name = "Game" } };
 		music.MenuSceneMusic = new[] { new AudioClip { name = "Menu" } };
@@ -93,6 +94,26 @@ public static class Scenes {
 		for (int i = 0; i < 3; i++) {
 			core.coreShop.Add(new CoreManager.CorePacks { id = i, item = ShopItem<CoreItem>(gui, "CorePack" + i) });
 		}
+	}
+
+	/// The three boards' rows: ten ranked rows and the player's own row, each with its texts (the weekly one shows its reward too).
+	static void FillLeaderboard(LeaderBoardManager lb) {
+		lb.slotListGeneral = Rows(lb.globalRect, "Rank", "Player", "Score");
+		lb.slotListWeekly = Rows(lb.weeklyRect, "Rank", "Reward", "Player", "Score");
+		lb.slotListFb = Rows(lb.fbRect, "Rank", "Name", "Score");
+		lb.tempSlotListGeneral = new List<Vector2>(new Vector2[11]);
+	}
+
+	static List<GameObject> Rows(GameObject board, params string[] texts) {
+		List<GameObject> rows = new List<GameObject>();
+		for (int i = 0; i < 11; i++) {
+			GameObject row = Child(board, "Slot" + i);
+			foreach (string text in texts) {
+				Child(row, "Slot_Txt_" + text, typeof(Text));
+			}
+			rows.Add(row);
+		}
+		return rows;
 	}
 
 	static T ShopItem<T>(GameObject gui, string name) where T : Component {

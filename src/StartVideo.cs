@@ -73,6 +73,7 @@ public class StartVideo : MonoBehaviour {
 			case "Spanish":
 				tipsAndTricks.text = tipsAndTricksES[randomIndex];
 			break;
+			case "PortugueseBR":
 			case "Portuguese":
 				tipsAndTricks.text = tipsAndTricksPORT[randomIndex];
 			break;
