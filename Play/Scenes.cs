@@ -67,6 +67,7 @@ public static class Scenes {
 			typeof(HelperNotifications), typeof(AudioSource), typeof(MusicManager), typeof(SoundManager), typeof(WeeklyRewards), typeof(MATScript), typeof(DoOnMainThread));
 		FillShop(gui);
 		FillLeaderboard(gui.GetComponent<LeaderBoardManager>());
+		FillTexts(gui.GetComponent<JsonReader>());
 		MusicManager music = gui.GetComponent<MusicManager>();
 		music.GameSceneMusic = new[] { new AudioClip { name = "Game" } };
 		music.MenuSceneMusic = new[] { new AudioClip { name = "Menu" } };
@@ -93,6 +94,18 @@ public static class Scenes {
 		core.coreShop = new List<CoreManager.CorePacks>();
 		for (int i = 0; i < 3; i++) {
 			core.coreShop.Add(new CoreManager.CorePacks { id = i, item = ShopItem<CoreItem>(gui, "CorePack" + i) });
+		}
+	}
+
+	/// The canvases whose texts the language file names (a Text named after a key shows its text), and the booster buttons' names.
+	static void FillTexts(JsonReader jr) {
+		jr.canvasMainMenu = GameObject.Find("Canvas_MainMenu_");
+		jr.canvasHud = GameObject.Find("Canvas_HUD_");
+		jr.canvasEndScreen = GameObject.Find("Canvas_EndScreen_");
+		jr.canvasTuto = GameObject.Find("Canvas_Popup_Tuto_");
+		jr.canvasFeedBack = GameObject.Find("Canvas_FeedBack");
+		foreach (string label in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Txt_ShieldUpgradeBtnLabel", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Txt_MagnetUpgradeBtnLabel", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Txt_MultiUpgradeBtnLabel" }) {
+			GameObject.Find(boosterList + label).AddComponent<Text>();
 		}
 	}
 
