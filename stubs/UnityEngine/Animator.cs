@@ -1,11 +1,13 @@
-// Stand-in for the Unity engine (not rebuilt): Animator, AnimatorStateInfo, RuntimeAnimatorController (inert; the state is the last one played).
+// Stand-in for the Unity engine (not rebuilt): Animator, AnimatorStateInfo, RuntimeAnimatorController (inert; the state is the last one played, bool parameters kept).
 namespace UnityEngine {
 	public class Animator : Behaviour {
 		int stateHash;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; } = new RuntimeAnimatorController();
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { nameHash = stateHash };
 		public void Play(string stateName) { stateHash = StringToHash(stateName); }
-		public void SetBool(string name, bool value) { }
+		readonly System.Collections.Generic.Dictionary<string, bool> bools = new System.Collections.Generic.Dictionary<string, bool>();
+		public void SetBool(string name, bool value) { bools[name] = value; }
+		public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
 		public void SetInteger(string name, int value) { }
 		public void SetTrigger(string name) { }
 		// CRC-32 of the name, as the engine's.

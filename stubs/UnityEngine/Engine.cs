@@ -33,6 +33,7 @@ namespace UnityEngine {
 			Resources.cache.Clear();
 			Time.Reset();
 			Input.acceleration = Vector3.zero;
+			GUI.Labels.Clear(); GUILayout.Click = null;
 			Application.Reset(persistentDataPath);
 			PlayerPrefs.Load();
 		}
@@ -83,7 +84,9 @@ namespace UnityEngine {
 				Broadcast("Update");
 				Coroutines.Resume(Coroutines.Frame);
 				Broadcast("LateUpdate");
+				GUI.Labels.Clear();
 				Broadcast("OnGUI");
+				GUILayout.Click = null;
 				Coroutines.Resume(Coroutines.End);
 				for (int i = 0; i < 10; i++) {
 					Object[] due = destroyQueue.Where(p => p.Value <= Time.now + 1e-6).Select(p => p.Key).ToArray();
