@@ -253,6 +253,8 @@ public class ToolTests {
 		string dir = Path.Combine(Path.GetTempPath(), "game-tools-" + Guid.NewGuid().ToString("N"));
 		Engine.Reset(dir);
 		try {
+			// The coins' animation follows the ship's coin icon.
+			new GameObject("Interface3DPosition").AddComponent<ComputeInterface3DPosition>().transform.parent = new GameObject("Controller").transform;
 			GameObject tool = new GameObject("ItemController");
 			tool.SetActive(false);
 			ItemController controller = tool.AddComponent<ItemController>();
