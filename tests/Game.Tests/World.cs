@@ -1,7 +1,10 @@
 // Test helper: a fresh world booted as the start program boots it (Program.Boot), against the server stand-in
 // on a free loopback port, with PlayerPrefs in a temporary folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,8 +16,25 @@ public sealed class World : IDisposable {
 	public readonly GameServer.GameServer Server;
 	public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+	/// The game's static fields as a fresh process holds them: each World is a new launch of the game.
+	static Dictionary<FieldInfo, object> launchStatics;
+
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void SaveLaunchStatics() {
+		launchStatics = typeof(GameLoader).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+	}
+
+	public static void RelaunchStatics() {
+		foreach (KeyValuePair<FieldInfo, object> field in launchStatics) {
+			field.Key.SetValue(null, field.Value);
+		}
+	}
+
 	/// serverUp false: the url points at a closed loopback port (no server, no internet answer).
 	public World(bool serverUp = true, Action<string> beforeBoot = null) {
+		RelaunchStatics();
 		Prime31.GoogleIAB.ResetForTest();
 		PlayGameServices.ResetForTest();
 		UnityEngine.Advertisements.Advertisement.ResetForTest();
