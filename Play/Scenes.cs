@@ -23,6 +23,24 @@ public static class Scenes {
 		SmartConfigConnections.urlBaseUserDRASAREXProd = url;
 	}
 
+	/// The end screen's daily gift popup (child 1 of child 1): title, subtitle, the five days' slots, the close button;
+	/// its animator holds one clip per day; the coin and life gem pictures.
+	static void FillDailyGift(DailyGiftManager daily) {
+		daily.dailyGiftImg = new List<Sprite> { new Sprite { name = "Coins" }, new Sprite { name = "LifeGems" } };
+		Transform popup = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift").transform.GetChild(1).GetChild(1);
+		popup.GetChild(7);
+		AnimationClip[] clips = new AnimationClip[5];
+		for (int i = 0; i < clips.Length; i++) {
+			clips[i] = new AnimationClip { name = "Day" + (i + 1), length = 1.5f };
+		}
+		popup.GetComponent<Animator>().runtimeAnimatorController.animationClips = clips;
+	}
+
+	/// The Facebook share popup: its comment field (child 2 of the panel) is the player's input.
+	static void FillFacebookShare(GUIController gc) {
+		gc.popupFBShare.transform.GetChild(1).GetChild(2).gameObject.AddComponent<InputField>();
+	}
+
 	public static GameObject Add(string name, params Type[] scripts) {
 		GameObject go = new GameObject(name);
 		foreach (Type t in scripts) {
@@ -66,10 +84,13 @@ public static class Scenes {
 			typeof(ShopEndManager), typeof(CoreManager), typeof(ConsumableManager), typeof(PWManager), typeof(AdManager), typeof(AdMobGUI), typeof(UnityAdsGUI),
 			typeof(HelperNotifications), typeof(AudioSource), typeof(MusicManager), typeof(SoundManager), typeof(WeeklyRewards), typeof(MATScript), typeof(DoOnMainThread));
 		FillShop(gui);
+		FillLeaderboard(gui.GetComponent<LeaderBoardManager>());
 		MusicManager music = gui.GetComponent<MusicManager>();
 		music.GameSceneMusic = new[] { new AudioClip { name = "Game" } };
 		music.MenuSceneMusic = new[] { new AudioClip { name = "Menu" } };
 		music.HighScoreSceneMusic = new[] { new AudioClip { name = "HighScore" } };
+		FillDailyGift(gui.GetComponent<DailyGiftManager>());
+		FillFacebookShare(gui.GetComponent<GUIController>());
 		foreach (string booster in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Panel_ShieldLvl_", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Panel_MagnetLvl_", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Panel_MultiLvl_" }) {
 			GameObject levels = GameObject.Find(boosterList + booster);
 			for (int i = 0; i < 5; i++) {
@@ -93,6 +114,26 @@ public static class Scenes {
 		for (int i = 0; i < 3; i++) {
 			core.coreShop.Add(new CoreManager.CorePacks { id = i, item = ShopItem<CoreItem>(gui, "CorePack" + i) });
 		}
+	}
+
+	/// The three boards' rows: ten ranked rows and the player's own row, each with its texts (the weekly one shows its reward too).
+	static void FillLeaderboard(LeaderBoardManager lb) {
+		lb.slotListGeneral = Rows(lb.globalRect, "Rank", "Player", "Score");
+		lb.slotListWeekly = Rows(lb.weeklyRect, "Rank", "Reward", "Player", "Score");
+		lb.slotListFb = Rows(lb.fbRect, "Rank", "Name", "Score");
+		lb.tempSlotListGeneral = new List<Vector2>(new Vector2[11]);
+	}
+
+	static List<GameObject> Rows(GameObject board, params string[] texts) {
+		List<GameObject> rows = new List<GameObject>();
+		for (int i = 0; i < 11; i++) {
+			GameObject row = Child(board, "Slot" + i);
+			foreach (string text in texts) {
+				Child(row, "Slot_Txt_" + text, typeof(Text));
+			}
+			rows.Add(row);
+		}
+		return rows;
 	}
 
 	static T ShopItem<T>(GameObject gui, string name) where T : Component {
