@@ -36,9 +36,12 @@ public static class Scenes {
 		popup.GetComponent<Animator>().runtimeAnimatorController.animationClips = clips;
 	}
 
-	/// The Facebook share popup: its comment field (child 2 of the panel) is the player's input.
-	static void FillFacebookShare(GUIController gc) {
+	/// The online popups, hidden until opened; the Facebook share popup's comment field (child 2 of the panel) is the player's input.
+	static void FillOnlinePopups(GUIController gc) {
 		gc.popupFBShare.transform.GetChild(1).GetChild(2).gameObject.AddComponent<InputField>();
+		gc.popupFBShare.SetActive(false);
+		gc.popupFBShareConfirm.SetActive(false);
+		gc.popupWeeklyReward.SetActive(false);
 	}
 
 	public static GameObject Add(string name, params Type[] scripts) {
@@ -90,7 +93,7 @@ public static class Scenes {
 		music.MenuSceneMusic = new[] { new AudioClip { name = "Menu" } };
 		music.HighScoreSceneMusic = new[] { new AudioClip { name = "HighScore" } };
 		FillDailyGift(gui.GetComponent<DailyGiftManager>());
-		FillFacebookShare(gui.GetComponent<GUIController>());
+		FillOnlinePopups(gui.GetComponent<GUIController>());
 		foreach (string booster in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Panel_ShieldLvl_", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Panel_MagnetLvl_", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Panel_MultiLvl_" }) {
 			GameObject levels = GameObject.Find(boosterList + booster);
 			for (int i = 0; i < 5; i++) {

@@ -313,13 +313,13 @@ public class DailyGiftManager : MonoBehaviour
 			int currentHour = int.Parse(timeStr.Substring(11, 2));
 
 			// Hours are compared in widening stages: day+hour first, then months, then years are
-			// added only if the narrower sum does not show current ahead of last. Example: last
-			// 31st 22h = 766, current 1st 10h = 34, so months are added next.
+			// added only if the narrower sum does not show current ahead of last, or the wider
+			// units differ. Example: last 31st 22h = 766, current 1st 10h = 34, so months are added next.
 			lastHour += ConvertDayToHour(lastDay);
 			currentHour += ConvertDayToHour(currentDay);
-			// A difference of zero or less at this stage falls through to the wider comparison
-			// rather than being judged here.
-			if(CanCompareHour(lastHour, currentHour) == true)
+			// A difference of zero or less, or another month, at this stage falls through to the
+			// wider comparison rather than being judged here.
+			if(lastMonth == currentMonth && lastYear == currentYear && CanCompareHour(lastHour, currentHour) == true)
 			{
 				CompareHour(lastHour, currentHour);
 			}
@@ -327,7 +327,7 @@ public class DailyGiftManager : MonoBehaviour
 			{
 				lastHour += ConvertMonthToHour(lastMonth, lastYear);
 				currentHour += ConvertMonthToHour(currentMonth, currentYear);
-				if(CanCompareHour(lastHour, currentHour) == true)
+				if(lastYear == currentYear && CanCompareHour(lastHour, currentHour) == true)
 				{
 					CompareHour(lastHour, currentHour);
 				}
