@@ -23,6 +23,27 @@ public static class Scenes {
 		SmartConfigConnections.urlBaseUserDRASAREXProd = url;
 	}
 
+	/// The end screen's daily gift popup (child 1 of child 1): title, subtitle, the five days' slots, the close button;
+	/// its animator holds one clip per day; the coin and life gem pictures.
+	static void FillDailyGift(DailyGiftManager daily) {
+		daily.dailyGiftImg = new List<Sprite> { new Sprite { name = "Coins" }, new Sprite { name = "LifeGems" } };
+		Transform popup = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift").transform.GetChild(1).GetChild(1);
+		popup.GetChild(7);
+		AnimationClip[] clips = new AnimationClip[5];
+		for (int i = 0; i < clips.Length; i++) {
+			clips[i] = new AnimationClip { name = "Day" + (i + 1), length = 1.5f };
+		}
+		popup.GetComponent<Animator>().runtimeAnimatorController.animationClips = clips;
+	}
+
+	/// The online popups, hidden until opened; the Facebook share popup's comment field (child 2 of the panel) is the player's input.
+	static void FillOnlinePopups(GUIController gc) {
+		gc.popupFBShare.transform.GetChild(1).GetChild(2).gameObject.AddComponent<InputField>();
+		gc.popupFBShare.SetActive(false);
+		gc.popupFBShareConfirm.SetActive(false);
+		gc.popupWeeklyReward.SetActive(false);
+	}
+
 	public static GameObject Add(string name, params Type[] scripts) {
 		GameObject go = new GameObject(name);
 		foreach (Type t in scripts) {
@@ -72,6 +93,8 @@ public static class Scenes {
 		music.GameSceneMusic = new[] { new AudioClip { name = "Game" } };
 		music.MenuSceneMusic = new[] { new AudioClip { name = "Menu" } };
 		music.HighScoreSceneMusic = new[] { new AudioClip { name = "HighScore" } };
+		FillDailyGift(gui.GetComponent<DailyGiftManager>());
+		FillOnlinePopups(gui.GetComponent<GUIController>());
 		foreach (string booster in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Panel_ShieldLvl_", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Panel_MagnetLvl_", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Panel_MultiLvl_" }) {
 			GameObject levels = GameObject.Find(boosterList + booster);
 			for (int i = 0; i < 5; i++) {
