@@ -7,29 +7,6 @@ using Xunit;
 
 public class OnlineTests {
 
-	/// A new launch: the session's statics start over, as the app's would.
-	static World Launch(bool serverUp = true) {
-		FBManager.connectedToFbThisSession = false;
-		GUIController.tryToConnectFbAndShare = false;
-		GUIController.incrementValues = false;
-		SmartConfigConnections.isLbAvailable = true;
-		SmartConfigConnections.isLbRunning = false;
-		return new World(serverUp);
-	}
-
-	/// The app closed and opened again on the same device (same PlayerPrefs), against the same server.
-	static void Relaunch(World w) {
-		FBManager.connectedToFbThisSession = false;
-		GUIController.incrementValues = false;
-		SmartConfigConnections.isLbAvailable = true;
-		SmartConfigConnections.isLbRunning = false;
-		Prime31.GoogleIAB.ResetForTest();
-		PlayGameServices.ResetForTest();
-		UnityEngine.Advertisements.Advertisement.ResetForTest();
-		FB.ResetForTest();
-		Program.Boot(w.DataPath, w.Server.BaseUrl);
-	}
-
 	/// Another player on the server: an account and a score this week.
 	static void OtherPlayer(World w, string name, int score, string facebookId = "") {
 		using (HttpClient http = new HttpClient()) {
@@ -69,7 +46,7 @@ public class OnlineTests {
 	// 25
 	[Fact]
 	public void DailyGiftGivesDayOneThenDayTwoAFullDayLater() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			World.Tap("GUIController.HUDReviveNoOnClick");
 			World.Tap("PlayerInfo.SubscribeCloseOnClick");
 			Assert.True(GUIController.panelReviveAndDaily.activeSelf);
@@ -79,7 +56,7 @@ public class OnlineTests {
 			Assert.False(GUIController.panelReviveAndDaily.activeSelf);
 
 			w.Server.ClockOffset = TimeSpan.FromHours(30);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(1500, GUIController.coins);
 			Assert.Equal(3, PlayerPrefs.GetInt("ConsecutiveDay"));
@@ -90,20 +67,20 @@ public class OnlineTests {
 
 	[Fact]
 	public void DailyGiftWaitsAFullDayAndRestartsTheStreakAfterTwo() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			World.Tap("GUIController.EndScreenPrintScore");
 			World.Tap("DailyGiftManager.OnClickEndScreenDailyGiftButton");
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(500, GUIController.coins);
 
 			w.Server.ClockOffset = TimeSpan.FromHours(20);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(500, GUIController.coins);
 			Assert.Equal(2, PlayerPrefs.GetInt("ConsecutiveDay"));
 
 			w.Server.ClockOffset = TimeSpan.FromHours(50);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(500, GUIController.coins);
 			Assert.Equal(1, PlayerPrefs.GetInt("ConsecutiveDay"));
@@ -113,11 +90,11 @@ public class OnlineTests {
 
 	[Fact]
 	public void DailyGiftFifthDayGivesALifeGemAndStartsOver() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			World.Tap("GUIController.EndScreenPrintScore");
 			PlayerPrefs.SetInt("ConsecutiveDay", 5);
 			w.Server.ClockOffset = TimeSpan.FromHours(25);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(500, GUIController.coins);
 			Assert.Equal(1, GUIController.lifeGems);
@@ -127,18 +104,18 @@ public class OnlineTests {
 
 	[Fact]
 	public void DailyGiftCountsHoursAcrossMonthsAndYears() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			w.Server.Clock = () => new DateTime(2026, 12, 31, 22, 0, 0);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			w.Server.Clock = () => new DateTime(2027, 1, 1, 23, 0, 0);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(1500, GUIController.coins);
 
 			// A month and a day later is no consecutive day.
 			w.Server.Clock = () => new DateTime(2027, 2, 2, 23, 0, 0);
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(1500, GUIController.coins);
 			Assert.Equal(1, PlayerPrefs.GetInt("ConsecutiveDay"));
@@ -147,7 +124,7 @@ public class OnlineTests {
 
 	[Fact]
 	public void DailyGiftIsNotGivenWhenTheServerIsDown() {
-		using (World w = Launch(serverUp: false)) {
+		using (World w = new World(serverUp: false)) {
 			World.Tap("GUIController.EndScreenPrintScore");
 			Assert.Equal(0, GUIController.coins);
 			Assert.Equal("", PlayerPrefs.GetString("PlayerLastDailyGift"));
@@ -159,18 +136,18 @@ public class OnlineTests {
 	// 26
 	[Fact]
 	public void WeeklyRewardIsGivenOnceFromLastWeeksRank() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			PlayerPrefs.SetInt("HighScores_score", 300);
 			Subscribe("Ann");
 			World.Tap("SmartConfigConnections.ResetWeeklyOnClick");
 			int coins = GUIController.coins;
 
-			Relaunch(w);
+			w.Relaunch();
 			Assert.True(GameLoader.guiController.popupWeeklyReward.activeSelf);
 			Assert.Equal(coins + EditableValues.lbRewardDataGold, GUIController.coins);
 			Assert.Equal(1, WeeklyRewards.rankLastWeekly);
 
-			Relaunch(w);
+			w.Relaunch();
 			Assert.False(GameLoader.guiController.popupWeeklyReward.activeSelf);
 			Assert.Equal(coins + EditableValues.lbRewardDataGold, GUIController.coins);
 			Assert.Empty(Engine.Exceptions);
@@ -179,7 +156,7 @@ public class OnlineTests {
 
 	[Fact]
 	public void WeeklyRewardBelowThePodiumComesFromThePoolOfTheRankShare() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			foreach (string name in new[] { "Bob", "Cid", "Dan", "Eve" }) {
 				OtherPlayer(w, name, 1000);
 			}
@@ -187,7 +164,7 @@ public class OnlineTests {
 			Subscribe("Ann");
 			World.Tap("SmartConfigConnections.ResetWeeklyOnClick");
 			int coins = GUIController.coins;
-			Relaunch(w);
+			w.Relaunch();
 			Assert.Equal(5, WeeklyRewards.rankLastWeekly);
 			Assert.Equal(coins + WeeklyRewards.thirdPoolReward, GUIController.coins);
 		}
@@ -196,7 +173,7 @@ public class OnlineTests {
 	// 27
 	[Fact]
 	public void LeaderboardsShowTheBoardsTheCountdownAndThePlayer() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			w.Server.Clock = () => new DateTime(2026, 12, 16, 10, 0, 0);
 			OtherPlayer(w, "Bob", 900, "FB2");
 			OtherPlayer(w, "Cid", 100, "FB3");
@@ -232,7 +209,7 @@ public class OnlineTests {
 
 	[Fact]
 	public void LeaderboardShowsTheErrorWhenTheServerIsDown() {
-		using (World w = Launch(serverUp: false)) {
+		using (World w = new World(serverUp: false)) {
 			World.Tap("GUIController.LbState");
 			Engine.RunFrames(2);
 			Assert.Equal(Words("Error_NoInternetLeaderboard"), EditableValues.smartConfig.errorLeaderboard.text);
@@ -244,7 +221,7 @@ public class OnlineTests {
 	// 28
 	[Fact]
 	public void SubscriptionCreatesTheAccountAndRunScoresArePushed() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			PlayerPrefs.SetInt("HighScores_score", 700);
 			World.Tap("GUIController.HUDReviveNoOnClick");
 			Assert.True(GameLoader.playerInfo.subscribePopup.activeSelf);
@@ -265,7 +242,7 @@ public class OnlineTests {
 
 	[Fact]
 	public void SubscribingWithAKnownMailJoinsTheExistingAccount() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			OtherPlayer(w, "Bob", 100);
 			OtherPlayer(w, "Ann", 200);
 			Subscribe("Ann");
@@ -277,7 +254,7 @@ public class OnlineTests {
 	// 29
 	[Fact]
 	public void FacebookConnectPaysOnceAndSharesPay() {
-		using (World w = Launch()) {
+		using (World w = new World()) {
 			World.Tap("GUIController.MMFaceBookConnectOnClick");
 			Engine.RunFrames(2);
 			Assert.True(FBManager.connectedToFbThisSession);
@@ -299,7 +276,7 @@ public class OnlineTests {
 			Assert.True(GameLoader.guiController.popupFBShareConfirm.activeSelf);
 			Assert.Equal(FBManager.rewardForFacebookConnect + 2 * FBManager.rewardForFacebookShare, GUIController.coins);
 
-			Relaunch(w);
+			w.Relaunch();
 			World.Tap("GUIController.MMFaceBookConnectOnClick");
 			Engine.RunFrames(2);
 			Assert.True(FBManager.connectedToFbThisSession);

@@ -34,13 +34,6 @@ public sealed class World : IDisposable {
 
 	/// serverUp false: the url points at a closed loopback port (no server, no internet answer).
 	public World(bool serverUp = true, Action<string> beforeBoot = null) {
-		RelaunchStatics();
-		Prime31.GoogleIAB.ResetForTest();
-		PlayGameServices.ResetForTest();
-		UnityEngine.Advertisements.Advertisement.ResetForTest();
-		FB.ResetForTest();
-		MATSDK.MATBinding.ResetForTest();
-		UTNotifications.Manager.ResetForTest();
 		Server = new GameServer.GameServer(0, Path.Combine(AppContext.BaseDirectory, "Resources/Plugins/StreamLanguage/conf_base.json"));
 		if (serverUp) {
 			Server.Start();
@@ -49,7 +42,22 @@ public sealed class World : IDisposable {
 		if (beforeBoot != null) {
 			beforeBoot(DataPath);
 		}
-		Program.Boot(DataPath, serverUp ? Server.BaseUrl : "http://127.0.0.1:" + GameServer.GameServer.FreePort() + "/");
+		serverUrl = serverUp ? Server.BaseUrl : "http://127.0.0.1:" + GameServer.GameServer.FreePort() + "/";
+		Relaunch();
+	}
+
+	readonly string serverUrl;
+
+	/// The app (re)opened on this device: same PlayerPrefs, same server, the session's statics and SDKs start over.
+	public void Relaunch() {
+		RelaunchStatics();
+		Prime31.GoogleIAB.ResetForTest();
+		PlayGameServices.ResetForTest();
+		UnityEngine.Advertisements.Advertisement.ResetForTest();
+		FB.ResetForTest();
+		MATSDK.MATBinding.ResetForTest();
+		UTNotifications.Manager.ResetForTest();
+		Program.Boot(DataPath, serverUrl);
 	}
 
 	public static string Text(string path) {
