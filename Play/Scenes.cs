@@ -78,6 +78,12 @@ public static class Scenes {
 			Child(levels, "LvlLabel", typeof(Text));
 		}
 		gui.AddComponent<GameLoader>();
+		BuildRun();
+	}
+
+	/// The run's scene objects the code reaches without naming them.
+	static void BuildRun() {
+		Add("BugTracker", typeof(BugTracker));
 	}
 
 	/// The shop's packs: five coin packs, the no-ads pack and the life packs, each with its button.

@@ -16,11 +16,19 @@ public class CalibrationStarter : MonoBehaviour
 	void Awake()
 	{
 		EventGame.CalibrationStartEvent += OnCalibrationStart;
+		EventGame.StartGameEvent += OnStartGame;
 	}
 
 	void OnDestroy()
 	{
 		EventGame.CalibrationStartEvent -= OnCalibrationStart;
+		EventGame.StartGameEvent -= OnStartGame;
+	}
+
+	// La calibration finie (ou le tutoriel), le chemin quitte les portions droites de calibration.
+	void OnStartGame()
+	{
+		CreatePath.instance.isCalibration = false;
 	}
 
 	void OnCalibrationStart()
