@@ -2,6 +2,7 @@
 // named as the code finds them and the project's scripts on them, as the scene would have held them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -84,6 +85,8 @@ public static class Scenes {
 	/// The run's scene objects the code reaches without naming them.
 	static void BuildRun() {
 		Add("BugTracker", typeof(BugTracker));
+		GameObject.Find("Controller").AddComponent<BoxCollider>();
+		GameObject.Find("nullTocreatePath").GetComponent<DynamicPortionManager>().listOfDyanmicPortions = Resources.LoadAll<GameObject>("Prefabs/Dynamique").ToList();
 	}
 
 	/// The shop's packs: five coin packs, the no-ads pack and the life packs, each with its button.

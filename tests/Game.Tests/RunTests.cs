@@ -71,4 +71,59 @@ public class RunTests {
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	/// The ship passes the trigger of each portion in turn; returns the names of the portions built, in order
+	/// (those built without ItemGeneration marked " bare").
+	static List<string> PassPortions(int count, int frames) {
+		List<string> built = new List<string>();
+		Piece piece = GameObject.Find("first").GetComponentInChildren<Piece>();
+		for (int i = 0; i < count; i++) {
+			Engine.Send(piece.gameObject, "OnTriggerEnter", ShipCollider);
+			Engine.RunFrames(frames);
+			piece = piece.nextPiece;
+			GameObject portion = piece.nextPiece.cachePieceGO;
+			built.Add(portion.name + (portion.GetComponent<ItemGeneration>() ? "" : " bare"));
+		}
+		return built;
+	}
+
+	static GameObject[] LivePortions() {
+		return Object.FindObjectsOfType<Piece>().Select(p => p.transform.root.gameObject).Distinct().ToArray();
+	}
+
+	[Fact]
+	public void PassingPiecesBuildsPortionsLevelByLevelWithItemsAndDynamicPortions() {
+		using (World w = new World()) {
+			StartRun();
+			List<string> built = PassPortions(14, 60);
+			// conf_base PortionsPerLevel: 6 then 8
+			Assert.Equal(2, CreatePath.instance.currentLevel);
+			Assert.All(built.Take(5), name => Assert.StartsWith("Straight_1", name));
+			Assert.Contains(built.Skip(6), name => name.StartsWith("Straight_2"));
+			Assert.Contains(built.Skip(6), name => name.StartsWith("Dynamique"));
+			GameObject portion = CreatePath.instance.lastSpawnedPortions.Last(p => !p.name.StartsWith("Dynamique"));
+			Engine.RunFrames(60);
+			Assert.NotEmpty(portion.GetComponentsInChildren<Item>());
+			Assert.InRange(LivePortions().Length, 2, 5);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ConsecutivePortionsNeverRepeatNorTurnTwiceTheSameWayAndDynamicOnesCarryNoItems() {
+		using (World w = new World()) {
+			StartRun();
+			List<string> built = PassPortions(60, 3);
+			for (int i = 1; i < built.Count; i++) {
+				Assert.NotEqual(built[i - 1], built[i]);
+				Assert.False(built[i - 1].StartsWith("e_L_") && built[i].StartsWith("e_L_"));
+				Assert.False(built[i - 1].StartsWith("e_R_") && built[i].StartsWith("e_R_"));
+			}
+			Assert.Contains(built, name => name.StartsWith("e_"));
+			Assert.DoesNotContain(built.Take(6), name => name.StartsWith("Dynamique"));
+			Assert.All(built, name => Assert.Equal(name.StartsWith("Dynamique"), name.EndsWith(" bare")));
+			Assert.InRange(CreatePath.instance.lastSpawnedPortions.Count, 1, 5);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
 }
