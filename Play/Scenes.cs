@@ -86,6 +86,10 @@ public static class Scenes {
 	static void BuildRun() {
 		Add("BugTracker", typeof(BugTracker));
 		GameObject.Find("Controller").AddComponent<BoxCollider>();
+		// The start speed effect: EventGame.StartGame switches it on, it switches itself off.
+		GameObject speedEffect = GameObject.Find("GUIObject").GetComponent<EventGame>().simpleSpeedPrefab;
+		speedEffect.SetActive(false);
+		speedEffect.AddComponent<SuperSpeedEffect>().particlesSys.duration = 0.6f;
 		GameObject.Find("nullTocreatePath").GetComponent<DynamicPortionManager>().listOfDyanmicPortions = Resources.LoadAll<GameObject>("Prefabs/Dynamique").ToList();
 	}
 

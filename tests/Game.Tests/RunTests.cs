@@ -11,6 +11,7 @@ public class RunTests {
 
 	/// The normal path (tutorial played): start tap, the start animation's event, then the calibration countdown.
 	static void StartRun() {
+		piece = null;
 		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 		World.Tap("GUIController.MMStartOnClick");
 		Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
@@ -76,7 +77,9 @@ public class RunTests {
 	/// (those built without ItemGeneration marked " bare").
 	static List<string> PassPortions(int count, int frames) {
 		List<string> built = new List<string>();
-		Piece piece = GameObject.Find("first").GetComponentInChildren<Piece>();
+		if (!piece) {
+			piece = GameObject.Find("first").GetComponentInChildren<Piece>();
+		}
 		for (int i = 0; i < count; i++) {
 			Engine.Send(piece.gameObject, "OnTriggerEnter", ShipCollider);
 			Engine.RunFrames(frames);
@@ -86,6 +89,9 @@ public class RunTests {
 		}
 		return built;
 	}
+
+	// The ship's next trigger
+	static Piece piece;
 
 	static GameObject[] LivePortions() {
 		return Object.FindObjectsOfType<Piece>().Select(p => p.transform.root.gameObject).Distinct().ToArray();
@@ -123,6 +129,48 @@ public class RunTests {
 			Assert.DoesNotContain(built.Take(6), name => name.StartsWith("Dynamique"));
 			Assert.All(built, name => Assert.Equal(name.StartsWith("Dynamique"), name.EndsWith(" bare")));
 			Assert.InRange(CreatePath.instance.lastSpawnedPortions.Count, 1, 5);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	static float Flown(int frames) {
+		float z = Ship.transform.position.z;
+		Engine.RunFrames(frames);
+		return Ship.transform.position.z - z;
+	}
+
+	[Fact]
+	public void TheShipRollsWithTheTiltSpeedsUpWithScoreAndSpeedBallsAndCountsItsTime() {
+		using (World w = new World()) {
+			StartRun();
+			GameObject speedEffect = EventGame.Instance.simpleSpeedPrefab;
+			Assert.True(speedEffect.activeSelf);
+			Engine.RunFrames(5);
+			Assert.True(Camera.main.fieldOfView > 60f);
+			Input.acceleration = new Vector3(0.3f, 0f, 0f);
+			Engine.RunFrames(50);
+			float roll = Ship.transform.eulerAngles.z;
+			Assert.InRange(roll, 180f, 359f);
+			Assert.InRange(TubeAndGyro.timeSpentInGame, 0.9f, 1.1f);
+
+			float cruise = Flown(20);
+			Counter.MainScores = 5000;
+			Engine.Step();
+			Assert.True(TubeAndGyro.shipMagn >= 60f);
+			Assert.True(Flown(20) > cruise);
+
+			cruise = Flown(30);
+			while (!Object.FindObjectOfType<SpeedEnhancerManager>()) {
+				PassPortions(1, 3);
+			}
+			GameObject ball = Object.FindObjectOfType<SpeedEnhancerManager>().gameObject;
+			Engine.Send(ball, "OnTriggerEnter", ShipCollider);
+			Assert.True(Flown(30) > cruise * 1.2f);
+			Engine.RunFrames(150);
+			Assert.False(SpeedEnhancerManager.isAccelerated);
+			Engine.RunFrames(100);
+			Assert.Equal(60f, Camera.main.fieldOfView);
+			Assert.False(speedEffect.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
