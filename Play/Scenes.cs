@@ -86,6 +86,7 @@ public static class Scenes {
 	static void BuildRun() {
 		Add("BugTracker", typeof(BugTracker));
 		GameObject.Find("Controller").AddComponent<BoxCollider>();
+		GameObject.Find("Controller").AddComponent<Shield>();
 		// The start speed effect: EventGame.StartGame switches it on, it switches itself off.
 		GameObject speedEffect = GameObject.Find("GUIObject").GetComponent<EventGame>().simpleSpeedPrefab;
 		speedEffect.SetActive(false);

@@ -134,9 +134,9 @@ public class RunTests {
 	}
 
 	static float Flown(int frames) {
-		float z = Ship.transform.position.z;
+		Vector3 start = Ship.transform.position;
 		Engine.RunFrames(frames);
-		return Ship.transform.position.z - z;
+		return Vector3.Distance(start, Ship.transform.position);
 	}
 
 	[Fact]
@@ -147,11 +147,16 @@ public class RunTests {
 			Assert.True(speedEffect.activeSelf);
 			Engine.RunFrames(5);
 			Assert.True(Camera.main.fieldOfView > 60f);
+			Vector3 up = Ship.transform.up, forward = Ship.transform.forward;
 			Input.acceleration = new Vector3(0.3f, 0f, 0f);
 			Engine.RunFrames(50);
-			float roll = Ship.transform.eulerAngles.z;
-			Assert.InRange(roll, 180f, 359f);
-			Assert.InRange(TubeAndGyro.timeSpentInGame, 0.9f, 1.1f);
+			float rolled = Vector3.Angle(up, Ship.transform.up);
+			Assert.True(rolled > 5f);
+			Assert.True(Vector3.Angle(forward, Ship.transform.forward) < 0.1f);
+			Input.acceleration = new Vector3(-0.3f, 0f, 0f);
+			Engine.RunFrames(50);
+			Assert.True(Vector3.Angle(up, Ship.transform.up) < rolled / 4f);
+			Assert.InRange(TubeAndGyro.timeSpentInGame, 1.9f, 2.2f);
 
 			float cruise = Flown(20);
 			Counter.MainScores = 5000;
@@ -171,6 +176,97 @@ public class RunTests {
 			Engine.RunFrames(100);
 			Assert.Equal(60f, Camera.main.fieldOfView);
 			Assert.False(speedEffect.activeSelf);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	static Item Placed(string prefab) {
+		return Object.FindObjectsOfType<Item>().FirstOrDefault(i => i.name == prefab + "(Clone)");
+	}
+
+	static void Touch(Item item) {
+		Engine.Send(item.gameObject, "OnTriggerEnter", ShipCollider);
+	}
+
+	[Fact]
+	public void PortionsGetCoinsAGemAndABonusAndTouchingThemCollectsThem() {
+		using (World w = new World()) {
+			PlayerPrefs.SetInt("CompleteGemDistance", 1);
+			StartRun();
+			PassPortions(2, 20);
+			// statics outlive the world: counts are taken from here
+			int coins = ItemController.collectedCoins, gems = ItemController.collectedGems;
+			int bonuses = ItemController._collectedShield + ItemController._collectedMagnet + ItemController._collectedMultiplier;
+			Item coin = Placed("Coin");
+			Touch(coin);
+			Assert.Equal(coins + 1, ItemController.collectedCoins);
+			Assert.Equal((GUIController.coins + coins + 1).ToString(), GameObject.Find("nullTocreatePath").GetComponent<ItemController>().CoinsCountLabel.text);
+			Assert.True(coin.GetComponent<CoinsAnimScript>().objectCatched);
+			Touch(coin);
+			Engine.Step();
+			Assert.Equal(coins + 1, ItemController.collectedCoins);
+			Assert.False(coin);
+
+			// the owed gem, then a bonus once the track has run past the bonus distance (2000 to 2500)
+			Item gem = null, bonus = null;
+			for (int i = 0; i < 40 && !bonus; i++) {
+				PassPortions(1, 20);
+				if (!gem && (gem = Placed("Gem"))) {
+					Touch(gem);
+				}
+				bonus = Object.FindObjectsOfType<Item>().FirstOrDefault(it => !it.name.StartsWith("Coin(") && !it.name.StartsWith("Gem("));
+			}
+			Assert.Equal(gems + 1, ItemController.collectedGems);
+			Assert.False(ItemController.needGem);
+			Touch(bonus);
+			Assert.Equal(bonuses + 1, ItemController._collectedShield + ItemController._collectedMagnet + ItemController._collectedMultiplier);
+			Assert.True(GameLoader.guiController.boosterBoard.transform.GetChild(0).gameObject.activeSelf);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	/// A pickup placed as Point.CreateItem places it, at an offset from the ship.
+	static Item Spawn(string prefab, Vector3 offset) {
+		return ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Items/" + prefab), Ship.transform.position + offset, Quaternion.identity)).GetComponent<Item>();
+	}
+
+	[Fact]
+	public void BonusesLastTheirBoosterLevelsDurationAndTheMaxShieldUntilBroken() {
+		using (World w = new World()) {
+			PWManager.boost_shield_current_lvl = 1;
+			PWManager.boost_magnet_current_lvl = 0;
+			PWManager.boost_score_current_lvl = 2;
+			StartRun();
+			Touch(Spawn("Bonuses/Shield", Vector3.zero));
+			Touch(Spawn("Bonuses/CoinMagnet 1", Vector3.zero));
+			Touch(Spawn("Bonuses/x2_Bonus", Vector3.zero));
+			Assert.Equal("x2", Counter.MultiplierText.text);
+			Assert.True(Shield.isActivated);
+			// the magnet draws a coin 30 units off the track: 6 + 2 x (0 + 1) = 8 s
+			int coins = ItemController.collectedCoins;
+			Item near = Spawn("Coin", Ship.transform.up * 30f);
+			Engine.RunFrames(100);
+			Assert.Equal(coins + 1, ItemController.collectedCoins);
+			Assert.True(near.GetComponent<CoinsAnimScript>().objectCatched);
+			Engine.RunFrames(300);
+			Item far = Spawn("Coin", Ship.transform.up * 30f);
+			Engine.RunFrames(10);
+			Assert.Equal(coins + 1, ItemController.collectedCoins);
+			Assert.False(far.GetComponent<CoinsAnimScript>().objectCatched);
+			// shield 5 + 2 x (1 + 1) = 9 s, x2 6 + 2 x (2 + 1) = 12 s
+			Assert.True(Shield.isActivated);
+			Engine.RunFrames(60);
+			Assert.False(Shield.isActivated);
+			Assert.Equal("x2", Counter.MultiplierText.text);
+			Engine.RunFrames(150);
+			Assert.Equal("x1", Counter.MultiplierText.text);
+
+			PWManager.boost_shield_current_lvl = PWManager.maxBoostLvl;
+			Touch(Spawn("Bonuses/Shield", Vector3.zero));
+			Engine.RunFrames(1500);
+			Assert.True(Shield.isActivated);
+			Item.CancelAllBooster();
+			Assert.False(Shield.isActivated);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
