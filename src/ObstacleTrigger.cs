@@ -26,6 +26,7 @@ public class ObstacleTrigger : MonoBehaviour
 
 	void Awake()
 	{
+		ResetMultiplierScore();
 		EventGame.ResetEvent += ResetMultiplierScore;
 	}
 

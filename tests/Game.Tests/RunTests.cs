@@ -270,4 +270,132 @@ public class RunTests {
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	static GameObject NewObstacle() {
+		GameObject obstacle = new GameObject("obstacle", typeof(BoxCollider));
+		obstacle.tag = "obstacles";
+		return obstacle;
+	}
+
+	/// An obstacle passes through the dodge trigger without hitting the ship; near a wall when the ship's side ray touches one.
+	static void Dodge(bool nearWall = false) {
+		GameObject trigger = GameObject.Find("ObstacleTrigger"), ray = GameObject.Find("Controller/RaycastTrigger");
+		Collider obstacle = NewObstacle().GetComponent<Collider>(), wall = new GameObject("wall", typeof(BoxCollider)).GetComponent<Collider>();
+		Engine.Send(trigger, "OnTriggerEnter", obstacle);
+		if (nearWall) {
+			Engine.Send(ray, "OnTriggerEnter", wall);
+		}
+		Engine.Step();
+		if (nearWall) {
+			Engine.Send(ray, "OnTriggerExit", wall);
+		}
+		Engine.Send(trigger, "OnTriggerExit", obstacle);
+		Engine.Step();
+	}
+
+	static void FrontHit() {
+		Collider wall = new GameObject("wall", typeof(BoxCollider)).GetComponent<Collider>();
+		Engine.Send(Ship, "OnCollisionEnter", new Collision(wall, new ContactPoint { otherCollider = wall, normal = Ship.transform.forward }));
+	}
+
+	[Fact]
+	public void DistanceMakesTheScoreDodgesRaiseTheMultiplierAndDeathSavesTheScores() {
+		using (World w = new World()) {
+			StartRun();
+			Engine.RunFrames(100);
+			Assert.InRange(Counter.ReturnMainScore(), DistanceMeter.distance - 3, DistanceMeter.distance + 3);
+			Assert.Equal(Counter.ReturnMainScore().ToString("### ### ### ##0") + " " + Scores.scoreWording, Counter.MainScoresText.text);
+			for (int i = 0; i < 5; i++) {
+				Dodge();
+			}
+			Assert.Equal("x2", Counter.MultiplierText.text);
+			Assert.Equal("perfect_0_good_5", ObstacleTrigger.GetNumberOfPerfectAndGood());
+			int score = Counter.ReturnMainScore();
+			float distance = DistanceMeter.distance;
+			Engine.RunFrames(50);
+			Assert.InRange(Counter.ReturnMainScore() - score, 2 * (DistanceMeter.distance - distance) - 50, 2 * (DistanceMeter.distance - distance) + 50);
+
+			FrontHit();
+			Engine.Step();
+			score = Counter.ReturnMainScore();
+			Assert.True(score > 0);
+			Assert.Equal(score, PlayerPrefs.GetInt("HighScores_score"));
+			Assert.Equal(score, PlayerPrefs.GetInt("WeeklyScores_score"));
+			Assert.Equal(score, PlayerPrefs.GetInt("Scores_score"));
+			distance = DistanceMeter.distance;
+			Engine.RunFrames(20);
+			Assert.Equal(distance, DistanceMeter.distance);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	static void SideHit() {
+		Collider wall = new GameObject("wall", typeof(BoxCollider)).GetComponent<Collider>();
+		Engine.Send(Ship, "OnCollisionEnter", new Collision(wall, new ContactPoint { otherCollider = wall, point = Ship.transform.position + Ship.transform.right, normal = -Ship.transform.right }));
+	}
+
+	[Fact]
+	public void PerfectDodgesCountDoubleTheMultiplierStopsAtEightASideHitDropsALevelAndCalibrationDodgesDoNotCount() {
+		using (World w = new World()) {
+			TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
+			World.Tap("GUIController.MMStartOnClick");
+			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+			Dodge();
+			Assert.Equal("perfect_0_good_0", ObstacleTrigger.GetNumberOfPerfectAndGood());
+			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+
+			for (int i = 0; i < 3; i++) {
+				Dodge(true);
+			}
+			Assert.Equal("perfect_3_good_0", ObstacleTrigger.GetNumberOfPerfectAndGood());
+			Assert.Equal("x2", Counter.MultiplierText.text);
+			for (int i = 0; i < 24; i++) {
+				Dodge(true);
+			}
+			Assert.Equal("x8", Counter.MultiplierText.text);
+			Assert.Equal(8, ObstacleTrigger.GetMaxMultiplierInGame());
+			SideHit();
+			Assert.Equal("x7", Counter.MultiplierText.text);
+			Assert.Equal(8, ObstacleTrigger.GetMaxMultiplierInGame());
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	/// Front hit, the player declines the revive and plays again from the end screen.
+	static void DieAndReplay() {
+		FrontHit();
+		Assert.True(Engine.RunUntil(() => GUIController.revivePopup.activeInHierarchy, 200));
+		World.Tap("GUIController.HUDReviveNoOnClickBtn");
+		World.Tap("GUIController.EndScreenPlay");
+		Assert.True(Engine.RunUntil(() => EventGame.isGame, 600));
+	}
+
+	[Fact]
+	public void LastWeeksScoreIsDroppedALowerRunKeepsTheHighScoreAndANewHighScoreStartsTheNextRunFaster() {
+		System.DateTime old = System.DateTime.Now.AddDays(-8);
+		using (World w = new World(beforeBoot: path => {
+			Engine.Reset(path);
+			foreach (string type in new[] { "HighScores", "WeeklyScores" }) {
+				PlayerPrefs.SetInt(type + "_score", 4000);
+				PlayerPrefs.SetInt(type + "_dd", old.Day);
+				PlayerPrefs.SetInt(type + "_mm", old.Month);
+				PlayerPrefs.SetInt(type + "_yy", old.Year);
+			}
+		})) {
+			Assert.Equal(0, PlayerPrefs.GetInt("WeeklyScores_score"));
+			StartRun();
+			Engine.RunFrames(50);
+			int score = Counter.ReturnMainScore();
+			DieAndReplay();
+			Assert.Equal(4000, PlayerPrefs.GetInt("HighScores_score"));
+			Assert.Equal(score, PlayerPrefs.GetInt("WeeklyScores_score"));
+			Assert.Equal(50f, TubeAndGyro.shipMagn, 1);
+
+			Counter.MainScores = 6000;
+			DieAndReplay();
+			Assert.Equal(6000, PlayerPrefs.GetInt("HighScores_score"));
+			Assert.Equal(60f, TubeAndGyro.shipMagn, 1);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
 }
