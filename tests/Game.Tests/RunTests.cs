@@ -165,7 +165,7 @@ public class RunTests {
 			Assert.True(Flown(20) > cruise);
 
 			cruise = Flown(30);
-			while (!Object.FindObjectOfType<SpeedEnhancerManager>()) {
+			for (int i = 0; i < 40 && !Object.FindObjectOfType<SpeedEnhancerManager>(); i++) {
 				PassPortions(1, 3);
 			}
 			GameObject ball = Object.FindObjectOfType<SpeedEnhancerManager>().gameObject;
