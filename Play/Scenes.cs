@@ -81,6 +81,7 @@ public static class Scenes {
 		}
 		gui.AddComponent<GameLoader>();
 		BuildRun();
+		BuildDeathAndTutorial();
 	}
 
 	/// The run's scene objects the code reaches without naming them.
@@ -138,5 +139,15 @@ public static class Scenes {
 	static T ShopItem<T>(GameObject gui, string name) where T : Component {
 		GameObject go = Child(gui, name, typeof(Button));
 		return go.AddComponent<T>();
+	}
+
+	/// What death, revive, end screen and tutorial rely on in the game scene.
+	static void BuildDeathAndTutorial() {
+		// the daily gift popup's animator: one clip per day
+		Animator daily = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift").transform.GetChild(1).GetChild(1).GetComponent<Animator>();
+		daily.runtimeAnimatorController.animationClips = new AnimationClip[5];
+		for (int i = 0; i < 5; i++) {
+			daily.runtimeAnimatorController.animationClips[i] = new AnimationClip { name = "Day" + (i + 1), length = 1.5f };
+		}
 	}
 }
