@@ -152,5 +152,21 @@ public static class Scenes {
 		for (int i = 0; i < 5; i++) {
 			daily.runtimeAnimatorController.animationClips[i] = new AnimationClip { name = "Day" + (i + 1), length = 1.5f };
 		}
+		// the ship faces down the track (-z), where the tutorial robot waits at (0, 0, -150)
+		GameObject.Find("Controller").transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		// the tutorial circuit: the robot ahead of the ship, its route straight down the track, a hint trigger every 100 units, then the end
+		GameObject circuit = Resources.Load<GameObject>("Prefabs/Tuto/TutoCircuit");
+		Transform route = circuit.transform.Find("WaypointsFinal");
+		for (int i = 0; i < 5; i++) {
+			new GameObject("Waypoint" + i).transform.parent = route;
+			route.GetChild(i).position = new Vector3(0f, 0f, -150f - 300f * i);
+		}
+		circuit.transform.Find("Ship_Model_").position = new Vector3(0f, 0f, -100f);
+		circuit.transform.Find("Ship_Model_").GetComponent<TutoRobotManager>().wayPath = route.gameObject;
+		for (int i = 1; i <= 6; i++) {
+			circuit.transform.Find("TutoTrigger_" + i).position = new Vector3(0f, 0f, -100f - 100f * i);
+		}
+		circuit.transform.Find("EndTriggerTuto").position = new Vector3(0f, 0f, -800f);
+		GameObject.Find("GUIObject").GetComponent<TutorialFollowManager>().circuitToInstantiate = circuit;
 	}
 }

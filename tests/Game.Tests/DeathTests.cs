@@ -1,0 +1,123 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class DeathTests {
+
+	static GameObject Ship { get { return GameObject.Find("Controller"); } }
+	static GUIController Gui { get { return GameLoader.guiController; } }
+	static int Score { get { return GameObject.Find("Scores").GetComponent<ScoresCounter>().ReturnMainScore(); } }
+	static string Label(GameObject go) { return go.GetComponent<Text>().text; }
+
+	/// The normal path for a player with an account: start tap, the start animation's event, the calibration countdown.
+	static void StartRun() {
+		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
+		SmartConfigConnections.isSubscribe = 1;
+		World.Tap("GUIController.MMStartOnClick");
+		Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+	}
+
+	/// The ship touches a wall of the newest portion; the contact normal makes that angle with the ship's forward.
+	static GameObject Hit(float angle, string tag = "obstacles") {
+		GameObject wall = new GameObject("Wall");
+		wall.tag = tag;
+		wall.transform.parent = CreatePath.instance.lastSpawnedPortions[CreatePath.instance.lastSpawnedPortions.Count - 1].transform;
+		Collider c = wall.AddComponent<BoxCollider>();
+		Transform ship = Ship.transform;
+		Vector3 normal = Quaternion.AngleAxis(angle, ship.up) * ship.forward;
+		Engine.Send(Ship, "OnCollisionEnter", new Collision(c, new ContactPoint { otherCollider = c, point = ship.position + ship.forward, normal = normal }));
+		return wall;
+	}
+
+	/// A front hit, then the death feedback's second until the revive popup.
+	static void Die() {
+		Hit(0f);
+		Engine.RunFrames(55);
+		Assert.True(GUIController.revivePopup.activeSelf);
+	}
+
+	[Fact]
+	public void AFrontHitKillsAndTheUnansweredReviveCountdownEndsOnTheEndScreen() {
+		using (World w = new World()) {
+			StartRun();
+			Engine.RunFrames(100);
+			int score = Score;
+			Assert.True(score > 0);
+			ItemController.collectedCoins = 7;
+
+			Hit(20f);
+			Assert.False(EventGame.isPlayable);
+			Assert.Equal(RigidbodyConstraints.FreezeAll, Ship.GetComponent<Rigidbody>().constraints);
+			Assert.True(TubeAndGyro.blockControl);
+			Assert.Equal(score, PlayerPrefs.GetInt("HighScores_score"));
+			Engine.RunFrames(55);
+			Assert.True(GUIController.revivePopup.activeSelf);
+			Assert.Equal("7", GUIController.reviveHeaderCoins.text);
+			Engine.RunFrames(125);
+			float left = Gui.countDownRevive.fillAmount;
+			Assert.InRange(left, 0.4f, 0.6f);
+
+			Engine.RunFrames(130);
+			Assert.False(GUIController.revivePopup.activeSelf);
+			Assert.True(GUIController.endScreen.activeSelf);
+			Assert.Equal(7 + 500, GUIController.coins);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ASideHitShakesTheShipButASecondOneInTheShockWindowKills() {
+		using (World w = new World()) {
+			StartRun();
+			ObstacleTrigger gauge = GameObject.Find("ObstacleTrigger").GetComponent<ObstacleTrigger>();
+
+			Hit(90f);
+			Assert.True(EventGame.isGame);
+			Assert.True(GUIAnimateAlpha.activateSideShock);
+			Hit(0f, "FX");
+			Assert.True(EventGame.isGame);
+			Engine.RunFrames(50);
+			Assert.False(GUIAnimateAlpha.activateSideShock);
+
+			Hit(60f);
+			Assert.True(EventGame.isGame);
+			Hit(90f);
+			Assert.False(EventGame.isPlayable);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void LifeGemsReviveAtADoublingCappedPriceTakenFromTheRunsGemsWhenTheTotalIsShort() {
+		using (World w = new World()) {
+			StartRun();
+			GUIController.lifeGems = 1;
+			ItemController.collectedGems = 2;
+
+			Die();
+			World.Tap("GUIController.HUDReviveYesOnClick");
+			Assert.False(GUIController.revivePopup.activeSelf);
+			Assert.Equal(0, GUIController.lifeGems);
+			Assert.Equal(2, ItemController.collectedGems);
+			Assert.Equal(2, Gui.revivePrice);
+			Assert.True(EventGame.isCalibration);
+			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+			Assert.Equal(RigidbodyConstraints.None, Ship.GetComponent<Rigidbody>().constraints);
+
+			Die();
+			World.Tap("GUIController.HUDReviveYesOnClick");
+			Assert.Equal(0, ItemController.collectedGems);
+			Assert.Equal(4, Gui.revivePrice);
+			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+
+			Die();
+			GUIController.lifeGems = 50;
+			Gui.revivePrice = 16;
+			World.Tap("GUIController.HUDReviveYesOnClick");
+			Assert.Equal(34, GUIController.lifeGems);
+			Assert.Equal(ShopEndManager.maxGemNeededToRevive, Gui.revivePrice);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+}
