@@ -120,4 +120,95 @@ public class DeathTests {
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void TheFirstDeathAfterTheTutorialWaitsForTheFreeRevive() {
+		using (World w = new World()) {
+			StartRun();
+			TutorialManager.IsFirstDeath = true;
+			Die();
+			Engine.RunFrames(400);
+			Assert.True(GUIController.revivePopup.activeSelf);
+			World.Tap("GUIController.HUDReviveNoOnClickBtn");
+			Assert.True(GUIController.revivePopup.activeSelf);
+
+			World.Tap("GUIController.HUDReviveYesOnClick");
+			Assert.False(TutorialManager.IsFirstDeath);
+			Assert.Equal(0, GUIController.lifeGems);
+			Assert.Equal(1, Gui.revivePrice);
+			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void AWatchedVideoRevivesWithoutGems() {
+		using (World w = new World()) {
+			StartRun();
+			Die();
+			World.Tap("AdManager.ReviveVideoOnClick");
+			Engine.RunFrames(2);
+			Assert.False(GUIController.revivePopup.activeSelf);
+			Assert.False(AdManager.IsReviveVideo());
+			Assert.Equal(2, Gui.revivePrice);
+			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+			Assert.Equal(0, GUIController.coins);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheEndScreenShowsTheDailyGiftThenCountsUpTheRunAndGoesHome() {
+		using (World w = new World()) {
+			StartRun();
+			Engine.RunFrames(100);
+			int score = Score;
+			ItemController.collectedCoins = 7;
+			ItemController.collectedGems = 2;
+			SugestRatting.highscoreCount = 4;
+			Die();
+			World.Tap("GUIController.HUDReviveNoOnClickBtn");
+			Assert.True(GUIController.endScreen.activeSelf);
+			Assert.True(GUIController.panelReviveAndDaily.transform.GetChild(1).gameObject.activeSelf);
+			Assert.False(GUIController.endScreenPanelScore.activeSelf);
+			Assert.Equal(500 + 7, GUIController.coins);
+			Assert.Equal(2, GUIController.lifeGems);
+			Assert.Equal(2, PlayerPrefs.GetInt("ConsecutiveDay"));
+			Assert.True(Gui.popupSugestRatting.activeSelf);
+
+			World.Tap("DailyGiftManager.OnClickEndScreenDailyGiftButton");
+			Assert.True(GUIController.endScreenPanelScore.activeSelf);
+			Engine.RunFrames(350);
+			Assert.Equal(score + " " + Scores.scoreWording, Label(GUIController.scoreLabel));
+			Assert.Equal("+ 7", Label(GUIController.gameCoinsLabel));
+			Assert.Equal("507", Label(GUIController.totalCoinsLabel));
+			Assert.Equal("2", Label(GUIController.totalGemsLabel));
+
+			World.Tap("GUIController.EndScreenHome");
+			Assert.False(GUIController.endScreen.activeSelf);
+			Assert.True(GUIController.canvasHome.activeSelf);
+			Assert.Equal(MusicState.Menu, MusicManager.State);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheEndGameInterstitialShowsEveryThirdGameOverButNeverToAPremiumPlayer() {
+		using (World w = new World()) {
+			StartRun();
+			for (int game = 1; game <= 4; game++) {
+				if (game == 4) {
+					GUIController.isPremiumVersion = true;
+				}
+				Die();
+				World.Tap("GUIController.HUDReviveNoOnClickBtn");
+				Assert.Equal(game == 3, AdMobGUI.instance.adWasShowed);
+				World.Tap("GUIController.EndScreenPlay");
+				Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+			}
+			// the first end screen's daily gift closed by itself meanwhile; its count-up ends before the world does
+			Assert.True(Engine.RunUntil(() => !GUIController.incrementValues, 1000));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
 }
