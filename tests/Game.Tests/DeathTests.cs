@@ -89,6 +89,34 @@ public class DeathTests {
 	}
 
 	[Fact]
+	public void AShieldTakesTheHitThenTheShipIsInvincibleToObstaclesForASecond() {
+		using (World w = new World()) {
+			StartRun();
+			Shield.ActivateShield(5f, false);
+			Hit(90f);
+			Assert.False(Shield.isActivated);
+			Hit(90f);
+			Assert.True(EventGame.isGame);
+
+			Engine.RunFrames(50);
+			Shield.ActivateShield(5f, false);
+			GameObject wall = Hit(0f);
+			Assert.False(Shield.isActivated);
+			Assert.True(EventGame.isGame);
+			GameObject second = Hit(0f);
+			Engine.Step();
+			Assert.True(EventGame.isGame);
+			Assert.False(wall);
+			Assert.False(second);
+
+			Engine.RunFrames(55);
+			Hit(0f);
+			Assert.False(EventGame.isPlayable);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
 	public void LifeGemsReviveAtADoublingCappedPriceTakenFromTheRunsGemsWhenTheTotalIsShort() {
 		using (World w = new World()) {
 			StartRun();
@@ -208,6 +236,98 @@ public class DeathTests {
 			}
 			// the first end screen's daily gift closed by itself meanwhile; its count-up ends before the world does
 			Assert.True(Engine.RunUntil(() => !GUIController.incrementValues, 1000));
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	/// Flies until the ship has passed that point of the tutorial circuit.
+	static void FlyPast(Transform point) {
+		Assert.True(Engine.RunUntil(() => Ship.transform.position.z < point.position.z, 2000));
+	}
+
+	[Fact]
+	public void TheTutorialRobotLeadsTheShipPastTheHintsToTheEndTriggerThenTheRunStartsFasterForAQuickTutorial() {
+		using (World w = new World()) {
+			World.Tap("GUIController.MMStartOnClick");
+			Assert.Equal(1, TutorialManager.TutorialCount);
+			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartTutoAnim");
+			Assert.True(EventGame.isCalibration);
+			Transform circuit = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
+			TutoRobotManager.robotShip.GetComponent<Renderer>().isVisible = true;
+			Engine.Step();
+			Assert.True(TutorialTriggersScript.tutoPopup.activeSelf);
+			Assert.Equal(TutorialTriggersScript.tutoTextDescription[0], TutorialTriggersScript.tutoTextGO.text);
+			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
+
+			for (int i = 1; i <= 6; i++) {
+				Transform trigger = circuit.Find("TutoTrigger_" + i);
+				FlyPast(trigger);
+				Assert.True(TutoRobotManager.robotShip.transform.position.z < Ship.transform.position.z);
+				Engine.Send(Ship, "OnTriggerEnter", trigger.GetComponent<Collider>());
+				Assert.Equal(TutorialTriggersScript.tutoTextDescription[i], TutorialTriggersScript.tutoTextGO.text);
+			}
+			Assert.NotEmpty(TutorialTriggersScript.tutoTextGO.text);
+
+			Transform end = circuit.Find("EndTriggerTuto");
+			FlyPast(end);
+			Assert.InRange(TutoRobotManager.instance.tutoTimer, 10f, 30f);
+			Engine.Send(end.gameObject, "OnTriggerEnter", Ship.GetComponent<Collider>());
+			Engine.Step();
+			Assert.True(EventGame.isGame);
+			Assert.False(TutorialManager.isTutoPlaying());
+			Assert.True(TutorialManager.IsFirstDeath);
+			Assert.Equal(TubeAndGyro.shipMagnLevelsToStart[3], TubeAndGyro.shipMagnInit);
+			Assert.True(CreatePath.instance.lastSpawnedPortions.Count > 1);
+			Engine.RunFrames(260);
+			Assert.False(circuit);
+			Assert.True(TubeAndGyro.shipMagn >= TubeAndGyro.shipMagnInit);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	/// A wall of the tutorial circuit just ahead of the ship, lying along the track (its up axis points back up the track).
+	static GameObject TutorialWall(string tag) {
+		GameObject wall = new GameObject("TutoWall");
+		wall.tag = tag;
+		wall.transform.parent = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
+		wall.transform.position = Ship.transform.position + Ship.transform.forward;
+		wall.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		Collider c = wall.AddComponent<BoxCollider>();
+		Engine.Send(Ship, "OnCollisionEnter", new Collision(c, new ContactPoint { otherCollider = c, point = wall.transform.position, normal = Ship.transform.forward }));
+		return wall;
+	}
+
+	[Fact]
+	public void ATutorialCrashRevivesByItselfBehindTheRobotAndASlowerTutorialStartsTheRunLower() {
+		using (World w = new World()) {
+			World.Tap("GUIController.MMStartOnClick");
+			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartTutoAnim");
+			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
+			Transform circuit = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
+			FlyPast(circuit.Find("TutoTrigger_3"));
+
+			GameObject obstacle = TutorialWall("obstacles");
+			Engine.Step();
+			Assert.True(EventGame.isTutorial);
+			Assert.False(obstacle);
+
+			TutorialWall("Untagged");
+			Assert.False(EventGame.isPlayable);
+			Assert.Equal(1f, Time.timeScale);
+			Engine.RunFrames(55);
+			Assert.False(GUIController.revivePopup.activeSelf);
+			Assert.True(EventGame.isCalibration);
+			Assert.InRange(Vector3.Angle(new Vector3(0f, 0f, -1f), Ship.transform.forward), 0f, 1f);
+			Assert.True(TutoRobotManager.robotShip.transform.position.z < Ship.transform.position.z);
+			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
+
+			Transform end = circuit.Find("EndTriggerTuto");
+			FlyPast(end);
+			TutoRobotManager.instance.tutoTimer = 35f;
+			Engine.Send(end.gameObject, "OnTriggerEnter", Ship.GetComponent<Collider>());
+			Engine.Step();
+			Assert.True(EventGame.isGame);
+			Assert.Equal(TubeAndGyro.shipMagnLevelsToStart[2], TubeAndGyro.shipMagnInit);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
