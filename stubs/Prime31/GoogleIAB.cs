@@ -5,6 +5,7 @@ using UnityEngine;
 namespace Prime31 {
 	public static class GoogleIAB {
 		static bool payNext;
+		static bool initialized;
 		static int orderCount;
 		static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
 
@@ -16,16 +17,23 @@ namespace Prime31 {
 		// Test hook: forget the pay flag, the owned products and every subscriber (a fresh world).
 		public static void ResetForTest() {
 			payNext = false;
+			initialized = false;
 			orderCount = 0;
 			owned.Clear();
 			GoogleIABManager.Clear();
 		}
 
 		public static void init(string publicKey) {
+			initialized = true;
 			Engine.Later(() => GoogleIABManager.RaiseBillingSupported());
 		}
 
+		// As the plugin: no inventory before init has set billing up.
 		public static void queryInventory(string[] skus) {
+			if (!initialized) {
+				Engine.Later(() => GoogleIABManager.RaiseQueryInventoryFailed("Billing not set up: call init first"));
+				return;
+			}
 			List<GooglePurchase> purchases = new List<GooglePurchase>(owned);
 			List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 			foreach (string sku in skus)
