@@ -80,6 +80,7 @@ public class ConsumableManager : MonoBehaviour {
 		//anim
 		LaunchConsoAnimation(consoDistanceLabel);
 		//decrement coins and update text label
+        ItemController.collectedCoins = ItemController.collectedCoins;
         GUIController.coins -= consoDistanceLvlPrice[consoDistanceIndex];
 
         while (int.Parse(ItemController.Instance.CoinsCountLabel.text) != GUIController.coins) 

@@ -122,6 +122,7 @@ public class ShopEndManager : MonoBehaviour {
 		endShopCoinsVar.endShopCoinsListPanel.transform.GetChild(1).gameObject.SetActive(false);
 		endShopCoinsVar.endShopCoinsListPanel.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 1f;
 		endShopCoinsVar.endShopCoinsListPanel.SetActive(false);
+		isRevivePurchase = false;
 		GameLoader.guiController.HUDReviveNoOnClick ();
 	}
 
