@@ -96,6 +96,9 @@ public static class Scenes {
 		music.HighScoreSceneMusic = new[] { new AudioClip { name = "HighScore" } };
 		FillDailyGift(gui.GetComponent<DailyGiftManager>());
 		FillOnlinePopups(gui.GetComponent<GUIController>());
+		FillEndShop(gui);
+		FillConsumable(gui);
+		FillShopPopups(gui.GetComponent<GUIController>());
 		foreach (string booster in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Panel_ShieldLvl_", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Panel_MagnetLvl_", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Panel_MultiLvl_" }) {
 			GameObject levels = GameObject.Find(boosterList + booster);
 			for (int i = 0; i < 5; i++) {
@@ -163,6 +166,71 @@ public static class Scenes {
 			rows.Add(row);
 		}
 		return rows;
+	}
+
+	/// The revive mini-shop under the end screen: child 0 the life pack offer, child 1 the two coin packs (child 0 the packs,
+	/// child 1 the offline notice), child 2 the billing loader; the offer's count and price labels at 2/1 and 3/1.
+	static void FillEndShop(GameObject gui) {
+		GameObject endShop = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift/ReviveDailyGift_Panel_ShopEnd_");
+		GameObject core = Child(endShop, "ShopEnd_Panel_Core");
+		core.SetActive(false);
+		GameObject coins = Child(endShop, "ShopEnd_Panel_Coins");
+		Child(Child(Child(endShop, "ShopEnd_Panel_Loader"), "Loader"), "LoaderAnim");
+		Child(core, "Core_Img_Pack", typeof(Image));
+		Child(core, "Core_Btn_Buy");
+		GameObject count = Child(core, "Core_Panel_Count");
+		Child(count, "Count_Img");
+		Text coreCount = Child(count, "Count_Txt", typeof(Text)).GetComponent<Text>();
+		GameObject price = Child(core, "Core_Panel_Price");
+		Child(price, "Price_Img");
+		Text corePrice = Child(price, "Price_Txt", typeof(Text)).GetComponent<Text>();
+		GameObject packs = Child(coins, "Coins_Panel_Packs", typeof(CanvasGroup));
+		Child(coins, "Coins_Popup_NoInternet");
+		ShopEndManager endShopManager = gui.GetComponent<ShopEndManager>();
+		endShopManager.endShopCoreVar = new EndShopCoreVariables { endShopCoreListPanel = core, wantedCoreCount = coreCount, wantedCorePrice = corePrice,
+			WantedCoreImage = core.transform.GetChild(0).GetComponent<Image>() };
+		endShopManager.endShopCoinsVar = new EndShopCoinsVariables { endShopCoinsListPanel = coins,
+			wantedCoinsPrice1 = Child(packs, "Pack1_Txt_Price", typeof(Text)).GetComponent<Text>(), wantedCoinsCount1 = Child(packs, "Pack1_Txt_Count", typeof(Text)).GetComponent<Text>(),
+			wantedCoinsImage1 = Child(packs, "Pack1_Img", typeof(Image)).GetComponent<Image>(),
+			wantedCoinsPrice2 = Child(packs, "Pack2_Txt_Price", typeof(Text)).GetComponent<Text>(), wantedCoinsCount2 = Child(packs, "Pack2_Txt_Count", typeof(Text)).GetComponent<Text>(),
+			wantedCoinsImage2 = Child(packs, "Pack2_Img", typeof(Image)).GetComponent<Image>() };
+		for (int i = 0; i < 5; i++) {
+			endShopManager.endShopCoinsVar.coinsPackImagesToChoose[i] = new Sprite { name = "CoinsPack" + (i + 1) };
+		}
+	}
+
+	/// The start booster: its button (name and price labels) shown during the start animation, the run's score and path.
+	static void FillConsumable(GameObject gui) {
+		ConsumableManager conso = gui.GetComponent<ConsumableManager>();
+		conso.instanceScoreCounter = GameObject.Find("Controller/Scores").GetComponent<ScoresCounter>();
+		conso.instanceCreatePath = GameObject.Find("nullTocreatePath").GetComponent<CreatePath>();
+		conso.introStartAnim = new AnimationClip { name = "IntroStart", length = 4f };
+		conso.distanceItem = Child(gui, "DistanceConsumable", typeof(Button));
+		Child(conso.distanceItem, "Name", typeof(Text));
+		Child(conso.distanceItem, "Price", typeof(Text));
+		conso.distanceItem.SetActive(false);
+	}
+
+	/// The shop's popups start hidden; the booster description popup holds its coin logo, price, icon with the booster's name,
+	/// level rack, description and buy button (child 5).
+	static void FillShopPopups(GUIController gui) {
+		foreach (GameObject popup in new[] { gui.popupBilling, gui.errorBillingPopup, gui.boostLvlMaxPopup, gui.popupBuyCore, gui.popupEarnCoins, gui.popupRestorePurchase }) {
+			popup.SetActive(false);
+		}
+		Transform desc = gui.popupBoostDesc.transform;
+		Child(gui.popupBoostDesc, "BoostDesc_Img_CoinsLogo", typeof(Image));
+		gui.priceBooster.transform.parent = desc;
+		GameObject icon = Child(gui.popupBoostDesc, "BoostDesc_Panel_Icon");
+		Child(icon, "Icon_Txt_Name", typeof(Text));
+		gui.boostDescImg.transform.parent = icon.transform;
+		gui.boostDescLvl.transform.parent = desc;
+		for (int i = 0; i < 4; i++) {
+			Child(gui.boostDescLvl, "Lvl" + i, typeof(Image));
+		}
+		Child(gui.boostDescLvl, "LvlLabel", typeof(Text));
+		gui.descBooster.transform.parent = desc;
+		gui.pwupBuyByDesc.transform.parent = desc;
+		gui.popupBoostDesc.SetActive(false);
 	}
 
 	static T ShopItem<T>(GameObject gui, string name) where T : Component {
