@@ -79,7 +79,7 @@ public static class Scenes {
 
 		Child(controller, "Scores", typeof(ScoresCounter), typeof(Scores), typeof(DistanceMeter));
 		Add("ObstacleTrigger", typeof(ObstacleTrigger));
-		Add("IntroAnim_Container", typeof(CanvasAnimMainMenu));
+		IntroAnimation(Add("IntroAnim_Container", typeof(Animator), typeof(CanvasAnimMainMenu)).GetComponent<CanvasAnimMainMenu>());
 		controller.GetComponent<CollisionHandler>().deathAnimation = Add("Canvas_FeedBack", typeof(GUIAnimateAlpha)).GetComponent<GUIAnimateAlpha>();
 		Add("nullTocreatePath", typeof(CreatePath), typeof(AlgorithmArrayManager), typeof(BasketPicker), typeof(DynamicPortionManager), typeof(ItemController));
 
@@ -121,6 +121,16 @@ public static class Scenes {
 		speedEffect.SetActive(false);
 		speedEffect.AddComponent<SuperSpeedEffect>().particlesSys.duration = 0.6f;
 		GameObject.Find("nullTocreatePath").GetComponent<DynamicPortionManager>().listOfDyanmicPortions = Resources.LoadAll<GameObject>("Prefabs/Dynamique").ToList();
+	}
+
+	/// The intro animator's start clips: their events hand the run over to the calibration (or the tutorial).
+	static void IntroAnimation(CanvasAnimMainMenu intro) {
+		intro.introAnimator = intro.GetComponent<Animator>();
+		foreach (string[] start in new[] { new[] { "launchStartAnim", "StartClassicCalibration" }, new[] { "launchStartAnimTuto", "StartTutoAnim" } }) {
+			AnimationClip clip = new AnimationClip { name = start[0], length = 1f };
+			clip.events = new[] { new AnimationEvent { time = 1f, functionName = start[1] } };
+			intro.introAnimator.runtimeAnimatorController.clipOnParameter[start[0]] = clip;
+		}
 	}
 
 	/// The shop's packs: five coin packs, the no-ads pack and the life packs, each with its button.

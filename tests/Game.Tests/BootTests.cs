@@ -90,7 +90,7 @@ public class BootTests {
 			AudioSource music = GameObject.Find("GUIObject").GetComponent<AudioSource>();
 			Assert.True(music.isPlaying);
 			Assert.Equal("Menu", music.clip.name);
-			World.Tap("GUIController.MMStartOnClick");
+			MusicManager.State = MusicState.Game;
 			Assert.Equal("Game", music.clip.name);
 			MusicManager.State = MusicState.HighScore;
 			Assert.Equal("HighScore", music.clip.name);

@@ -14,7 +14,7 @@ public class DeathTests {
 		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 		SmartConfigConnections.isSubscribe = 1;
 		World.Tap("GUIController.MMStartOnClick");
-		Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
 	}
 
@@ -250,7 +250,7 @@ public class DeathTests {
 		using (World w = new World()) {
 			World.Tap("GUIController.MMStartOnClick");
 			Assert.Equal(1, TutorialManager.TutorialCount);
-			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartTutoAnim");
+			Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 			Assert.True(EventGame.isCalibration);
 			Transform circuit = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
 			TutoRobotManager.robotShip.GetComponent<Renderer>().isVisible = true;
@@ -301,7 +301,7 @@ public class DeathTests {
 	public void ATutorialCrashRevivesByItselfBehindTheRobotAndASlowerTutorialStartsTheRunLower() {
 		using (World w = new World()) {
 			World.Tap("GUIController.MMStartOnClick");
-			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartTutoAnim");
+			Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
 			Transform circuit = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
 			FlyPast(circuit.Find("TutoTrigger_3"));

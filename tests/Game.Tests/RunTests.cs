@@ -14,7 +14,7 @@ public class RunTests {
 		piece = null;
 		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 		World.Tap("GUIController.MMStartOnClick");
-		Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 		Assert.True(EventGame.isCalibration);
 		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
 	}
@@ -339,7 +339,7 @@ public class RunTests {
 		using (World w = new World()) {
 			TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 			World.Tap("GUIController.MMStartOnClick");
-			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+			Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 			Dodge();
 			Assert.Equal("perfect_0_good_0", ObstacleTrigger.GetNumberOfPerfectAndGood());
 			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));

@@ -328,7 +328,7 @@ public class ShopTests {
 			World.Tap("ConsumableManager.BuyDistanceConsumableOnClick");
 			Assert.False(item.activeSelf);
 			Assert.Equal(2, CreatePath.instance.currentLevel);
-			Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+			Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 			Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
 			Assert.Equal(500, GUIController.coins);
 			// The HUD counter counts the price down a coin a frame, then the score climbs to the booster's.
@@ -359,7 +359,7 @@ public class ShopTests {
 	/// A run that ends on a wall: the revive proposal is up and its Yes finds no life gem to pay with.
 	static void DieAndAcceptTheRevive() {
 		StartRun();
-		Engine.Send(GameObject.Find("IntroAnim_Container"), "StartClassicCalibration");
+		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
 		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
 		Engine.RunFrames(50);
 		GameObject ship = GameObject.Find("Controller");
