@@ -80,7 +80,7 @@ public class ConsumableManager : MonoBehaviour {
 		//anim
 		LaunchConsoAnimation(consoDistanceLabel);
 		//decrement coins and update text label
-        ItemController.collectedCoins = ItemController.collectedCoins;
+        ItemController.collectedCoins = ItemController.collectedCoins; // refreshes the label with the coins earned in the menu since
         GUIController.coins -= consoDistanceLvlPrice[consoDistanceIndex];
 
         while (int.Parse(ItemController.Instance.CoinsCountLabel.text) != GUIController.coins) 

@@ -123,26 +123,14 @@ namespace GameServer {
 			}
 		}
 
-		// Query string fields, then the form body's (url-encoded or multipart) on top.
+		// Query string fields, then the url-encoded form body's on top.
 		static NameValueCollection Fields(HttpListenerRequest req) {
 			var f = HttpUtility.ParseQueryString(req.Url.Query);
 			if (!req.HasEntityBody) return f;
 			string body;
 			using (var r = new StreamReader(req.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
-			string type = req.ContentType ?? "";
-			if (type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase)) {
-				string boundary = "--" + type.Substring(type.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase) + 9).Trim('"');
-				foreach (string part in body.Split(boundary)) {
-					int split = part.IndexOf("\r\n\r\n");
-					if (split < 0) continue;
-					Match name = Regex.Match(part.Substring(0, split), "name=\"([^\"]*)\"");
-					if (name.Success) f[name.Groups[1].Value] = part.Substring(split + 4).TrimEnd('\r', '\n');
-				}
-			}
-			else {
-				var posted = HttpUtility.ParseQueryString(body);
-				foreach (string key in posted.AllKeys) if (key != null) f[key] = posted[key];
-			}
+			var posted = HttpUtility.ParseQueryString(body);
+			foreach (string key in posted.AllKeys) if (key != null) f[key] = posted[key];
 			return f;
 		}
 
