@@ -37,8 +37,8 @@ public class GameLoader : MonoBehaviour {
 		guiController.InitGUIObject();
 		guiController.ConfigUI();
 
+		// Billing itself starts with the Play Games sign-in (StorePlatformManager), and again when the coin shop opens.
 		store.InitStore();
-		InitBilling();
 
 		StartCoroutine(StartAfterManagers());
 
@@ -86,7 +86,7 @@ public class GameLoader : MonoBehaviour {
 		return isConnectedToInternet;
 	}
 
-	// Inventory query of the store (prices of the coin packs).
+	// Inventory query of the store (prices of the coin packs), from the coin shop.
 	public void InitBilling() {
 		store.InitStoreBilling();
 	}
