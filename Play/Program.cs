@@ -42,7 +42,9 @@ public static class Program {
 	public static void Boot(string dataPath, string serverUrl) {
 		Engine.Reset(dataPath);
 		Scenes.Register();
-		Scenes.PointServer(serverUrl);
+		// The studio's servers are replaced by the stand-in at this url (setting GAME_SERVER).
+		SmartConfigConnections.urlSmartConfProd = serverUrl;
+		SmartConfigConnections.urlBaseUserDRASAREXProd = serverUrl;
 		Application.LoadLevel(Scenes.levelBoot);
 		Engine.RunFrames(bootFrames);
 	}

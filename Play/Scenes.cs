@@ -18,12 +18,6 @@ public static class Scenes {
 		Engine.RegisterLevel(levelChooser, "LevelChooser", () => Add("LvlChanger", typeof(LvlChanger)));
 	}
 
-	/// The studio's servers are replaced by the stand-in at this url (setting GAME_SERVER).
-	public static void PointServer(string url) {
-		SmartConfigConnections.urlSmartConfProd = url;
-		SmartConfigConnections.urlBaseUserDRASAREXProd = url;
-	}
-
 	/// The end screen's daily gift popup (child 1 of child 1): title, subtitle, the five days' slots, the close button;
 	/// its animator holds one clip per day; the coin and life gem pictures.
 	static void FillDailyGift(DailyGiftManager daily) {
@@ -252,12 +246,6 @@ public static class Scenes {
 
 	/// What death, revive, end screen and tutorial rely on in the game scene.
 	static void BuildDeathAndTutorial() {
-		// the daily gift popup's animator: one clip per day
-		Animator daily = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift").transform.GetChild(1).GetChild(1).GetComponent<Animator>();
-		daily.runtimeAnimatorController.animationClips = new AnimationClip[5];
-		for (int i = 0; i < 5; i++) {
-			daily.runtimeAnimatorController.animationClips[i] = new AnimationClip { name = "Day" + (i + 1), length = 1.5f };
-		}
 		// the ship faces down the track (-z), where the tutorial robot waits at (0, 0, -150)
 		GameObject.Find("Controller").transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		// the tutorial circuit: the robot ahead of the ship, its route straight down the track, a hint trigger every 100 units, then the end

@@ -24,7 +24,7 @@ public class GUIAnimateAlpha : MonoBehaviour
 	public CanvasGroup shieldBreakGroup;
 
 	public Material tubeMaterial;
-	// Une couleur par niveau de difficulté (BasketPicker donne 1 à 7)
+	// Une couleur par niveau de difficulté (BasketPicker donne 0 à 7)
 	public Color[] tubeColors = new Color[] {
 		new Color(0.306f, 0.643f, 0.937f),
 		new Color(0.306f, 0.643f, 0.937f),
