@@ -73,7 +73,7 @@ public static class Scenes {
 
 		Child(controller, "Scores", typeof(ScoresCounter), typeof(Scores), typeof(DistanceMeter));
 		Add("ObstacleTrigger", typeof(ObstacleTrigger));
-		IntroAnimation(Add("IntroAnim_Container", typeof(Animator), typeof(CanvasAnimMainMenu)).GetComponent<CanvasAnimMainMenu>());
+		IntroAnimation(Add("IntroAnim_Container", typeof(Animator), typeof(CanvasAnimMainMenu)).GetComponent<CanvasAnimMainMenu>(), cam.GetComponent<Camera>());
 		controller.GetComponent<CollisionHandler>().deathAnimation = Add("Canvas_FeedBack", typeof(GUIAnimateAlpha)).GetComponent<GUIAnimateAlpha>();
 		Add("nullTocreatePath", typeof(CreatePath), typeof(AlgorithmArrayManager), typeof(BasketPicker), typeof(DynamicPortionManager), typeof(ItemController));
 
@@ -117,8 +117,9 @@ public static class Scenes {
 		GameObject.Find("nullTocreatePath").GetComponent<DynamicPortionManager>().listOfDyanmicPortions = Resources.LoadAll<GameObject>("Prefabs/Dynamique").ToList();
 	}
 
-	/// The intro animator's start clips: their events hand the run over to the calibration (or the tutorial).
-	static void IntroAnimation(CanvasAnimMainMenu intro) {
+	/// The intro animator's start clips: their events hand the run over to the calibration (or the tutorial), under the ship's camera.
+	static void IntroAnimation(CanvasAnimMainMenu intro, Camera shipCamera) {
+		intro.mainCam = shipCamera;
 		intro.introAnimator = intro.GetComponent<Animator>();
 		foreach (string[] start in new[] { new[] { "launchStartAnim", "StartClassicCalibration" }, new[] { "launchStartAnimTuto", "StartTutoAnim" } }) {
 			AnimationClip clip = new AnimationClip { name = start[0], length = 1f };

@@ -6,15 +6,11 @@ namespace UnityEngine {
 		public float fieldOfView { get; set; } = 60f;
 		public float farClipPlane { get; set; } = 1000f;
 
-		// The first enabled camera on an active object tagged "MainCamera", else the first enabled camera, else null.
+		// The first enabled camera on an active object tagged "MainCamera", else null.
 		public static Camera main { get {
-			Camera any = null;
-			foreach (Camera c in FindObjectsOfType<Camera>()) {
-				if (!c.enabled) continue;
-				if (c.CompareTag("MainCamera")) return c;
-				if (any == null) any = c;
-			}
-			return any;
+			foreach (Camera c in FindObjectsOfType<Camera>())
+				if (c.enabled && c.CompareTag("MainCamera")) return c;
+			return null;
 		} }
 
 		// Perspective: the screen point at depth z in front of the camera.
