@@ -113,15 +113,6 @@ public class BootTests {
 	}
 
 	[Fact]
-	public void MusicOffAtBootStaysSilent() {
-		using (World world = Saved(() => { PlayerPrefs.SetInt("IsMusicEnabled", 0); PlayerPrefs.SetInt("IsSoundEnabled", 0); })) {
-			Assert.False(GameObject.Find("GUIObject").GetComponent<AudioSource>().isPlaying);
-			Assert.DoesNotContain(GameObject.Find("GUIObject").GetComponents<AudioSource>(), s => s.isPlaying);
-			Assert.Empty(Engine.Exceptions);
-		}
-	}
-
-	[Fact]
 	public void ThreeRemindersAreScheduledInTheSavedLanguage() {
 		using (World world = Saved(() => PlayerPrefs.SetString("Language", "French"))) {
 			List<UTNotifications.ScheduledNotification> sent = UTNotifications.Manager.Instance.Scheduled;

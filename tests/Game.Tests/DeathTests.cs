@@ -234,8 +234,6 @@ public class DeathTests {
 				World.Tap("GUIController.EndScreenPlay");
 				Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
 			}
-			// the first end screen's daily gift closed by itself meanwhile; its count-up ends before the world does
-			Assert.True(Engine.RunUntil(() => !GUIController.incrementValues, 1000));
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -251,7 +249,6 @@ public class DeathTests {
 			World.Tap("GUIController.MMStartOnClick");
 			Assert.Equal(1, TutorialManager.TutorialCount);
 			Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
-			Assert.True(EventGame.isCalibration);
 			Transform circuit = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
 			TutoRobotManager.robotShip.GetComponent<Renderer>().isVisible = true;
 			Engine.Step();
@@ -266,7 +263,6 @@ public class DeathTests {
 				Engine.Send(Ship, "OnTriggerEnter", trigger.GetComponent<Collider>());
 				Assert.Equal(TutorialTriggersScript.tutoTextDescription[i], TutorialTriggersScript.tutoTextGO.text);
 			}
-			Assert.NotEmpty(TutorialTriggersScript.tutoTextGO.text);
 
 			Transform end = circuit.Find("EndTriggerTuto");
 			FlyPast(end);

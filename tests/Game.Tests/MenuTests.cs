@@ -67,6 +67,7 @@ public class MenuTests {
 			Assert.True(Gui.popupCupMainMenu.activeSelf);
 			World.Tap("GUIController.MMPopupCupOkOnClick");
 			Assert.False(Gui.popupCupMainMenu.activeSelf);
+			Gui.popupEarnCoins.SetActive(true);
 			Gui.GlobalClosePopupOnClick(Gui.popupEarnCoins);
 			Assert.False(Gui.popupEarnCoins.activeSelf);
 			Assert.Empty(Engine.Exceptions);
@@ -128,13 +129,15 @@ public class MenuTests {
 	[Fact]
 	public void BootAppliesTheSavedTogglesWithoutReportingThem() {
 		World world = null;
-		List<string> log = BootTests.Logged(() => world = BootTests.Saved(() => PlayerPrefs.SetInt("IsMusicEnabled", 0)));
+		List<string> log = BootTests.Logged(() => world = BootTests.Saved(() => { PlayerPrefs.SetInt("IsMusicEnabled", 0); PlayerPrefs.SetInt("IsSoundEnabled", 0); }));
 		using (world) {
 			Assert.DoesNotContain(log, l => l.StartsWith("GA event settings"));
 			Assert.False(Gui.musicTog.isOn);
 			Assert.True(Gui.musicPanelOff.activeSelf);
-			Assert.True(Gui.fxTog.isOn);
+			Assert.False(Gui.fxTog.isOn);
 			Assert.True(Gui.tutoTog.isOn);
+			Assert.DoesNotContain(GameObject.Find("GUIObject").GetComponents<AudioSource>(), s => s.isPlaying);
+			Assert.Empty(Engine.Exceptions);
 		}
 	}
 

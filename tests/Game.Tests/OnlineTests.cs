@@ -204,7 +204,6 @@ public class OnlineTests {
 			Assert.Equal("Cid", Cell("fbRect", 1, "Name"));
 			Assert.Empty(Engine.Exceptions);
 		}
-		FBManager.connectedToFbThisSession = false;
 	}
 
 	[Fact]
@@ -283,6 +282,5 @@ public class OnlineTests {
 			Assert.Equal(FBManager.rewardForFacebookConnect + 2 * FBManager.rewardForFacebookShare, GUIController.coins);
 			Assert.Empty(Engine.Exceptions);
 		}
-		FBManager.connectedToFbThisSession = false;
 	}
 }

@@ -15,7 +15,6 @@ public class RunTests {
 		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 		World.Tap("GUIController.MMStartOnClick");
 		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
-		Assert.True(EventGame.isCalibration);
 		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
 	}
 
@@ -194,17 +193,14 @@ public class RunTests {
 			PlayerPrefs.SetInt("CompleteGemDistance", 1);
 			StartRun();
 			PassPortions(2, 20);
-			// statics outlive the world: counts are taken from here
-			int coins = ItemController.collectedCoins, gems = ItemController.collectedGems;
-			int bonuses = ItemController._collectedShield + ItemController._collectedMagnet + ItemController._collectedMultiplier;
 			Item coin = Placed("Coin");
 			Touch(coin);
-			Assert.Equal(coins + 1, ItemController.collectedCoins);
-			Assert.Equal((GUIController.coins + coins + 1).ToString(), GameObject.Find("nullTocreatePath").GetComponent<ItemController>().CoinsCountLabel.text);
+			Assert.Equal(1, ItemController.collectedCoins);
+			Assert.Equal((GUIController.coins + 1).ToString(), GameObject.Find("nullTocreatePath").GetComponent<ItemController>().CoinsCountLabel.text);
 			Assert.True(coin.GetComponent<CoinsAnimScript>().objectCatched);
 			Touch(coin);
 			Engine.Step();
-			Assert.Equal(coins + 1, ItemController.collectedCoins);
+			Assert.Equal(1, ItemController.collectedCoins);
 			Assert.False(coin);
 
 			// the owed gem, then a bonus once the track has run past the bonus distance (2000 to 2500)
@@ -216,10 +212,10 @@ public class RunTests {
 				}
 				bonus = Object.FindObjectsOfType<Item>().FirstOrDefault(it => !it.name.StartsWith("Coin(") && !it.name.StartsWith("Gem("));
 			}
-			Assert.Equal(gems + 1, ItemController.collectedGems);
+			Assert.Equal(1, ItemController.collectedGems);
 			Assert.False(ItemController.needGem);
 			Touch(bonus);
-			Assert.Equal(bonuses + 1, ItemController._collectedShield + ItemController._collectedMagnet + ItemController._collectedMultiplier);
+			Assert.Equal(1, ItemController._collectedShield + ItemController._collectedMagnet + ItemController._collectedMultiplier);
 			Assert.True(GameLoader.guiController.boosterBoard.transform.GetChild(0).gameObject.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}

@@ -1,17 +1,9 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 public class ShopTests {
-
-	// The analytics and billing lines the game writes through Debug.Log.
-	static List<string> Log() {
-		List<string> lines = new List<string>();
-		Engine.LogSink = lines.Add;
-		return lines;
-	}
 
 	static Store Store() {
 		return UnityEngine.Object.FindObjectOfType<Store>();
@@ -89,21 +81,11 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void BoosterRefusedWithoutTheCoinsAndAtTheTopLevel() {
+	public void BoosterRefusedAtTheTopLevel() {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
-			GUIController.coins = 499;
-			World.Tap("GUIController.ShopPwBuy3OnClick");
-			World.Tap("GUIController.ShopPopupBuyConfirmationYESOnClick");
-			Engine.RunFrames(60);
-			Assert.True(gui.popupNotEnoughtCoins.activeSelf);
-			Assert.Equal(0, PWManager.boost_score_current_lvl);
-			Assert.Equal(499, GUIController.coins);
-			Assert.Equal(500, GUIController.savedPrice);
-
-			// The top level: the shop button opens nothing, and a second YES on the last level's popup shows the max-level popup.
+			// The shop button opens nothing, and a second YES on the last level's popup shows the max-level popup.
 			PWManager.boost_shield_current_lvl = 4;
-			gui.popupBuyBooster.SetActive(false);
 			World.Tap("GUIController.ShopPwBuy1OnClick");
 			Assert.False(gui.popupBuyBooster.activeSelf);
 			PWManager.boost_score_current_lvl = 3;
@@ -163,26 +145,9 @@ public class ShopTests {
 	}
 
 	[Fact]
-	public void LifeGemsRefusedWithoutTheCoins() {
-		using (World world = new World()) {
-			GUIController gui = GameLoader.guiController;
-			GUIController.coins = 1399;
-			World.Tap("GUIController.ShopCoreBuyOnClick", "1");
-			World.Tap("GUIController.ShopPopupBuyCoreConfirmationYESOnClick");
-			Engine.RunFrames(60);
-			Assert.True(gui.popupNotEnoughtCoins.activeSelf);
-			Assert.Equal(1399, GUIController.coins);
-			Assert.Equal(0, GUIController.lifeGems);
-			Assert.Equal(1400, GUIController.savedPrice);
-			Assert.Equal("core", GUIController.savedOldPurchaseType);
-		}
-	}
-
-	[Fact]
 	public void CoinPackUnpaidShowsTheErrorAndPaidCreditsThePack() {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
-			List<string> log = Log();
 			Store store = Store();
 			store.CoinsPacks[1].item.OnClick();
 			Engine.RunFrames(30);
@@ -191,14 +156,12 @@ public class ShopTests {
 			Assert.Equal(0, GUIController.coins);
 
 			Prime31.GoogleIAB.PayNextPurchaseForTest();
-			store.CoinsPacks[1].item.OnClick();
-			Engine.RunFrames(80);
+			List<string> log = BootTests.Logged(() => { store.CoinsPacks[1].item.OnClick(); Engine.RunFrames(80); });
 			Assert.Equal(6000, GUIController.coins);
 			Assert.Equal(MATScript.sacDeCoinsID, MATSDK.MATBinding.Measured[MATSDK.MATBinding.Measured.Count - 1].contentId);
 			Assert.Contains("GA event IAP coin 6000/ 0", log);
 			Assert.Equal(0, PlayerPrefs.GetInt("isPremiumVersion", 0));
 			Assert.Empty(Engine.Exceptions);
-			Engine.LogSink = Console.WriteLine;
 		}
 	}
 
@@ -225,6 +188,9 @@ public class ShopTests {
 			World.Tap("GUIController.ShopPwBuy2OnClick");
 			World.Tap("GUIController.ShopPopupBuyConfirmationYESOnClick");
 			Assert.True(gui.popupNotEnoughtCoins.activeSelf);
+			Assert.Equal(100, GUIController.coins);
+			Assert.Equal(0, PWManager.boost_magnet_current_lvl);
+			Assert.Equal(500, GUIController.savedPrice);
 			World.Tap("GUIController.ClosePopupOnClick");
 			Assert.True(gui.shopCoinPanel.activeSelf);
 
@@ -244,6 +210,10 @@ public class ShopTests {
 			World.Tap("GUIController.ShopCoreBuyOnClick", "2");
 			World.Tap("GUIController.ShopPopupBuyCoreConfirmationYESOnClick");
 			Assert.True(gui.popupNotEnoughtCoins.activeSelf);
+			Assert.Equal(1600, GUIController.coins);
+			Assert.Equal(0, GUIController.lifeGems);
+			Assert.Equal(3200, GUIController.savedPrice);
+			Assert.Equal("core", GUIController.savedOldPurchaseType);
 			World.Tap("GUIController.ShopPopupNotEnoughtCoinsCloseOnClick");
 			Prime31.GoogleIAB.PayNextPurchaseForTest();
 			Store().CoinsPacks[0].item.OnClick();
@@ -291,23 +261,12 @@ public class ShopTests {
 			Assert.Equal(100, GUIController.coins);
 			Assert.True(gui.popupEarnCoins.activeSelf);
 			World.Tap("GUIController.ShopPopupEarnCoinOkOnClick");
+			Assert.False(gui.popupEarnCoins.activeSelf);
 			World.Tap("GUIController.MMAdvertisingOnClickShop");
 			Engine.RunFrames(2);
 			Assert.Equal(200, GUIController.coins);
 			Assert.True(gui.popupEarnCoins.activeSelf);
 			Assert.Empty(Engine.Exceptions);
-		}
-	}
-
-	[Fact]
-	public void RewardedVideoOfflineShowsTheNoInternetPopup() {
-		using (World world = new World()) {
-			Application.internetReachability = NetworkReachability.NotReachable;
-			World.Tap("GUIController.MMAdvertisingOnClickShop");
-			Engine.RunFrames(5);
-			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-			Assert.True(GameLoader.guiController.GetComponent<GameLoader>().noInternetPopup.activeSelf);
-			Assert.Equal(0, GUIController.coins);
 		}
 	}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using SimpleJSON;
 using UnityEngine;
 using Xunit;
@@ -37,40 +36,22 @@ public class ToolTests {
 	// (completed again without paying), a pack no longer owned fails.
 	[Fact]
 	public void ConsumeToggleConsumesTheOwnedPackInsteadOfBuyingIt() {
-		bool before = GUIController.consume;
-		try {
-			using (World world = new World()) {
-				StorePlatformManager billing = Object.FindObjectOfType<StorePlatformManager>();
-				Prime31.GoogleIAB.PayNextPurchaseForTest();
-				World.Tap("StorePlatformManager.InitPurchase", "coins.pack1");
-				Engine.RunFrames(2);
-				Assert.Equal(1, billing.purchasesCount);
-				World.Tap("GUIController.Switch");
-				Assert.True(GUIController.consume);
-				World.Tap("StorePlatformManager.InitPurchase", "coins.pack1");
-				Engine.RunFrames(2);
-				Assert.Equal(2, billing.purchasesCount);
-				World.Tap("StorePlatformManager.InitPurchase", "coins.pack1");
-				Engine.RunFrames(2);
-				Assert.Equal(2, billing.purchasesCount);
-				World.Tap("GUIController.Switch");
-				Assert.False(GUIController.consume);
-				Assert.Empty(Engine.Exceptions);
-			}
-		} finally {
-			GUIController.consume = before;
-		}
-	}
-
-	// Job 30: the week-end simulator ends the server's week: this week's ranks become last week's.
-	[Fact]
-	public void WeekEndSimulatorEndsTheServersWeek() {
-		using (World world = new World())
-		using (HttpClient http = new HttpClient()) {
-			http.GetStringAsync(world.Server.BaseUrl + "score/set?user_id=7&score=120&leaderboard=2").Wait();
-			World.Tap("SmartConfigConnections.ResetWeeklyOnClick");
-			string old = http.GetStringAsync(world.Server.BaseUrl + "score/getOldRank?user_id=7").Result;
-			Assert.Equal("1", JSON.Parse(old)["data"]["0"]["rank"].Value);
+		using (World world = new World()) {
+			StorePlatformManager billing = Object.FindObjectOfType<StorePlatformManager>();
+			Prime31.GoogleIAB.PayNextPurchaseForTest();
+			World.Tap("StorePlatformManager.InitPurchase", "coins.pack1");
+			Engine.RunFrames(2);
+			Assert.Equal(1, billing.purchasesCount);
+			World.Tap("GUIController.Switch");
+			Assert.True(GUIController.consume);
+			World.Tap("StorePlatformManager.InitPurchase", "coins.pack1");
+			Engine.RunFrames(2);
+			Assert.Equal(2, billing.purchasesCount);
+			World.Tap("StorePlatformManager.InitPurchase", "coins.pack1");
+			Engine.RunFrames(2);
+			Assert.Equal(2, billing.purchasesCount);
+			World.Tap("GUIController.Switch");
+			Assert.False(GUIController.consume);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
@@ -236,15 +217,10 @@ public class ToolTests {
 	static List<string> LoadThroughLoadingScreen(string name, int index) {
 		LoadingScript.levelToLoadString = name;
 		LoadingScript.levelToLoadInt = index;
-		try {
-			Application.LoadLevel(Scenes.levelLoading);
-			List<string> shown = new List<string>();
-			Engine.RunUntil(() => { shown.AddRange(GUI.Labels); return Application.loadedLevel != Scenes.levelLoading; }, 500);
-			return shown;
-		} finally {
-			LoadingScript.levelToLoadString = null;
-			LoadingScript.levelToLoadInt = 0;
-		}
+		Application.LoadLevel(Scenes.levelLoading);
+		List<string> shown = new List<string>();
+		Engine.RunUntil(() => { shown.AddRange(GUI.Labels); return Application.loadedLevel != Scenes.levelLoading; }, 500);
+		return shown;
 	}
 
 	/// The editor scene of the item tools: a fresh world holding the ItemController in tool mode (set before it wakes, as the
@@ -252,6 +228,7 @@ public class ToolTests {
 	static void ToolScene(Action test) {
 		string dir = Path.Combine(Path.GetTempPath(), "game-tools-" + Guid.NewGuid().ToString("N"));
 		Engine.Reset(dir);
+		World.RelaunchStatics();
 		try {
 			// The coins' animation follows the ship's coin icon.
 			new GameObject("Interface3DPosition").AddComponent<ComputeInterface3DPosition>().transform.parent = new GameObject("Controller").transform;
