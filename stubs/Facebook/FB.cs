@@ -31,14 +31,6 @@ public static class FB {
 		});
 	}
 
-	public static void LogOut() {
-		AccessToken.CurrentAccessToken = null;
-	}
-
-	public static void ShareLink(Uri contentURL, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null) {
-		Shared(callback);
-	}
-
 	public static void FeedShare(string toId = "", Uri link = null, string linkName = "", string linkCaption = "", string linkDescription = "", Uri picture = null, string mediaSource = "", FacebookDelegate<IShareResult> callback = null) {
 		Shared(callback);
 	}

@@ -1,26 +1,19 @@
-// Stand-in for the MAT (Mobile App Tracking) SDK binding (not here): records the settings, sessions and events it is given; sends nothing.
+// Stand-in for the MAT (Mobile App Tracking) SDK binding (not here): records the package name, sessions and events it is given; sends nothing.
 using System.Collections.Generic;
 
 namespace MATSDK {
 	public static class MATBinding {
-		public static string AdvertiserId;
-		public static string ConversionKey;
 		public static string PackageName;
-		public static bool DebugMode;
-		public static bool AllowDuplicates;
 		// Every measure in order: a session is recorded as the event "session", a named event as a MATEvent of that name.
 		public static readonly List<MATEvent> Measured = new List<MATEvent>();
 
 		// Test hook: forget everything recorded.
 		public static void ResetForTest() {
-			AdvertiserId = ConversionKey = PackageName = null;
-			DebugMode = AllowDuplicates = false;
+			PackageName = null;
 			Measured.Clear();
 		}
 
 		public static void Init(string advertiserId, string conversionKey) {
-			AdvertiserId = advertiserId;
-			ConversionKey = conversionKey;
 		}
 
 		public static void SetPackageName(string packageName) {
@@ -28,11 +21,9 @@ namespace MATSDK {
 		}
 
 		public static void SetDebugMode(bool debugMode) {
-			DebugMode = debugMode;
 		}
 
 		public static void SetAllowDuplicates(bool allowDuplicates) {
-			AllowDuplicates = allowDuplicates;
 		}
 
 		public static void MeasureSession() {

@@ -15,10 +15,6 @@ namespace SimpleJSON {
 			data = aData.ToString(CultureInfo.InvariantCulture);
 		}
 
-		public JSONData(int aData) {
-			data = aData.ToString(CultureInfo.InvariantCulture);
-		}
-
 		internal JSONData(string rawLiteral, bool quoted) {
 			data = rawLiteral;
 			this.quoted = quoted;

@@ -27,17 +27,13 @@ namespace UTNotifications {
 		public event OnNotificationsReceivedHandler OnNotificationsReceived;
 		public event OnSendRegistrationIdHandler OnSendRegistrationId;
 
-		public bool Initialized { get; private set; }
-		public bool NotificationsEnabled { get; private set; } = true;
 		public readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
 
 		public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false) {
-			Initialized = true;
 			return true;
 		}
 
 		public void SetNotificationsEnabled(bool enabled) {
-			NotificationsEnabled = enabled;
 		}
 
 		public void CancelAllNotifications() {

@@ -1,7 +1,4 @@
-// Stand-in for the Unity engine (not rebuilt): SceneManager (the scripts only import the namespace; loads go through Application).
+// Stand-in for the Unity engine (not rebuilt): UnityEngine.SceneManagement namespace (imported by the tutorial scripts; nothing in it is used).
 namespace UnityEngine.SceneManagement {
-	public static class SceneManager {
-		public static void LoadScene(int sceneBuildIndex) => Application.LoadLevel(sceneBuildIndex);
-		public static void LoadScene(string sceneName) => Application.LoadLevel(sceneName);
-	}
+	static class NamespaceHolder { }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine {
 
 		// Done at the end of the current frame (at once between frames).
 		public static void LoadLevel(int index) => Load(index, index.ToString());
-		public static void LoadLevel(string name) => Load(Engine.LevelIndex(name), name);
 		static void Load(int index, string what) {
 			if (!Engine.HasLevel(index, what)) return;
 			if (Engine.inStep) Engine.pendingLoad = () => Engine.LoadNow(index, false);
@@ -38,7 +37,6 @@ namespace UnityEngine {
 		public static AsyncOperation LoadLevelAsync(int index) => Async(index, index.ToString(), false);
 		public static AsyncOperation LoadLevelAsync(string name) => Async(Engine.LevelIndex(name), name, false);
 		public static AsyncOperation LoadLevelAdditiveAsync(int index) => Async(index, index.ToString(), true);
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) => Async(Engine.LevelIndex(name), name, true);
 		static AsyncOperation Async(int index, string what, bool additive) {
 			if (!Engine.HasLevel(index, what)) return null;
 			var op = new AsyncOperation { frame = Engine.FrameCount, activate = () => Engine.LoadNow(index, additive) };

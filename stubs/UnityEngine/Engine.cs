@@ -196,12 +196,8 @@ namespace UnityEngine {
 		internal static double now, real;
 		public static float time => (float)now;
 		public static float deltaTime { get; private set; } = 0.02f;
-		public static float unscaledDeltaTime => Engine.FixedStep;
-		public static float fixedDeltaTime { get => Engine.FixedStep; set => Engine.FixedStep = value; }
 		public static float realtimeSinceStartup => (float)real;
-		public static float unscaledTime => (float)real;
 		public static float timeScale { get; set; } = 1f;
-		public static int frameCount => Engine.FrameCount;
 		internal static void Advance() { deltaTime = Engine.FixedStep * timeScale; now += deltaTime; real += Engine.FixedStep; }
 		internal static void Reset() { now = real = 0; timeScale = 1f; deltaTime = Engine.FixedStep; }
 	}

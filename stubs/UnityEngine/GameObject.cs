@@ -89,17 +89,11 @@ namespace UnityEngine {
 			Collect(typeof(T), includeInactive, list, false);
 			return list.OfType<T>().ToArray();
 		}
-		public T GetComponentInParent<T>() {
-			for (Transform t = tr; t != null; t = t.parentT) if (t.go.activeInHierarchy && t.go.comps.OfType<T>().Any()) return t.go.comps.OfType<T>().First();
-			return default;
-		}
 		internal void Collect(Type t, bool inactive, List<Component> into, bool first) {
 			if (!inactive && !Chain) return;
 			foreach (Component c in comps) if (t.IsInstanceOfType(c)) { into.Add(c); if (first) return; }
 			foreach (Transform ch in tr.children) { ch.go.Collect(t, inactive, into, first); if (first && into.Count > 0) return; }
 		}
-
-		public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value);
 
 		// Active objects only. "a/b/c" is a path (a leading '/' anchors it at a root). A path naming no object at all
 		// creates blank placeholder objects along it.
@@ -138,7 +132,6 @@ namespace UnityEngine {
 		}
 
 		public static GameObject FindWithTag(string tag) => all.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => all.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 	}
 
@@ -149,14 +142,11 @@ namespace UnityEngine {
 		public string tag { get => go.tag; set => go.tag = value; }
 		public bool CompareTag(string tag) => go.tag == tag;
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null) => Engine.Send(go, methodName, value);
 	}
 
 	public class Behaviour : Component {
@@ -172,7 +162,6 @@ namespace UnityEngine {
 				else if (!value && mb.on) { mb.on = false; Engine.Call(mb, "OnDisable"); }
 			}
 		}
-		public bool isActiveAndEnabled => en && go != null && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour {

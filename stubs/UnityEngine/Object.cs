@@ -28,12 +28,9 @@ namespace UnityEngine {
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !Dead(o);
 
-		public static Object Instantiate(Object original) => Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, null, parent);
+		public static Object Instantiate(Object original) => Clone(original, null, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
 		// Removed at the end of the frame (t seconds of game time later with a delay).
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -58,7 +55,7 @@ namespace UnityEngine {
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 
 		// Deep copy of the object tree with its components' serialized fields; references inside the tree point to the copies.
-		static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent) {
+		static Object Clone(Object original, Vector3? pos, Quaternion? rot) {
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.go;
 			if (src == null) {
@@ -70,7 +67,6 @@ namespace UnityEngine {
 			GameObject root = CloneTree(src, map);
 			root.name = src.name + "(Clone)";
 			foreach (var pair in map.Where(p => p.Key is Component).ToArray()) Cloner.CopyFields((Component)pair.Key, (Component)pair.Value, map);
-			if (parent) root.tr.Attach(parent);
 			root.outOfScene = false;
 			if (pos.HasValue) root.tr.position = pos.Value;
 			if (rot.HasValue) root.tr.rotation = rot.Value;

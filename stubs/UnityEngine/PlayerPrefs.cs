@@ -36,14 +36,12 @@ namespace UnityEngine {
 		public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => S.ints.TryGetValue(key, out int v) ? v : defaultValue;
-		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => S.floats.TryGetValue(key, out float v) ? v : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => S.strings.TryGetValue(key, out string v) ? v : defaultValue;
 		public static void SetInt(string key, int value) { Remove(key); S.ints[key] = value; Changed(); }
 		public static void SetFloat(string key, float value) { Remove(key); S.floats[key] = value; Changed(); }
 		public static void SetString(string key, string value) { Remove(key); S.strings[key] = value ?? ""; Changed(); }
-		public static void DeleteKey(string key) { Remove(key); Changed(); }
 		static void Remove(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
 		public static void DeleteAll() { store = new Store(); Changed(); }
 	}

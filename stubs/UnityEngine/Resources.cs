@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 
 namespace UnityEngine {
 	// path = the file's path under ResourcesRoot without extension. .prefab: a placeholder prefab (see Prefab); .anim, images, sounds,
@@ -128,7 +127,6 @@ namespace UnityEngine {
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { this.text = text ?? ""; }
 		public string text { get; }
-		public byte[] bytes => Encoding.UTF8.GetBytes(text);
 		public override string ToString() => text;
 	}
 }

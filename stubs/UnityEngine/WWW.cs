@@ -14,7 +14,6 @@ namespace UnityEngine {
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		readonly Task task;
 		byte[] data = new byte[0];
-		string failure;
 		bool done;
 
 		public WWW(string url) : this(url, (HttpContent)null) { }
@@ -30,19 +29,15 @@ namespace UnityEngine {
 				using (HttpResponseMessage r = content == null ? await http.GetAsync(url, cancel.Token).ConfigureAwait(false)
 						: await http.PostAsync(url, content, cancel.Token).ConfigureAwait(false)) {
 					data = await r.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					if (!r.IsSuccessStatusCode) failure = (int)r.StatusCode + " " + r.ReasonPhrase;
 				}
-			} catch (Exception e) { data = new byte[0]; failure = e.Message; }
+			} catch (Exception) { data = new byte[0]; }
 		}
 
 		// A failed request (refused, unknown host, timeout) is done with no bytes and text "".
 		public string url { get; }
 		public bool isDone => done;
-		public float progress => done ? 1f : 0f;
-		public byte[] bytes => done ? data : new byte[0];
 		public string text => done ? Encoding.UTF8.GetString(data) : "";
 		public int bytesDownloaded => done ? data.Length : 0;
-		public string error => done ? failure : null;
 		public void Dispose() { cancel.Cancel(); }
 
 		// Waits (wall clock, 15 s at most in all) for the requests started before this frame.
@@ -59,6 +54,5 @@ namespace UnityEngine {
 	public class WWWForm {
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 		public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 	}
 }
