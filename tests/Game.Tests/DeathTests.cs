@@ -9,13 +9,10 @@ public class DeathTests {
 	static int Score { get { return GameObject.Find("Scores").GetComponent<ScoresCounter>().ReturnMainScore(); } }
 	static string Label(GameObject go) { return go.GetComponent<Text>().text; }
 
-	/// The normal path for a player with an account: start tap, the start animation's event, the calibration countdown.
+	/// The normal path for a player with an account.
 	static void StartRun() {
-		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 		SmartConfigConnections.isSubscribe = 1;
-		World.Tap("GUIController.MMStartOnClick");
-		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
-		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+		World.StartRun();
 	}
 
 	/// The ship touches a wall of the newest portion; the contact normal makes that angle with the ship's forward.

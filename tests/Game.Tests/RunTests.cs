@@ -9,13 +9,10 @@ public class RunTests {
 	static Collider ShipCollider { get { return Ship.GetComponent<Collider>(); } }
 	static ScoresCounter Counter { get { return GameObject.Find("Scores").GetComponent<ScoresCounter>(); } }
 
-	/// The normal path (tutorial played): start tap, the start animation's event, then the calibration countdown.
+	/// A normal run, with no piece of an earlier world remembered.
 	static void StartRun() {
 		piece = null;
-		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
-		World.Tap("GUIController.MMStartOnClick");
-		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
-		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+		World.StartRun();
 	}
 
 	[Fact]
@@ -49,8 +46,7 @@ public class RunTests {
 		using (World w = new World()) {
 			StartRun();
 			Engine.RunFrames(100);
-			GameObject wall = new GameObject("wall", typeof(BoxCollider));
-			Engine.Send(Ship, "OnCollisionEnter", new Collision(wall.GetComponent<Collider>(), new ContactPoint { otherCollider = wall.GetComponent<Collider>(), normal = Ship.transform.forward }));
+			World.FrontHit();
 			Assert.True(Engine.RunUntil(() => GUIController.revivePopup.activeInHierarchy, 200));
 			World.Tap("GUIController.HUDReviveNoOnClickBtn");
 
@@ -289,11 +285,6 @@ public class RunTests {
 		Engine.Step();
 	}
 
-	static void FrontHit() {
-		Collider wall = new GameObject("wall", typeof(BoxCollider)).GetComponent<Collider>();
-		Engine.Send(Ship, "OnCollisionEnter", new Collision(wall, new ContactPoint { otherCollider = wall, normal = Ship.transform.forward }));
-	}
-
 	[Fact]
 	public void DistanceMakesTheScoreDodgesRaiseTheMultiplierAndDeathSavesTheScores() {
 		using (World w = new World()) {
@@ -311,7 +302,7 @@ public class RunTests {
 			Engine.RunFrames(50);
 			Assert.InRange(Counter.ReturnMainScore() - score, 2 * (DistanceMeter.distance - distance) - 50, 2 * (DistanceMeter.distance - distance) + 50);
 
-			FrontHit();
+			World.FrontHit();
 			Engine.Step();
 			score = Counter.ReturnMainScore();
 			Assert.True(score > 0);
@@ -359,7 +350,7 @@ public class RunTests {
 
 	/// Front hit, the player declines the revive and plays again from the end screen.
 	static void DieAndReplay() {
-		FrontHit();
+		World.FrontHit();
 		Assert.True(Engine.RunUntil(() => GUIController.revivePopup.activeInHierarchy, 200));
 		World.Tap("GUIController.HUDReviveNoOnClickBtn");
 		World.Tap("GUIController.EndScreenPlay");

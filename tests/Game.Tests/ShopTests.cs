@@ -270,7 +270,7 @@ public class ShopTests {
 		}
 	}
 
-	static void StartRun() {
+	static void StartTap() {
 		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
 		World.Tap("GUIController.MMStartOnClick");
 	}
@@ -279,7 +279,7 @@ public class ShopTests {
 	public void StartBoosterOfferedAtRunStartSpendsItsPriceAndRaisesTheScore() {
 		using (World world = new World()) {
 			GUIController.coins = 1500;
-			StartRun();
+			StartTap();
 			GameObject item = ConsumableManager.instance.distanceItem;
 			Assert.True(item.activeSelf);
 			Assert.Equal("Head start", item.GetComponentsInChildren<Text>()[0].text);
@@ -302,12 +302,12 @@ public class ShopTests {
 	public void StartBoosterNotOfferedBelowItsPriceAndHiddenAfterTheIntro() {
 		using (World world = new World()) {
 			GUIController.coins = 999;
-			StartRun();
+			StartTap();
 			Assert.False(ConsumableManager.instance.distanceItem.activeSelf);
 		}
 		using (World world = new World()) {
 			GUIController.coins = 1000;
-			StartRun();
+			StartTap();
 			Assert.True(ConsumableManager.instance.distanceItem.activeSelf);
 			Engine.RunFrames(160);
 			Assert.False(ConsumableManager.instance.distanceItem.activeSelf);
@@ -317,13 +317,9 @@ public class ShopTests {
 
 	/// A run that ends on a wall: the revive proposal is up and its Yes finds no life gem to pay with.
 	static void DieAndAcceptTheRevive() {
-		StartRun();
-		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
-		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+		World.StartRun();
 		Engine.RunFrames(50);
-		GameObject ship = GameObject.Find("Controller");
-		Collider wall = new GameObject("wall", typeof(BoxCollider)).GetComponent<Collider>();
-		Engine.Send(ship, "OnCollisionEnter", new Collision(wall, new ContactPoint { otherCollider = wall, normal = ship.transform.forward }));
+		World.FrontHit();
 		Assert.True(Engine.RunUntil(() => GUIController.revivePopup.activeInHierarchy, 200));
 		World.Tap("GUIController.HUDReviveYesOnClick");
 		Assert.True(GameLoader.guiController.endScreen_ShopPanel.activeSelf);

@@ -60,6 +60,21 @@ public sealed class World : IDisposable {
 		Program.Boot(DataPath, serverUrl);
 	}
 
+	/// A run on the normal path (tutorial played): the start tap, the start animation's event, the calibration countdown.
+	public static void StartRun() {
+		TutorialManager.SetTutoPlayerprefs(TutorialManager.tutoPlayedStringValue);
+		Tap("GUIController.MMStartOnClick");
+		Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
+		Assert.True(Engine.RunUntil(() => EventGame.isGame, 400));
+	}
+
+	/// A wall met head on by the ship.
+	public static void FrontHit() {
+		GameObject ship = GameObject.Find("Controller");
+		Collider wall = new GameObject("wall", typeof(BoxCollider)).GetComponent<Collider>();
+		Engine.Send(ship, "OnCollisionEnter", new Collision(wall, new ContactPoint { otherCollider = wall, normal = ship.transform.forward }));
+	}
+
 	public static string Text(string path) {
 		return Program.Show(path);
 	}
