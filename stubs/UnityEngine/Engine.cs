@@ -107,6 +107,9 @@ namespace UnityEngine {
 			return condition();
 		}
 
+		// The scene's objects, inactive ones too (the host looks objects up without creating any).
+		public static GameObject[] SceneObjects() => GameObject.all.Where(g => !g.destroyed && g.InScene).ToArray();
+
 		public static void Pause(bool paused) { foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.on && !mb.destroyed) Call(mb, "OnApplicationPause", paused); }
 
 		// An engine message by name to the enabled scripts on target (private methods too; the argument is dropped for a method without parameter).

@@ -1,9 +1,9 @@
-// Stand-in for the Unity engine (not rebuilt): immediate-mode GUI, GUILayout, GUIStyle, TextAnchor, Gizmos (draw nothing; labels drawn and a clicked button are kept).
+// Stand-in for the Unity engine (not rebuilt): immediate-mode GUI, GUILayout, GUIStyle, TextAnchor, Gizmos (draw nothing; labels and buttons drawn and a clicked button are kept).
 using System.Collections.Generic;
 
 namespace UnityEngine {
 	public static class GUI {
-		// The labels the last frame's OnGUI drew (the screen, since nothing renders).
+		// The labels and button captions the last frame's OnGUI drew (the screen, since nothing renders).
 		public static readonly List<string> Labels = new List<string>();
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void Label(Rect position, string text, GUIStyle style) { Labels.Add(text); }
@@ -12,7 +12,7 @@ namespace UnityEngine {
 	public static class GUILayout {
 		// The button the player clicks during the next frame's OnGUI (set by a test or the host).
 		public static string Click { get; set; }
-		public static bool Button(string text, params GUILayoutOption[] options) => text == Click;
+		public static bool Button(string text, params GUILayoutOption[] options) { GUI.Labels.Add(text); return text == Click; }
 	}
 
 	public sealed class GUILayoutOption { }
