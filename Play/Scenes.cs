@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Scenes {
 
-	public const int levelBoot = 0, levelGame = 1, levelLoading = 2, levelCredits = 3, levelChooser = 4;
+	public const int levelBoot = 0, levelGame = 1, levelLoading = 2, levelCredits = 3, levelChooser = 4, levelTools = 5;
 
 	public static void Register() {
 		Engine.RegisterLevel(levelBoot, "StartVideo", BuildBoot);
@@ -16,14 +16,17 @@ public static class Scenes {
 		Engine.RegisterLevel(levelLoading, "Loading", () => Add("Loading", typeof(LoadingScript)));
 		Engine.RegisterLevel(levelCredits, "Credits", () => Add("Credits"));
 		Engine.RegisterLevel(levelChooser, "LevelChooser", () => Add("LvlChanger", typeof(LvlChanger)));
+		Engine.RegisterLevel(levelTools, "Tools", BuildTools);
 	}
 
-	/// The end screen's daily gift popup (child 1 of child 1): title, subtitle, the five days' slots, the close button;
-	/// its animator holds one clip per day; the coin and life gem pictures.
+	/// The end screen's daily gift popup (child 1 of child 1): title (the day is appended), subtitle (the reward replaces {value}),
+	/// the five days' slots, the close button; its animator holds one clip per day; the coin and life gem pictures.
 	static void FillDailyGift(DailyGiftManager daily) {
 		daily.dailyGiftImg = new List<Sprite> { new Sprite { name = "Coins" }, new Sprite { name = "LifeGems" } };
 		Transform popup = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift").transform.GetChild(1).GetChild(1);
 		popup.GetChild(7);
+		popup.GetChild(0).GetChild(0).GetComponent<Text>().text = "Day";
+		popup.GetChild(1).GetComponent<Text>().text = "You win {value}!";
 		AnimationClip[] clips = new AnimationClip[5];
 		for (int i = 0; i < clips.Length; i++) {
 			clips[i] = new AnimationClip { name = "Day" + (i + 1), length = 1.5f };
@@ -31,11 +34,13 @@ public static class Scenes {
 		popup.GetComponent<Animator>().runtimeAnimatorController.animationClips = clips;
 	}
 
-	/// The online popups, hidden until opened; the Facebook share popup's comment field (child 2 of the panel) is the player's input.
+	/// The online popups, hidden until opened; the Facebook share popup's comment field (child 2 of the panel) is the player's input;
+	/// the weekly reward popup's text holds the {value} the reward replaces.
 	static void FillOnlinePopups(GUIController gc) {
 		gc.popupFBShare.transform.GetChild(1).GetChild(2).gameObject.AddComponent<InputField>();
 		gc.popupFBShare.SetActive(false);
 		gc.popupFBShareConfirm.SetActive(false);
+		gc.popupWeeklyReward.transform.GetChild(1).GetChild(0).GetChild(3).GetChild(0).GetComponent<Text>().text = "You win {value}!";
 		gc.popupWeeklyReward.SetActive(false);
 	}
 
@@ -54,7 +59,9 @@ public static class Scenes {
 	}
 
 	static void BuildBoot() {
-		Add("IntroDecor").tag = "IntroDecor";
+		GameObject decor = Add("IntroDecor");
+		decor.tag = "IntroDecor";
+		Child(decor, "IntroCam", typeof(Camera));
 		Add("StartVideo", typeof(StartVideo));
 	}
 
@@ -93,6 +100,7 @@ public static class Scenes {
 		FillEndShop(gui);
 		FillConsumable(gui);
 		FillShopPopups(gui.GetComponent<GUIController>());
+		FillLinks(gui);
 		foreach (string booster in new[] { "Shield_/Shield_Btn_ShieldUpgradeBtn_/ShieldUpgradeBtn_Panel_ShieldLvl_", "Magnet_/Magnet_Btn_MagnetUpgradeBtn_/MagnetUpgradeBtn_Panel_MagnetLvl_", "Multi_/Multi_Btn_MultiUpgradeBtn_/MultiUpgradeBtnUpgradeBtn_Panel_MultiLvl_" }) {
 			GameObject levels = GameObject.Find(boosterList + booster);
 			for (int i = 0; i < 5; i++) {
@@ -110,6 +118,8 @@ public static class Scenes {
 		Add("BugTracker", typeof(BugTracker));
 		GameObject.Find("Controller").AddComponent<BoxCollider>();
 		GameObject.Find("Controller").AddComponent<Shield>();
+		// The dodge gauge's trigger, met by the portions' obstacles.
+		GameObject.Find("ObstacleTrigger").AddComponent<BoxCollider>().isTrigger = true;
 		// The start speed effect: EventGame.StartGame switches it on, it switches itself off.
 		GameObject speedEffect = GameObject.Find("GUIObject").GetComponent<EventGame>().simpleSpeedPrefab;
 		speedEffect.SetActive(false);
@@ -128,7 +138,7 @@ public static class Scenes {
 		}
 	}
 
-	/// The shop's packs: five coin packs, the no-ads pack and the life packs, each with its button.
+	/// The shop's packs: five coin packs, the no-ads pack and as many life packs as the shipped config lists, each with its button.
 	static void FillShop(GameObject gui) {
 		Store store = gui.GetComponent<Store>();
 		store.CoinsPacks = new List<Store.Pack>();
@@ -138,7 +148,8 @@ public static class Scenes {
 		store.adItems = new List<Store.Pack> { new Store.Pack { name = "premium", type = "ad", ID = "noads.premium", item = ShopItem<StoreItem>(gui, "NoAdsPack") } };
 		CoreManager core = gui.GetComponent<CoreManager>();
 		core.coreShop = new List<CoreManager.CorePacks>();
-		for (int i = 0; i < 3; i++) {
+		int lifePacks = SimpleJSON.JSON.Parse(Resources.Load<TextAsset>("Plugins/StreamLanguage/conf_base").text)["data"]["CoreCount"].Count;
+		for (int i = 0; i < lifePacks; i++) {
 			core.coreShop.Add(new CoreManager.CorePacks { id = i, item = ShopItem<CoreItem>(gui, "CorePack" + i) });
 		}
 	}
@@ -218,10 +229,11 @@ public static class Scenes {
 		conso.distanceItem.SetActive(false);
 	}
 
-	/// The shop's popups start hidden; the booster description popup holds its coin logo, price, icon with the booster's name,
+	/// The shop's and the menu's popups start hidden; the booster description popup holds its coin logo, price, icon with the booster's name,
 	/// level rack, description and buy button (child 5).
 	static void FillShopPopups(GUIController gui) {
-		foreach (GameObject popup in new[] { gui.popupBilling, gui.errorBillingPopup, gui.boostLvlMaxPopup, gui.popupBuyCore, gui.popupEarnCoins, gui.popupRestorePurchase }) {
+		foreach (GameObject popup in new[] { gui.popupBilling, gui.errorBillingPopup, gui.boostLvlMaxPopup, gui.popupBuyCore, gui.popupEarnCoins, gui.popupRestorePurchase,
+			gui.popupErrorBilling, gui.noInternetPopupKredit, gui.popupAdvertising, gui.popupNoMoreAds, gui.popupCupMainMenu, gui.popUpCupAward, gui.popupSugestRatting }) {
 			popup.SetActive(false);
 		}
 		Transform desc = gui.popupBoostDesc.transform;
@@ -238,6 +250,46 @@ public static class Scenes {
 		gui.descBooster.transform.parent = desc;
 		gui.pwupBuyByDesc.transform.parent = desc;
 		gui.popupBoostDesc.SetActive(false);
+	}
+
+	/// The objects the scene linked: the intro's canvases and cameras (the intro decor's, the ship's menu camera), the HUD,
+	/// the tutorial's hint panel, one credits canvas for both scripts, the menu buttons' images and labels (named after the
+	/// keys SelectMenu highlights); DebugMod with the debug texts it shows.
+	static void FillLinks(GameObject gui) {
+		GUIController gc = gui.GetComponent<GUIController>();
+		JsonReader jr = gui.GetComponent<JsonReader>();
+		CanvasAnimMainMenu intro = GameObject.Find("IntroAnim_Container").GetComponent<CanvasAnimMainMenu>();
+		intro.canvasMainMenu = jr.canvasMainMenu.AddComponent<Canvas>();
+		intro.canvasHUD = jr.canvasHud.AddComponent<Canvas>();
+		intro.introCam = GameObject.Find("IntroDecor/IntroCam").GetComponent<Camera>();
+		intro.shipCam = Child(GameObject.Find("Controller"), "ShipCam", typeof(Camera)).GetComponent<Camera>();
+		gc.canvasHUD = jr.canvasHud;
+		gc.popUpTuto = GameObject.Find("Canvas_Popup_Tuto_/Tuto_Panel_PopupTuto_");
+		gc.canvasCredits = jr.canvasCredits = Add("Canvas_Credits_");
+		string[] keys = { "home", "lb", "shop", "options" };
+		gc.mmBtnImg = keys.Select(key => GameObject.Find("Canvas_MainMenu_/MainMenu_Panel_menu_/menu_Panel_btnMenu_/btnMenu_btn_" + key + "_").AddComponent<Image>()).ToArray();
+		gc.mmBtnTxt = gc.mmBtnImg.Select((img, i) => Child(img.gameObject, keys[i] + "_Txt_Label", typeof(Text)).GetComponent<Text>()).ToArray();
+		DebugMod debug = Add("DebugMod", typeof(DebugMod)).GetComponent<DebugMod>();
+		debug.debugObject = new List<GameObject> { gc.debugBlaaaaaaaaa.gameObject, gc.debugDeux.gameObject, gc.debugFrameRate.gameObject };
+		debug.debugObject.ForEach(o => o.SetActive(false));
+	}
+
+	/// The tool level: AnimatorFeedBack over its feedback canvas (the death and electric side overlays, hidden), and the item
+	/// tools: the ItemController in tool mode with its gizmos, initialised as the tool does, and a portion carrying the pattern tool.
+	static void BuildTools() {
+		AnimatorFeedBack feedback = Add("Canvas_FeedBack", typeof(Canvas), typeof(AnimatorFeedBack)).GetComponent<AnimatorFeedBack>();
+		foreach (GameObject overlay in new[] { feedback.deathCanvasImg, feedback.electricSideLeftCanvasImg, feedback.electricSideRightCanvasImg }) {
+			overlay.AddComponent<Image>();
+			overlay.SetActive(false);
+		}
+		// The coins' animation follows the ship's coin icon.
+		Child(Add("Controller"), "Interface3DPosition", typeof(ComputeInterface3DPosition));
+		ItemController tool = Add("ItemController", typeof(ItemController), typeof(ItemEditorGizmos)).GetComponent<ItemController>();
+		tool.toolItemController = true;
+		tool.InitController();
+		GameObject portion = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/8/Straight_8"));
+		portion.AddComponent<ItemGeneration>().Generate(false);
+		portion.AddComponent<PatternGenerationTool>();
 	}
 
 	static T ShopItem<T>(GameObject gui, string name) where T : Component {

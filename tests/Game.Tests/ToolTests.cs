@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using SimpleJSON;
 using UnityEngine;
@@ -56,30 +55,25 @@ public class ToolTests {
 		}
 	}
 
-	// Job 30: DebugMod shows then hides its debug objects.
+	// Job 30: the game level's DebugMod shows then hides its debug objects.
 	[Fact]
 	public void DebugModSwitchesItsObjects() {
 		using (World world = new World()) {
-			GameObject a = new GameObject("DebugA"), b = new GameObject("DebugB");
-			a.SetActive(false);
-			b.SetActive(false);
-			DebugMod mod = new GameObject("DebugMod").AddComponent<DebugMod>();
-			mod.debugObject = new List<GameObject> { a, b };
-			mod.DebugOnClick();
+			List<GameObject> debug = Object.FindObjectOfType<DebugMod>().debugObject;
+			GameObject a = debug[0], b = debug[1];
+			World.Tap("DebugMod.DebugOnClick");
 			Assert.True(a.activeSelf && b.activeSelf);
-			mod.DebugOnClick();
+			World.Tap("DebugMod.DebugOnClick");
 			Assert.False(a.activeSelf || b.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
-	// Job 30: AnimatorFeedBack's OnGUI buttons drive the death and side-shock overlays.
+	// Job 30: the tool level's AnimatorFeedBack: its OnGUI buttons drive the death and side-shock overlays.
 	[Fact]
 	public void AnimatorFeedBackButtonsShowAndHideTheOverlays() {
-		using (World world = new World()) {
-			AnimatorFeedBack feedback = new GameObject("FeedBack").AddComponent<AnimatorFeedBack>();
-			feedback.deathCanvasImg.SetActive(false);
-			feedback.electricSideLeftCanvasImg.SetActive(false);
+		ToolScene(() => {
+			AnimatorFeedBack feedback = Object.FindObjectOfType<AnimatorFeedBack>();
 			Engine.Step();
 			Click("SideShock");
 			Assert.True(feedback.deathCanvasImg.activeSelf);
@@ -93,23 +87,22 @@ public class ToolTests {
 			Assert.True(feedback.electricSideLeftCanvasImg.activeSelf);
 			Assert.False(feedback.electricSideRightCanvasImg.activeSelf);
 			Assert.Empty(Engine.Exceptions);
-		}
+		});
 	}
 
-	// Job 31: the pattern tool's scene (the tool ItemController with its gizmos, a portion carrying the tool) regenerates
+	// Job 31: the pattern tool's level (the tool ItemController with its gizmos, a portion carrying the tool) regenerates
 	// each coin pattern in turn on the portion, the previous pattern's items and colliding marks gone.
 	[Fact]
 	public void PatternToolRegeneratesEveryCoinPattern() {
 		ToolScene(() => {
 			ItemEditorGizmos gizmos = GameObject.Find("ItemController").GetComponent<ItemEditorGizmos>();
-			GameObject portion = (GameObject)Object.Instantiate(Resources.Load("Prefabs/8/Straight_8"));
-			portion.AddComponent<ItemGeneration>().Generate(false);
-			PatternGenerationTool generator = portion.AddComponent<PatternGenerationTool>();
+			PatternGenerationTool generator = Object.FindObjectOfType<PatternGenerationTool>();
 			List<int> counts = new List<int>();
 			while (Engine.RunUntil(() => generator.needCollectInfo || generator.allPatternGenerated, 10) && !generator.allPatternGenerated) {
-				counts.Add(portion.transform.childCount);
+				GameObject[] items = GameObject.FindGameObjectsWithTag("item");
+				counts.Add(items.Length);
 				Assert.Empty(gizmos.collidedItems);
-				gizmos.AddCollidingItem(portion.transform.GetChild(0).gameObject);
+				gizmos.AddCollidingItem(items[0]);
 				Engine.Send(gizmos.gameObject, "OnDrawGizmos");
 				generator.InfoCollected();
 			}
@@ -223,26 +216,11 @@ public class ToolTests {
 		return shown;
 	}
 
-	/// The editor scene of the item tools: a fresh world holding the ItemController in tool mode (set before it wakes, as the
-	/// scene sets it) with its gizmos, initialised as the tool does.
+	/// The tool level (AnimatorFeedBack, the item tools' editor scene) loaded in a fresh world.
 	static void ToolScene(Action test) {
-		string dir = Path.Combine(Path.GetTempPath(), "game-tools-" + Guid.NewGuid().ToString("N"));
-		Engine.Reset(dir);
-		World.RelaunchStatics();
-		try {
-			// The coins' animation follows the ship's coin icon.
-			new GameObject("Interface3DPosition").AddComponent<ComputeInterface3DPosition>().transform.parent = new GameObject("Controller").transform;
-			GameObject tool = new GameObject("ItemController");
-			tool.SetActive(false);
-			ItemController controller = tool.AddComponent<ItemController>();
-			controller.toolItemController = true;
-			tool.AddComponent<ItemEditorGizmos>();
-			tool.SetActive(true);
-			controller.InitController();
+		using (World world = new World()) {
+			Application.LoadLevel(Scenes.levelTools);
 			test();
-		} finally {
-			Engine.Reset(dir);
-			Directory.Delete(dir, true);
 		}
 	}
 
