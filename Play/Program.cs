@@ -17,7 +17,7 @@ public static class Program {
 		string url = Environment.GetEnvironmentVariable("GAME_SERVER");
 		if (string.IsNullOrEmpty(url)) {
 			url = GameServer.GameServer.UrlFromSetting();
-			server = new GameServer.GameServer(new Uri(url).Port, Path.Combine(AppContext.BaseDirectory, "Resources/Plugins/StreamLanguage/conf_base.json"));
+			server = new GameServer.GameServer(new Uri(url).Port, Path.Combine(AppContext.BaseDirectory, "Resources/Plugins/StreamLanguage/conf_base.json"), dataPath);
 			server.Start();
 		}
 		Boot(dataPath, url);

@@ -1,5 +1,6 @@
 // Stand-in for the studio's config, leaderboard and account server (not here): the endpoints SmartConfigConnections calls,
-// served by an HttpListener on 127.0.0.1; scores and accounts live in memory, the config comes from the game's conf_base file.
+// served by an HttpListener on 127.0.0.1; accounts, scores and last week's ranks are kept in GameServer.json in the data folder it
+// is given, the config comes from the game's conf_base file.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -24,14 +25,15 @@ namespace GameServer {
 		class User {
 			public string Id, Nickname = "", Email = "", FacebookId = "", ServiceId = "", FacebookEmail = "", ExtraData = "";
 			public int Order;
-			public int? Best, Week; // best score of all time / of the current week (null: none posted)
+			public int Best; // best score of all time (0 until one is posted: every account is on the global board)
+			public int? Week; // best score of the current week (null: none posted)
 		}
 
 		readonly object gate = new object();
-		readonly string confBasePath;
+		readonly string confBasePath, savePath;
 		readonly Dictionary<string, User> users = new Dictionary<string, User>();
 		Dictionary<string, int> lastWeekRanks = new Dictionary<string, int>();
-		readonly HashSet<string> lastWeekRewarded = new HashSet<string>();
+		HashSet<string> lastWeekRewarded = new HashSet<string>();
 		int lastWeekCount;
 		int nextUserId = 1;
 		HttpListener listener;
@@ -45,9 +47,35 @@ namespace GameServer {
 
 		/// <param name="port">0 picks a free port.</param>
 		/// <param name="confBasePath">the conf_base JSON file ({"data":{...,"smartconfig_data":{"version":...}}}).</param>
-		public GameServer(int port, string confBasePath) {
+		/// <param name="dataFolder">where GameServer.json keeps the server's players from one launch to the next.</param>
+		public GameServer(int port, string confBasePath, string dataFolder) {
 			Port = port == 0 ? FreePort() : port;
 			this.confBasePath = confBasePath;
+			savePath = Path.Combine(dataFolder, "GameServer.json");
+			if (File.Exists(savePath)) Load();
+		}
+
+		class Saved {
+			public List<User> Users;
+			public Dictionary<string, int> LastWeekRanks;
+			public HashSet<string> LastWeekRewarded;
+			public int LastWeekCount;
+		}
+
+		static readonly JsonSerializerOptions WithFields = new JsonSerializerOptions { IncludeFields = true };
+
+		void Load() {
+			Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(savePath), WithFields);
+			foreach (User u in saved.Users) users[u.Id] = u;
+			lastWeekRanks = saved.LastWeekRanks;
+			lastWeekRewarded = saved.LastWeekRewarded;
+			lastWeekCount = saved.LastWeekCount;
+		}
+
+		void Save() {
+			Directory.CreateDirectory(Path.GetDirectoryName(savePath));
+			File.WriteAllText(savePath, JsonSerializer.Serialize(new Saved { Users = users.Values.ToList(), LastWeekRanks = lastWeekRanks,
+				LastWeekRewarded = lastWeekRewarded, LastWeekCount = lastWeekCount }, WithFields));
 		}
 
 		/// <summary>The setting: environment variable GAME_SERVER, default http://127.0.0.1:5080/ (always ends with '/').</summary>
@@ -92,7 +120,7 @@ namespace GameServer {
 				try { ctx = l.GetContext(); } catch { return; }
 				string body;
 				int status = 200;
-				try { body = Handle(ctx.Request); } catch (Exception e) { status = 500; body = Answer("1", null, e.Message); }
+				try { body = Handle(ctx.Request); lock (gate) Save(); } catch (Exception e) { status = 500; body = Answer("1", null, e.Message); }
 				if (body == null) { status = 404; body = Answer("404", null, "unknown endpoint"); }
 				try {
 					byte[] bytes = Encoding.UTF8.GetBytes(body);
@@ -176,7 +204,7 @@ namespace GameServer {
 			if (!string.IsNullOrEmpty(f["facebook_id"])) u.FacebookId = f["facebook_id"];
 			List<string> boards = Ids(f["leaderboard"]);
 			if (boards.Count == 0) boards = new List<string> { "1", "2" };
-			if (boards.Contains("1") && (u.Best == null || score > u.Best)) u.Best = score;
+			if (boards.Contains("1") && score > u.Best) u.Best = score;
 			if (boards.Contains("2") && (u.Week == null || score > u.Week)) u.Week = score;
 			return Answer("0", null);
 		}
@@ -221,7 +249,7 @@ namespace GameServer {
 					// Friends: the players whose facebook_id is in the posted list, and the asking player, by best score.
 					List<string> friends = Ids(f["facebook"]);
 					global["facebook"] = new JsonArray(Sorted(u => u.Best).Where(u => u.Id == id || (u.FacebookId != "" && friends.Contains(u.FacebookId)))
-						.Select((u, i) => (JsonNode)Entry(u, i + 1, u.Best.Value)).ToArray());
+						.Select((u, i) => (JsonNode)Entry(u, i + 1, u.Best)).ToArray());
 				}
 				data["1"] = global;
 			}

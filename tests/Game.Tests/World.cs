@@ -1,5 +1,5 @@
 // Test helper: a fresh world booted as the start program boots it (Program.Boot), against the server stand-in
-// on a free loopback port, with PlayerPrefs in a temporary folder.
+// on a free loopback port, with PlayerPrefs and the server's players in a temporary folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +34,7 @@ public sealed class World : IDisposable {
 
 	/// serverUp false: the url points at a closed loopback port (no server, no internet answer).
 	public World(bool serverUp = true, Action<string> beforeBoot = null) {
-		Server = new GameServer.GameServer(0, Path.Combine(AppContext.BaseDirectory, "Resources/Plugins/StreamLanguage/conf_base.json"));
+		Server = new GameServer.GameServer(0, Path.Combine(AppContext.BaseDirectory, "Resources/Plugins/StreamLanguage/conf_base.json"), DataPath);
 		if (serverUp) {
 			Server.Start();
 		}
