@@ -6,7 +6,7 @@ using SimpleJSON;
 using DRASAREX;
 
 /// <summary>
-/// Facebook: init, login (reward once, account creation or update) and score sharing.
+/// Facebook: init, login (reward once, account creation or update, friends) and score sharing.
 /// </summary>
 public static class FBManager {
 
@@ -77,10 +77,25 @@ public static class FBManager {
 			EditableValues.smartConfig.UpdateUserDrasarex();
 		}
 
+		FB.API("me/friends", HttpMethod.GET, FriendsCallback);
+
 		if(GUIController.tryToConnectFbAndShare) {
 			GUIController.tryToConnectFbAndShare = false;
 			GameLoader.guiController.FBShowSharePopup(-1);
 		}
+	}
+
+	// The friends' ids, posted to the server as the other lists are ({"0":"id",...} serialized).
+	static void FriendsCallback(IGraphResult result) {
+		JSONNode friends = JSON.Parse(result.RawResult)["data"];
+		JSONClass ids = new JSONClass();
+		for(int i = 0; i < friends.Count; i++)
+			ids[i.ToString()] = new JSONData(friends[i]["id"].Value);
+		SmartConfigConnections.friendList = PlayerInfo.SerializeFBData(ids.ToString());
+
+		// A login from the leaderboard shows the friends board.
+		if(GameLoader.guiController.leaderBoardScreen.activeInHierarchy)
+			GameLoader.guiController.LBFacebookConnectOnClick();
 	}
 
 	public static void FeedByPost(string pitch, int score, string caption) {

@@ -2297,9 +2297,10 @@ public class GUIController : MonoBehaviour {
 				popUpCupAward.SetActive(false);
 				
 				//Request leaderboard
-				EditableValues.smartConfig.timerRequestLB = 0;
+				SmartConfigConnections.isLbAvailable = true;
 				LbStateReset();
 				lbManager.loaderPanel.SetActive(true);
+				EditableValues.smartConfig.RequestLeaderboard();
 			}
 		}
 		else {

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK's Facebook.Unity types (not here): results, callbacks and the access token.
+// Stand-in for the Facebook SDK's Facebook.Unity types (not here): results, callbacks, the graph call's method and the access token.
 namespace Facebook.Unity {
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
@@ -14,6 +14,13 @@ namespace Facebook.Unity {
 	public interface IShareResult : IResult {
 	}
 
+	public interface IGraphResult : IResult {
+	}
+
+	public enum HttpMethod {
+		GET
+	}
+
 	public class AccessToken {
 		public static AccessToken CurrentAccessToken { get; internal set; }
 		public string UserId { get; }
@@ -23,7 +30,7 @@ namespace Facebook.Unity {
 		}
 	}
 
-	internal class FacebookResult : ILoginResult, IShareResult {
+	internal class FacebookResult : ILoginResult, IShareResult, IGraphResult {
 		public string Error { get { return null; } }
 		public bool Cancelled { get { return false; } }
 		public string RawResult { get; }

@@ -193,12 +193,10 @@ public class OnlineTests {
 			Assert.Equal(Color.black, lb.slotListGeneral[1].GetComponentInChildren<Text>().color);
 			Assert.Equal(Color.white, lb.slotListGeneral[0].GetComponentInChildren<Text>().color);
 
-			SmartConfigConnections.friendList = "a:1:{s:1:\"0\";s:3:\"FB3\";}";
+			FB.FriendsForTest("FB3");
 			World.Tap("GUIController.MMFaceBookConnectOnClick");
-			// the board is asked again once its request timer has run out
-			Engine.RunFrames(300);
-			World.Tap("GUIController.LbState");
-			Engine.RunFrames(2);
+			Engine.RunFrames(4);
+			Assert.False(GameLoader.guiController.panelFbConnectLb.activeSelf);
 			Assert.True(GameLoader.guiController.friendRankPanel.activeSelf);
 			Assert.Equal("Ann", Cell("fbRect", 0, "Name"));
 			Assert.Equal("Cid", Cell("fbRect", 1, "Name"));
