@@ -65,6 +65,8 @@ public static class Scenes {
 		controller.tag = "Player";
 		GameObject cam = Child(controller, "MainCameraPrefab", typeof(Camera));
 		cam.tag = "MainCamera";
+		// the ship travels along -forward, down the track (-z) where the tutorial robot waits at (0, 0, -150); its camera looks that way
+		cam.transform.localEulerAngles = new Vector3(0f, 180f, 0f);
 		Child(cam, "SparksL", typeof(ParticleEmitter));
 		Child(cam, "SparksR", typeof(ParticleEmitter));
 		Child(cam, "SpeedParticlesGenerator", typeof(SpeedParticleGenerator));
@@ -247,8 +249,6 @@ public static class Scenes {
 
 	/// What death, revive, end screen and tutorial rely on in the game scene.
 	static void BuildDeathAndTutorial() {
-		// the ship faces down the track (-z), where the tutorial robot waits at (0, 0, -150)
-		GameObject.Find("Controller").transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		// the tutorial circuit: the robot ahead of the ship, its route straight down the track, a hint trigger every 100 units, then the end
 		GameObject circuit = Resources.Load<GameObject>("Prefabs/Tuto/TutoCircuit");
 		Transform route = circuit.transform.Find("WaypointsFinal");

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Sur "Controller", le vaisseau. Seul lecteur de l'inclinaison de l'appareil : elle fait rouler le
-/// vaisseau, qui avance tout droit (transform.forward) à la vitesse shipMagn, atteinte avec
+/// vaisseau, qui avance tout droit (vers -transform.forward) à la vitesse shipMagn, atteinte avec
 /// l'accélération shipSpeed. shipMagn part de shipMagnInit et monte jusqu'à maxMagn.
 /// </summary>
 public class TubeAndGyro : MonoBehaviour
@@ -65,6 +65,8 @@ public class TubeAndGyro : MonoBehaviour
 	private Vector3 calibratedAcceleration;
 	private int nextScoreLevel = 0;
 	private float currentSpeed = 0f;
+	// L'écart de CollisionHandler.torqueForce déjà appliqué à la rotation du vaisseau.
+	private Quaternion appliedTorque = Quaternion.identity;
 
 	private Vector3 startPosition;
 	private Quaternion startRotation;
@@ -99,6 +101,17 @@ public class TubeAndGyro : MonoBehaviour
 	{
 		filteredAcceleration = Vector3.Lerp(filteredAcceleration, Input.acceleration, lowPassFilterFactor);
 
+		// Après un choc latéral, la rotation suit torqueForce, que CollisionHandler ramène à l'identité.
+		if (CollisionHandler.needRotCorrection)
+		{
+			transform.rotation = CollisionHandler.torqueForce * Quaternion.Inverse(appliedTorque) * transform.rotation;
+			appliedTorque = CollisionHandler.torqueForce;
+		}
+		else
+		{
+			appliedTorque = Quaternion.identity;
+		}
+
 		if (!EventGame.isPlayable)
 			return;
 
@@ -126,7 +139,7 @@ public class TubeAndGyro : MonoBehaviour
 			wantedSpeed *= SpeedEnhancerManager.speedFactor;
 		}
 		currentSpeed = Mathf.MoveTowards(currentSpeed, wantedSpeed, shipSpeed * Time.deltaTime);
-		transform.position = transform.position + transform.forward * currentSpeed * Time.deltaTime;
+		transform.position = transform.position - transform.forward * currentSpeed * Time.deltaTime;
 	}
 
 	/// <summary>

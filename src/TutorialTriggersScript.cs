@@ -145,5 +145,6 @@ public class TutorialTriggersScript : MonoBehaviour
     IEnumerator WaitToUnactiveTutoPopup(float _timeToWait)
     {
         yield return new WaitForSeconds(_timeToWait);
+        tutoPopup.SetActive(false);
     }
 }

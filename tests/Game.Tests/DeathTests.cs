@@ -76,6 +76,7 @@ public class DeathTests {
 			Assert.True(EventGame.isGame);
 			Engine.RunFrames(50);
 			Assert.False(GUIAnimateAlpha.activateSideShock);
+			Assert.InRange(Vector3.Angle(Vector3.forward, Ship.transform.forward), 5f, 25f); // turned by the correction, easing back
 
 			Hit(60f);
 			Assert.True(EventGame.isGame);
@@ -273,18 +274,19 @@ public class DeathTests {
 			Assert.True(CreatePath.instance.lastSpawnedPortions.Count > 1);
 			Engine.RunFrames(260);
 			Assert.False(circuit);
+			Assert.False(TutorialTriggersScript.tutoPopup.activeSelf);
 			Assert.True(TubeAndGyro.shipMagn >= TubeAndGyro.shipMagnInit);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
 
-	/// A wall of the tutorial circuit just ahead of the ship, lying along the track (its up axis points back up the track).
+	/// A wall of the tutorial circuit just ahead of the ship (which travels along -forward), lying along the track (its up axis points down the track).
 	static GameObject TutorialWall(string tag) {
 		GameObject wall = new GameObject("TutoWall");
 		wall.tag = tag;
 		wall.transform.parent = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform;
-		wall.transform.position = Ship.transform.position + Ship.transform.forward;
-		wall.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		wall.transform.position = Ship.transform.position - Ship.transform.forward;
+		wall.transform.rotation = Quaternion.Euler(-90f, 0f, 0f);
 		Collider c = wall.AddComponent<BoxCollider>();
 		Engine.Send(Ship, "OnCollisionEnter", new Collision(c, new ContactPoint { otherCollider = c, point = wall.transform.position, normal = Ship.transform.forward }));
 		return wall;
@@ -310,7 +312,7 @@ public class DeathTests {
 			Engine.RunFrames(55);
 			Assert.False(GUIController.revivePopup.activeSelf);
 			Assert.True(EventGame.isCalibration);
-			Assert.InRange(Vector3.Angle(new Vector3(0f, 0f, -1f), Ship.transform.forward), 0f, 1f);
+			Assert.InRange(Vector3.Angle(new Vector3(0f, 0f, 1f), Ship.transform.forward), 0f, 1f);
 			Assert.True(TutoRobotManager.robotShip.transform.position.z < Ship.transform.position.z);
 			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
 

@@ -148,6 +148,8 @@ public class RunTests {
 			float rolled = Vector3.Angle(up, Ship.transform.up);
 			Assert.True(rolled > 5f);
 			Assert.True(Vector3.Angle(forward, Ship.transform.forward) < 0.1f);
+			// from the origin along -forward, the way its camera looks (CollisionHandler's way ahead)
+			Assert.True(Vector3.Angle(-forward, Ship.transform.position) < 1f && Vector3.Angle(-forward, Camera.main.transform.forward) < 1f);
 			Input.acceleration = new Vector3(-0.3f, 0f, 0f);
 			Engine.RunFrames(50);
 			Assert.True(Vector3.Angle(up, Ship.transform.up) < rolled / 4f);
