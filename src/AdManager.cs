@@ -76,6 +76,7 @@ public class AdManager : MonoBehaviour {
 
 	public static void AdvertisingReward() {
 		GUIController.coins += rewardAmount;
+		GameLoader.guiController.CheckBoosterPrice();
 		GameLoader.guiController.popupEarnCoins.SetActive(true);
 	}
 

@@ -37,6 +37,7 @@ public class DailyGiftManager : MonoBehaviour
 
 	private int lerpStartReward;
 	private int lerpWantedReward;
+	private bool lerpIsLifeGem;
 
 	public List<Sprite> dailyGiftImg = new List<Sprite>();
 
@@ -79,7 +80,7 @@ public class DailyGiftManager : MonoBehaviour
 			// the exact target.
 			int newValue = (int)Mathf.Lerp(lerpStartReward, lerpWantedReward, lerpFactor);
 
-			GUIController.reviveHeaderCoins.text = newValue.ToString();
+			(lerpIsLifeGem ? GUIController.reviveHeaderCore : GUIController.reviveHeaderCoins).text = newValue.ToString();
 
 			if(lerpFactor >= 1)
 			{
@@ -226,6 +227,7 @@ public class DailyGiftManager : MonoBehaviour
 
 	private IEnumerator WaitAnimEndAndIncrementCoins(float timeToWait, int rewardCoins, string rewardType)
 	{
+		lerpIsLifeGem = GetRewardType(rewardType) == ERewardType.lifeGem;
 		switch(GetRewardType(rewardType))
 		{
 		case ERewardType.coin:

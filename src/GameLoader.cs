@@ -46,9 +46,9 @@ public class GameLoader : MonoBehaviour {
 		GetComponent<UnityAdsGUI>().Init();
 		InitFacebook();
 
-		// After OptionToggleInit, which applies the saved toggles while no music source is set.
+		// After OptionToggleInit, which applies the saved toggles while no music source is set; the
+		// sound toggle has started the effects' sources (SoundManager.SetEnabled).
 		MusicManager.StartMusic();
-		SoundManager.StartSound();
 	}
 
 	/// <summary>
@@ -74,6 +74,11 @@ public class GameLoader : MonoBehaviour {
 		// Weekly reward of the last week, for a player with an account.
 		if(SmartConfigConnections.isSubscribe == 1)
 			smartConfig.GetOldRank();
+
+		// The price labels (JsonReader.ChangeAllText) and the shop chip show the config's prices.
+		while(!wsCall)
+			yield return null;
+		guiController.CheckBoosterPrice();
 
 		// JsonStart reads guiController.optionScreen, found by InitGUIObject above.
 		jr.InitLangSystem();

@@ -289,8 +289,7 @@ public class SoundManager : MonoBehaviour
     {
         if (RaycastTrigger.GetRayStartTrigger() && EventGame.isPlayable)
         {
-            // This branch has no null check and assumes StartSound already created the near-wall
-            // source.
+            // Sound is on, so SetEnabled(true) has created the near-wall source.
             nearWallFactor += Time.deltaTime / fadeOutTime;
             // Clamping keeps the factor in 0..1, so a long stay near the wall doesn't lengthen the
             // fade-out afterwards.
@@ -592,8 +591,9 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Re-enabling only restarts a roar source that still exists; the near-wall and booster sources
-    /// are left as they are.
+    /// Enabling gives the near-wall source and the roar of StartSound once (the saved toggle at boot,
+    /// or the player later); re-enabling restarts a roar source that still exists. The booster
+    /// sources are left as they are.
     /// </summary>
     public static void SetEnabled(bool isEnabled)
     {
@@ -601,6 +601,10 @@ public class SoundManager : MonoBehaviour
 
         if (isEnabled)
         {
+            if (instance.nearWallAudioSource == null)
+            {
+                StartSound();
+            }
             if (instance.shipRoarAudioSource != null && !instance.shipRoarAudioSource.isPlaying)
             {
                 PlayShipRoar();

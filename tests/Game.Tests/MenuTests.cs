@@ -137,6 +137,9 @@ public class MenuTests {
 			Assert.False(Gui.fxTog.isOn);
 			Assert.True(Gui.tutoTog.isOn);
 			Assert.DoesNotContain(GameObject.Find("GUIObject").GetComponents<AudioSource>(), s => s.isPlaying);
+			Gui.fxTog.isOn = true;
+			Gui.OptionSoundsFXOnClick(Gui.fxTog);
+			Assert.Contains(GameObject.Find("GUIObject").GetComponents<AudioSource>(), s => s.isPlaying && s.clip == GameObject.Find("GUIObject").GetComponent<SoundManager>().NearWall);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -99,6 +99,8 @@ public class OnlineTests {
 			Assert.Equal(500, GUIController.coins);
 			Assert.Equal(1, GUIController.lifeGems);
 			Assert.Equal(1, PlayerPrefs.GetInt("ConsecutiveDay"));
+			Engine.RunFrames(150);
+			Assert.Equal("1", GUIController.reviveHeaderCore.text);
 		}
 	}
 

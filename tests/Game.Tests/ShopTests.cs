@@ -13,6 +13,7 @@ public class ShopTests {
 	public void BoosterUpgradeTakesTheConfigPriceAndRaisesTheLevel() {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
+			Assert.Equal("500", PWManager.shieldPrice.text);
 			GUIController.coins = 1000;
 			World.Tap("GUIController.ShopPwBuy1OnClick");
 			Assert.True(gui.popupBuyBooster.activeSelf);
@@ -256,15 +257,17 @@ public class ShopTests {
 	public void RewardedVideoPaysCoinsFromHomeAndShop() {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
+			GUIController.coins = 400;
 			World.Tap("GUIController.MMAdvertisingOnClick");
 			Engine.RunFrames(2);
-			Assert.Equal(100, GUIController.coins);
+			Assert.Equal(500, GUIController.coins);
+			Assert.Equal("3", gui.shopChip.transform.GetChild(0).GetComponent<Text>().text);
 			Assert.True(gui.popupEarnCoins.activeSelf);
 			World.Tap("GUIController.ShopPopupEarnCoinOkOnClick");
 			Assert.False(gui.popupEarnCoins.activeSelf);
 			World.Tap("GUIController.MMAdvertisingOnClickShop");
 			Engine.RunFrames(2);
-			Assert.Equal(200, GUIController.coins);
+			Assert.Equal(600, GUIController.coins);
 			Assert.True(gui.popupEarnCoins.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
