@@ -119,9 +119,10 @@ public class TubeAndGyro : MonoBehaviour
 
 		if (!blockControl)
 		{
-			// Roulis : l'écart d'inclinaison depuis la calibration, en degrés par image.
+			// Roulis : l'écart d'inclinaison depuis la calibration, en degrés par image ; l'appareil penché à droite,
+			// le vaisseau (qui avance vers -forward) roule à droite.
 			float tilt = filteredAcceleration.x - calibratedAcceleration.x;
-			transform.Rotate(0f, 0f, -tilt * rollSpeedFactor / rolldivideFactor);
+			transform.Rotate(0f, 0f, tilt * rollSpeedFactor / rolldivideFactor);
 		}
 
 		UpdateShipMagn();

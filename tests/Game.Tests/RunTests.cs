@@ -147,6 +147,8 @@ public class RunTests {
 			Engine.RunFrames(50);
 			float rolled = Vector3.Angle(up, Ship.transform.up);
 			Assert.True(rolled > 5f);
+			// tilted right, it rolls to the right of its way (-forward)
+			Assert.True(Vector3.Dot(Ship.transform.up, Vector3.Cross(up, -forward)) > 0f);
 			Assert.True(Vector3.Angle(forward, Ship.transform.forward) < 0.1f);
 			// from the origin along -forward, the way its camera looks (CollisionHandler's way ahead)
 			Assert.True(Vector3.Angle(-forward, Ship.transform.position) < 1f && Vector3.Angle(-forward, Camera.main.transform.forward) < 1f);
