@@ -104,18 +104,8 @@ public static class Program {
 
 	/// Scene objects, inactive too, named NAME, at the path NAME, or carrying a script of that type; created by nothing.
 	static GameObject[] Objects(string name) {
-		string[] parts = name.Trim('/').Split('/');
-		return Engine.SceneObjects().Where(g => g.GetComponents<Component>().Any(c => c.GetType().Name == name) || At(g.transform, parts, name.StartsWith("/")))
+		return Engine.SceneObjects().Where(g => g.GetComponents<Component>().Any(c => c.GetType().Name == name) || Engine.At(g, name))
 			.OrderBy(g => g.activeInHierarchy ? 0 : 1).ToArray();
-	}
-
-	static bool At(Transform t, string[] parts, bool rooted) {
-		for (int i = parts.Length - 1; i >= 0; i--, t = t.parent) {
-			if (t == null || t.name != parts[i]) {
-				return false;
-			}
-		}
-		return !rooted || t == null;
 	}
 
 	static GameObject Ship() {
@@ -129,9 +119,10 @@ public static class Program {
 		if (other == null) {
 			return null;
 		}
-		Vector3 ship = Ship() == null ? Vector3.zero : Ship().transform.position;
+		GameObject ship = Ship();
+		Vector3 shipPosition = ship == null ? Vector3.zero : ship.transform.position;
 		GameObject met = Objects(name).Where(g => g.activeInHierarchy && g != other && g.GetComponent<Collider>() != null && g.GetComponent<Collider>().enabled)
-			.OrderBy(g => Vector3.Distance(g.transform.position, ship)).FirstOrDefault();
+			.OrderBy(g => Vector3.Distance(g.transform.position, shipPosition)).FirstOrDefault();
 		if (met != null) {
 			Engine.Send(met, message, other.GetComponent<Collider>());
 			Engine.Send(other, message, met.GetComponent<Collider>());

@@ -109,6 +109,8 @@ namespace UnityEngine {
 
 		// The scene's objects, inactive ones too (the host looks objects up without creating any).
 		public static GameObject[] SceneObjects() => GameObject.all.Where(g => !g.destroyed && g.InScene).ToArray();
+		// Whether the object stands at that path, as GameObject.Find reads one ("a/b/c"; a leading '/' anchors it at a root).
+		public static bool At(GameObject g, string path) => GameObject.Matches(g, path.Trim('/').Split('/'), path.StartsWith("/"));
 
 		public static void Pause(bool paused) { foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.on && !mb.destroyed) Call(mb, "OnApplicationPause", paused); }
 

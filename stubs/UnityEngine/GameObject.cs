@@ -122,7 +122,7 @@ namespace UnityEngine {
 			}
 			return cur.activeInHierarchy ? cur : null;
 		}
-		static bool Matches(GameObject g, string[] parts, bool rooted) {
+		internal static bool Matches(GameObject g, string[] parts, bool rooted) {
 			Transform t = g.tr;
 			for (int i = parts.Length - 1; i >= 0; i--) {
 				if (t == null || t.go.name != parts[i]) return false;
