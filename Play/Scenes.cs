@@ -150,7 +150,7 @@ public static class Scenes {
 		store.adItems = new List<Store.Pack> { new Store.Pack { name = "premium", type = "ad", ID = "noads.premium", item = ShopItem<StoreItem>(gui, "NoAdsPack") } };
 		CoreManager core = gui.GetComponent<CoreManager>();
 		core.coreShop = new List<CoreManager.CorePacks>();
-		int lifePacks = SimpleJSON.JSON.Parse(Resources.Load<TextAsset>("Plugins/StreamLanguage/conf_base").text)["data"]["CoreCount"].Count;
+		int lifePacks = SimpleJSON.JSON.Parse(JsonReader.LoadConfBase())["data"]["CoreCount"].Count;
 		for (int i = 0; i < lifePacks; i++) {
 			core.coreShop.Add(new CoreManager.CorePacks { id = i, item = ShopItem<CoreItem>(gui, "CorePack" + i) });
 		}
