@@ -34,11 +34,11 @@ public class CheckPointScript : MonoBehaviour
     }
 
     /// <summary>
-    /// The flag is set to true again after 3 seconds.
+    /// The flag is cleared again after 3 seconds.
     /// </summary>
     IEnumerator RebootBoolean() {
         yield return new WaitForSeconds(3f);
-        enterIn = true;
+        enterIn = false;
     }
 
     void CheckPointCounter() {

@@ -168,9 +168,9 @@ public class CollisionHandler : MonoBehaviour
     }
 
     public static bool IsInCollision(){
-        // This is true while the stored contact point sits at the origin, which is the case after
+        // This is false while the stored contact point sits at the origin, which is the case after
         // Reset or a revive puts in a default ContactPoint.
-        return (lastCollisionPoint.point - Vector3.zero).sqrMagnitude < 0.01f;
+        return (lastCollisionPoint.point - Vector3.zero).sqrMagnitude >= 0.01f;
     }
 
     //Detect the surprised hit trigger

@@ -179,7 +179,7 @@ public class CreatePath : MonoBehaviour {
 						// The loop re-rolls while the candidate has the same name as the previous
 						// portion, or turns the same way (e_L_ or e_R_).
 						while (pPiece[i].cachePieceGO != null && //It is possible to have the same portion twice but highly unlikely would be if we don't check for previous name.
-                            (pPiece[i].cachePieceGO.name.TrimEnd("(Clone)".ToCharArray()) == ((GameObject)genBasket[rndPortion]).name ||
+                            (pPiece[i].cachePieceGO.name.Replace("(Clone)", "") == ((GameObject)genBasket[rndPortion]).name ||
                             (pPiece[i].cachePieceGO.name.Contains("e_L_") && ((GameObject)genBasket[rndPortion]).name.Contains("e_L_")) ||
                             (pPiece[i].cachePieceGO.name.Contains("e_R_") && ((GameObject)genBasket[rndPortion]).name.Contains("e_R_")))) {
 

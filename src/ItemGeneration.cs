@@ -65,10 +65,9 @@ public class ItemGeneration : MonoBehaviour
         // and 7 sit halfway between a side lane and the top or bottom lane.
         itemLines = new Point[9];
 
-        // TrimEnd takes a set of characters, not a suffix, so it strips any trailing run of the
-        // characters in "(Clone)". The cache key is therefore the name with those trailing
-        // characters removed, and every copy of the same prefab maps to the same key.
-        portionName = gameObject.name.TrimEnd("(Clone)".ToCharArray());
+        // The cache key is the name without Unity's "(Clone)" suffix, so every copy of the same
+        // prefab maps to the same key.
+        portionName = gameObject.name.Replace("(Clone)", "");
 
         // Only the first copy of a prefab reads its meshes. Later copies reuse the same Point
         // arrays and length, so items created on them go through shared lane objects.
@@ -145,6 +144,8 @@ public class ItemGeneration : MonoBehaviour
         // Vertices are expected in pairs across the lane width, so the count must be even and at
         // least 2.
         List<Vector3> points = new List<Vector3>(m.vertices);
+        // The piece length is the one of the last line built, the main line.
+        distance = 0;
 
 
         // sort points:
@@ -201,9 +202,9 @@ public class ItemGeneration : MonoBehaviour
             if (secondLine != null && newPoints[0] != null && newPoints[0].percent <= secondLine[0].percent && ratio >= secondLine[0].percent)
             {
                 newPoints[0] = new SplitPoint(midPoints[midIndex] + vert, ratio);
-                newPoints[3] = new SplitPoint(midPoints[midIndex] - hor, ratio);
+                newPoints[3] = new SplitPoint(midPoints[midIndex] + hor, ratio);
                 newPoints[4] = new SplitPoint(midPoints[midIndex], ratio);
-                newPoints[5] = new SplitPoint(midPoints[midIndex] + hor, ratio);
+                newPoints[5] = new SplitPoint(midPoints[midIndex] - hor, ratio);
                 newPoints[8] = new SplitPoint(midPoints[midIndex] - vert, ratio);
 
 
@@ -269,7 +270,8 @@ public class ItemGeneration : MonoBehaviour
         int first = 0;
         int i = 1;
         int lastBonus = 0;
-        bool bonusOut = pattern.positions[0].z > 0.5f;
+        bool bonusOut = (ItemController.needGem && pattern.positions[0].z > 1.5f) ||
+            (ItemController.needBonus && pattern.positions[0].z > 0.5f && pattern.positions[0].z < 1.5f);
         while ( i < pattern.positions.Count)
         {
             if (Mathf.Abs(pattern.positions[i - 1].x - pattern.positions[i].x) > 0.5f ||
@@ -295,6 +297,11 @@ public class ItemGeneration : MonoBehaviour
                 lastBonus = i;
             }
             i++;
+        }
+        if (bonusOut)
+        {
+            pattern.positions.RemoveRange(lastBonus + 1, pattern.positions.Count - lastBonus - 1); // remove after lastbonus
+            pattern.positions.RemoveRange(first, lastBonus - first); //remove before lastbonus
         }
     }
 

@@ -101,7 +101,14 @@ public class SplitPoint : Point
 	{
 		if(input.Count > 4)
 		{
-			this.leftPoint = new Point(input["leftPoint"].AsObject);
+			if(input["leftPoint"].AsObject.Count > 5)
+			{
+				this.leftPoint = new SplitPoint(input["leftPoint"].AsObject);
+			}
+			else
+			{
+				this.leftPoint = new Point(input["leftPoint"].AsObject);
+			}
 		}
 	}
 

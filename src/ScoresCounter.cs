@@ -57,9 +57,11 @@ public class ScoresCounter : MonoBehaviour {
         }
 
         // Each frame adds the new distance times the multiplier times the booster, rounded to a
-        // whole number. For example, 1.3 m at x3 x2 gives 8.
-        MainScores  += Mathf.RoundToInt( ( DistanceMeter.distance - prevDistance ) * scoreMultiplier * boosterMultiplier);
-        prevDistance = DistanceMeter.distance;
+        // whole number. For example, 1.3 m at x3 x2 gives 8. prevDistance moves on by the distance
+        // those points stand for, so the rest counts on the next frames.
+        int points = Mathf.RoundToInt( ( DistanceMeter.distance - prevDistance ) * scoreMultiplier * boosterMultiplier);
+        MainScores  += points;
+        prevDistance += (float) points / ( scoreMultiplier * boosterMultiplier );
 
         if (needUpdateBooster) {
             // lerpFactor goes from 0 to 1 over the booster duration. A duration of zero makes it

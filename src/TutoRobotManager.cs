@@ -212,13 +212,13 @@ public class TutoRobotManager : MonoBehaviour
                     robotShip.transform.position = Vector3.Lerp(robotShip.transform.position, instWaypointCircuit.GetRoutePosition(pas), Time.deltaTime * 10f);
 
                     // The heading aims at waypoint pointOfWay. The index moves on once the robot
-                    // is within 50 units of that point.
+                    // is within 50 units of that point, back to the start after the circuit's last point.
                     var lookPos2 = instWaypointCircuit.points[pointOfWay] - robotShip.transform.position;
                     robotShip.transform.forward = Vector3.Lerp(robotShip.transform.forward, lookPos2, Time.deltaTime * 10f);
 
                     if (Vector3.Distance(robotShip.transform.position, instWaypointCircuit.points[pointOfWay]) < minWayPointDistance)
                     {
-                        pointOfWay++;
+                        pointOfWay = (pointOfWay + 1) % instWaypointCircuit.points.Length;
                     }
 
                     #endregion
@@ -238,7 +238,7 @@ public class TutoRobotManager : MonoBehaviour
 
             Vector3 posToReach = -robotShip.transform.forward * robotShipSpeed;
 
-            robotShip.transform.Translate(posToReach);
+            robotShip.transform.Translate(posToReach, Space.World);
 
             GameLoader.guiController.popUpTuto.SetActive(false);
         }
@@ -340,8 +340,8 @@ public class TutoRobotManager : MonoBehaviour
 
     /// <summary>
     /// Restores normal time and puts the wall 100 units ahead of the player on z. The robot goes to
-    /// the nearest waypoint, or to the following index if that waypoint has a larger z than the
-    /// player. pas is then reset from the robot's offset to its current route point.
+    /// the nearest waypoint, or to the following one on the circuit if that waypoint has a larger z
+    /// than the player. pas is then reset to that waypoint's distance along the route.
     /// </summary>
     public void Death() {
         Time.timeScale = 1;
@@ -365,12 +365,15 @@ public class TutoRobotManager : MonoBehaviour
 
         if (pos.z > player.transform.position.z)
         {
-            i += 1;
+            i = (i + 1) % instWaypointCircuit.Waypoints.Length;
             pos = instWaypointCircuit.Waypoints[i].position;
         }
 
         robotShip.transform.position = pos;
-        pas = Vector3.Distance(transform.position,
-                    instWaypointCircuit.GetRoutePosition(pas));
+        pas = 0;
+        for (int j = 0; j < i; j++)
+        {
+            pas += Vector3.Distance(instWaypointCircuit.Waypoints[j].position, instWaypointCircuit.Waypoints[j + 1].position);
+        }
     }
 }

@@ -43,7 +43,9 @@ public class DeathTests {
 			Assert.True(score > 0);
 			ItemController.collectedCoins = 7;
 
+			Assert.False(CollisionHandler.IsInCollision());
 			Hit(20f);
+			Assert.True(CollisionHandler.IsInCollision());
 			Assert.False(EventGame.isPlayable);
 			Assert.Equal(RigidbodyConstraints.FreezeAll, Ship.GetComponent<Rigidbody>().constraints);
 			Assert.True(TubeAndGyro.blockControl);
@@ -315,6 +317,8 @@ public class DeathTests {
 			Assert.InRange(Vector3.Angle(new Vector3(0f, 0f, 1f), Ship.transform.forward), 0f, 1f);
 			Assert.True(TutoRobotManager.robotShip.transform.position.z < Ship.transform.position.z);
 			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
+			Engine.RunFrames(20);
+			Assert.True(TutoRobotManager.robotShip.transform.position.z < Ship.transform.position.z); // on from its waypoint, not back up the route
 
 			Transform end = circuit.Find("EndTriggerTuto");
 			FlyPast(end);
@@ -323,6 +327,25 @@ public class DeathTests {
 			Engine.Step();
 			Assert.True(EventGame.isGame);
 			Assert.Equal(TubeAndGyro.shipMagnLevelsToStart[2], TubeAndGyro.shipMagnInit);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void ACrashPastTheLastWaypointRevivesTheRobotAtTheCircuitsStartWhereItGoesRoundAgain() {
+		using (World w = new World()) {
+			World.Tap("GUIController.MMStartOnClick");
+			Assert.True(Engine.RunUntil(() => EventGame.isCalibration, 100)); // the start animation's event
+			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
+			Transform route = GameObject.Find(TutorialFollowManager.circuitToInstantiateName).transform.Find("WaypointsFinal");
+			// the robot rounds the last waypoint and turns back up its loop; the ship crashes past that waypoint
+			Assert.True(Engine.RunUntil(() => TutoRobotManager.robotShip.transform.position.z > Ship.transform.position.z, 2000));
+			Ship.transform.position = route.GetChild(route.childCount - 1).position + new Vector3(0f, 0f, -50f);
+			TutorialWall("Untagged");
+			Engine.RunFrames(55);
+			Assert.Equal(route.GetChild(0).position, TutoRobotManager.robotShip.transform.position);
+			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
+			Engine.RunFrames(100);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

@@ -128,6 +128,40 @@ public class RunTests {
 		}
 	}
 
+	/// A guide mesh of the piece: pairs of vertices 2 apart across, 10 apart down -y, from pair `from` to the fifth.
+	static void GuideMesh(GameObject piece, string name, float x, int from) {
+		GameObject mesh = new GameObject(name, typeof(MeshFilter));
+		mesh.transform.parent = piece.transform;
+		List<Vector3> vertices = new List<Vector3>();
+		for (int i = from; i < 5; i++) {
+			vertices.Add(new Vector3(x - 1f, -10f * i, 0f));
+			vertices.Add(new Vector3(x + 1f, -10f * i, 0f));
+		}
+		mesh.GetComponent<MeshFilter>().sharedMesh.vertices = vertices.ToArray();
+	}
+
+	[Fact]
+	public void AForkedPieceKeepsEachLaneOnItsSideAtTheSplitMeasuresItsMainLineAndItsSavedForkReadsBack() {
+		using (World w = new World()) {
+			GameObject piece = new GameObject("Forked");
+			GuideMesh(piece, "ItemMain", 0f, 0);
+			GuideMesh(piece, "ItemSide", 5f, 2);
+			ItemGeneration lanes = piece.AddComponent<ItemGeneration>();
+			lanes.Generate(false);
+			// the main lanes split at their fourth point, past the side line's start
+			Point split = lanes.GetItemLines()[3].GetNextPoint().GetNextPoint().GetNextPoint();
+			Assert.IsType<SplitPoint>(split);
+			Assert.Equal(lanes.GetItemLinePoint(3, 2).x, split.position.x);
+			Assert.Equal(30f, ItemController.prefabLength["Forked"], 3);
+
+			SplitPoint fork = new SplitPoint(Vector3.zero, 0f);
+			fork.AddPoint(new Point(-Vector3.up, 1f));
+			fork.SetLeftPoint(split);
+			SplitPoint read = new SplitPoint(SimpleJSON.JSON.Parse(fork.ToJSON().ToString()).AsObject);
+			Assert.Equal(((SplitPoint)split).GetLeftPoint().position, Assert.IsType<SplitPoint>(read.GetLeftPoint()).GetLeftPoint().position);
+		}
+	}
+
 	static float Flown(int frames) {
 		Vector3 start = Ship.transform.position;
 		Engine.RunFrames(frames);
@@ -294,6 +328,9 @@ public class RunTests {
 		using (World w = new World()) {
 			StartRun();
 			Engine.RunFrames(100);
+			Time.timeScale = 0.1f; // less than half a metre a frame
+			Engine.RunFrames(100);
+			Time.timeScale = 1f;
 			Assert.InRange(Counter.ReturnMainScore(), DistanceMeter.distance - 3, DistanceMeter.distance + 3);
 			Assert.Equal(Counter.ReturnMainScore().ToString("### ### ### ##0") + " " + Scores.scoreWording, Counter.MainScoresText.text);
 			for (int i = 0; i < 5; i++) {
