@@ -24,6 +24,7 @@ public class AdMobGUI : MonoBehaviour
 
 
     public static bool adMobIsAvailable = false;
+    private IEnumerator loadAdMobRoutine;
 
     // --------------------------------------
     private void Awake()
@@ -95,7 +96,7 @@ public class AdMobGUI : MonoBehaviour
     }
 
     public IEnumerator RetryAdMob () { 
-		yield return StartCoroutine (LoadAdMob ());
+		yield return StartCoroutine (loadAdMobRoutine = LoadAdMob ());
 		yield return StartCoroutine (LaunchAd ());
 	}
     //Загружаем рекламу и ждём, пока она станет доступна
@@ -154,7 +155,7 @@ public class AdMobGUI : MonoBehaviour
 
     public void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
-		StopCoroutine (LoadAdMob ());
+		StopCoroutine (loadAdMobRoutine);
     }
 
     public void HandleInterstitialOpened(object sender, EventArgs args)

@@ -32,11 +32,11 @@ public class CountDownAnimator : MonoBehaviour
         // Requires GetEndScreen to have run first; otherwise these fields are null.
         if (endScreen.activeInHierarchy || miniShop.activeInHierarchy)
         {
-            gameObject.SetActive(false);
+            GetComponent<Image>().enabled = false;
         }
         else
         {
-            gameObject.SetActive(true);
+            GetComponent<Image>().enabled = true;
         }
     }
 }

@@ -351,7 +351,7 @@ public class EditableValues : MonoBehaviour {
         }
         catch
         {
-			GameLoader.wsCall = true;
+			GameLoader.wsCall = false;
         }
 
         // The retry with the previous version runs at most once, guarded by secondTry, and only if

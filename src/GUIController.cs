@@ -1686,9 +1686,11 @@ public class GUIController : MonoBehaviour {
 		iShop.transform.parent.GetChild(0).GetComponent<Text>().text = PWManager.boost_magnet_name;
 		
 		// A price of 0 is treated as the maxed state. The buy button is then disabled, and the
-		// price and the first image are hidden.
+		// price and the first image are hidden (shown again below the maximum).
 		if(PWManager.GetPrice("magnet", PWManager.boost_magnet_current_lvl) != 0) {
 			priceBooster.text = PWManager.GetPrice("magnet", PWManager.boost_magnet_current_lvl).ToString();
+			priceBooster.gameObject.SetActive(true);
+			popupBoostDesc.GetComponentsInChildren<Image>(true)[0].gameObject.SetActive(true);
 			// Below the maximum, the text shows the duration of the next level: base + perLevel ×
 			// (level + 1). For example, a base of 5 and 2 per level at level 1 shows 9.
 			descBooster.text = DRASAREXUtility.ReplaceKeyInString(PWManager.magnetDesc[PWManager.boost_magnet_current_lvl], "{value}", (Item.baseMagnetDuration + Item.magnetDurationPerLevel * (PWManager.boost_magnet_current_lvl + 1)).ToString());
@@ -1736,6 +1738,8 @@ public class GUIController : MonoBehaviour {
 		
 		if(PWManager.GetPrice("shield", PWManager.boost_shield_current_lvl) != 0) {
 			priceBooster.text = PWManager.GetPrice("shield", PWManager.boost_shield_current_lvl).ToString();
+			priceBooster.gameObject.SetActive(true);
+			popupBoostDesc.GetComponentsInChildren<Image>(true)[0].gameObject.SetActive(true);
 			descBooster.text = DRASAREXUtility.ReplaceKeyInString(PWManager.shieldDesc[PWManager.boost_shield_current_lvl], "{value}", (Item.baseShieldDuration + Item.shieldDurationPerLevel * (PWManager.boost_shield_current_lvl + 1 )).ToString());
 			pwupBuyByDesc.GetComponent<Button>().enabled = true;
 		}
@@ -1778,6 +1782,8 @@ public class GUIController : MonoBehaviour {
 		
 		if(PWManager.GetPrice("score", PWManager.boost_score_current_lvl) != 0) {
 			priceBooster.text = PWManager.GetPrice("score", PWManager.boost_score_current_lvl).ToString();
+			priceBooster.gameObject.SetActive(true);
+			popupBoostDesc.GetComponentsInChildren<Image>(true)[0].gameObject.SetActive(true);
 			descBooster.text = DRASAREXUtility.ReplaceKeyInString(PWManager.scoreDesc[PWManager.boost_score_current_lvl], "{value}", (Item.baseScoreDuration + Item.scoreDurationPerLevel * (PWManager.boost_score_current_lvl + 1)).ToString());
 			pwupBuyByDesc.GetComponent<Button>().enabled = true;
 		}

@@ -162,9 +162,10 @@ public class JsonReader : MonoBehaviour {
             TutorialTriggersScript.tutoAnimText[i] = json["tutoAnimText" + i].Value;
         }
 
+        // The previous language's names are dropped first.
+        ConsumableManager.instance.consoDistanceNames.Clear();
         for (int i = 0; i < ConsumableManager.instance.consoDistanceNbOfItems; i++)
         {
-            // Insert shifts any existing names to later indices rather than replacing them.
             ConsumableManager.instance.consoDistanceNames.Insert(i, json["consoDistanceNames" + i].Value);
         }
 

@@ -198,12 +198,13 @@ public class SmartConfigConnections:MonoBehaviour {
             {
                 EditableValues.EditConfig(wwwGetConfig.text);
             }
-            else if (callIsValid == callError)
+            // After a timeout CallTimer has already applied the saved config (and set wsCall).
+            else if (callIsValid == callError && !GameLoader.wsCall)
             {
                 GameLoader.wsCall = true;
                 EditableValues.EditConfig(JsonReader.LoadConf(), true);
             }
-            else if (callIsValid == callNoInternet)
+            else if (callIsValid == callNoInternet && !GameLoader.wsCall)
             {
                 GameLoader.wsCall = true;
                 EditableValues.EditConfig(JsonReader.LoadConf(), true);

@@ -25,8 +25,7 @@ public class SoundManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Reads and writes go through the static hovering source, so this throws if that source was
-    /// never assigned.
+    /// Reads and writes go through the static hovering source that Awake creates.
     /// </summary>
     public static bool IsHoveringEnabled
     {
@@ -132,6 +131,7 @@ public class SoundManager : MonoBehaviour
     float multiVolume;
     float magnetVolume;
     float fadeOutFactor;
+    float magnetFadeOutFactor;
 
     bool needUpdateCoinPitch;
     float coinPitchValue;
@@ -148,6 +148,9 @@ public class SoundManager : MonoBehaviour
     {
         instance = this;
         coinPitchValue = startPitchValue;
+        HoveringAudioSource = gameObject.AddComponent<AudioSource>();
+        HoveringAudioSource.clip = Hovering;
+        HoveringAudioSource.loop = true;
 
         // Sound defaults to on only on first launch; an explicit "off" is never overwritten.
         if (!PlayerPrefs.HasKey(IsSoundEnabledKey))
@@ -210,24 +213,23 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Magnet and multiplier share one fadeOutFactor, so fading both at once makes it drop twice as
-    /// fast per frame and both end together.
+    /// Magnet and multiplier each fade with their own factor.
     /// </summary>
     void DoBoosterFade()
     {
         if (needFadeOutMagnet && magnetBoosterAudioSource != null)
         {
-            fadeOutFactor -= Time.deltaTime / fadeOutTime;
-            magnetBoosterAudioSource.volume = Mathf.Lerp(0f, magnetVolume, fadeOutFactor);
+            magnetFadeOutFactor -= Time.deltaTime / fadeOutTime;
+            magnetBoosterAudioSource.volume = Mathf.Lerp(0f, magnetVolume, magnetFadeOutFactor);
 
             // The factor goes below 0 before the source is destroyed; Lerp clamps, so the last
             // frames sit at volume 0.
-            if (fadeOutFactor < 0f)
+            if (magnetFadeOutFactor < 0f)
             {
                 needFadeOutMagnet = false;
                 Destroy(magnetBoosterAudioSource);
                 // Reset to 1 so the next fade starts from full volume.
-                fadeOutFactor = 1f;
+                magnetFadeOutFactor = 1f;
             }
         }
         if (needFadeOutMulti)
@@ -268,9 +270,8 @@ public class SoundManager : MonoBehaviour
             if (needFadeShipRoar)
             {
                 roarFadeFactor += Time.deltaTime / roarFadeTime;
-                // The fade starts from volume 1, not from the 0.3 set in PlayShipRoar, so the
-                // volume jumps up at the start of the fade.
-                instance.shipRoarAudioSource.volume = Mathf.Lerp(1f, 0f, roarFadeFactor);
+                // The fade starts from the 0.3 set in PlayShipRoar.
+                instance.shipRoarAudioSource.volume = Mathf.Lerp(0.3f, 0f, roarFadeFactor);
 
                 if (roarFadeFactor >= 1f)
                 {
@@ -320,7 +321,7 @@ public class SoundManager : MonoBehaviour
 
     /// <summary>
     /// Reuses the existing roar source if there is one, so calling again restarts it at volume 0.3
-    /// and pitch 1.2.
+    /// and pitch 1.2 and cancels a pending pitch rise and fade.
     /// </summary>
     public static void PlayShipRoar()
     {
@@ -336,6 +337,8 @@ public class SoundManager : MonoBehaviour
             instance.shipRoarAudioSource.volume = 0.3f;
             instance.shipRoarAudioSource.pitch = 1.2f;
             instance.shipRoarAudioSource.Play();
+            instance.needPitchShipRoar = false;
+            instance.needFadeShipRoar = false;
         }
     }
 
@@ -559,9 +562,10 @@ public class SoundManager : MonoBehaviour
             }
             else
             {
-                // Unlike the multiplier, a restart here doesn't cancel a pending fade-out or
-                // restore the volume.
+                // As for the multiplier, a restart cancels a pending fade-out and restores the volume.
                 instance.magnetBoosterAudioSource.Play();
+                instance.magnetBoosterAudioSource.volume = volume;
+                instance.needFadeOutMagnet = false;
             }
         }
     }
@@ -576,24 +580,24 @@ public class SoundManager : MonoBehaviour
                     if (instance.multiBoosterAudioSource != null)
                     {
                         instance.needFadeOutMulti = true;
+                        instance.fadeOutFactor = 1f;
                     }
                     break;
                 case BoosterType.magnet:
                     if (instance.magnetBoosterAudioSource != null)
                     {
                         instance.needFadeOutMagnet = true;
+                        instance.magnetFadeOutFactor = 1f;
                     }
                     break;
             }
-            // The shared factor is reset even for booster types with no case above.
-            instance.fadeOutFactor = 1f;
         }
     }
 
     /// <summary>
     /// Enabling gives the near-wall source and the roar of StartSound once (the saved toggle at boot,
-    /// or the player later); re-enabling restarts a roar source that still exists. The booster
-    /// sources are left as they are.
+    /// or the player later); re-enabling restarts a roar source that still exists. Disabling stops
+    /// the roar and the near-wall loop; the booster sources are left as they are.
     /// </summary>
     public static void SetEnabled(bool isEnabled)
     {
@@ -615,6 +619,11 @@ public class SoundManager : MonoBehaviour
             if (instance.shipRoarAudioSource != null)
             {
                 instance.shipRoarAudioSource.Stop();
+            }
+            // FadeNearWallSound plays it again near a wall once sound is back on.
+            if (instance.nearWallAudioSource != null)
+            {
+                instance.nearWallAudioSource.Stop();
             }
         }
     }

@@ -71,17 +71,17 @@ public class StartVideo : MonoBehaviour {
 				tipsAndTricks.text = tipsAndTricksFR[randomIndex];
 			break;
 			case "Spanish":
-				tipsAndTricks.text = tipsAndTricksES[randomIndex];
+				tipsAndTricks.text = tipsAndTricksES[Random.Range(0, tipsAndTricksES.Length)];
 			break;
 			case "PortugueseBR":
 			case "Portuguese":
-				tipsAndTricks.text = tipsAndTricksPORT[randomIndex];
+				tipsAndTricks.text = tipsAndTricksPORT[Random.Range(0, tipsAndTricksPORT.Length)];
 			break;
 			case "German":
-				tipsAndTricks.text = tipsAndTricksDEUTCH[randomIndex];
+				tipsAndTricks.text = tipsAndTricksDEUTCH[Random.Range(0, tipsAndTricksDEUTCH.Length)];
 			break;
 			default:
-				tipsAndTricks.text = tipsAndTricksEN[randomIndex];
+				tipsAndTricks.text = tipsAndTricksEN[Random.Range(0, tipsAndTricksEN.Length)];
 			break;
 		}
 		percentDebug.text = loadingText+" 0 %";

@@ -53,7 +53,7 @@ public class WeeklyRewards : MonoBehaviour {
             personalRank = int.Parse(N["data"][0]["count"].Value);
 
 
-            if (N["data"]["reward"].Value == "false")
+            if (N["data"][0]["reward"].Value == "false")
             {
                 //Donnast reward and preReward gold
                 if (rankLastWeekly == 1)

@@ -264,14 +264,14 @@ namespace GameServer {
 			return Answer("0", data);
 		}
 
-		// data["0"] = {rank, count} of last week's weekly board, data.reward = "false" while the reward is still due
+		// data["0"] = {rank, count, reward} of last week's weekly board, reward = "false" while the reward is still due
 		// (it is given once: the next answer says "true"); empty data when the player was not on last week's board.
 		string GetOldRank(NameValueCollection f) {
 			string id = f["user_id"] ?? "";
 			if (!lastWeekRanks.TryGetValue(id, out int rank)) return Answer("0", new JsonObject());
 			var data = new JsonObject {
-				["0"] = new JsonObject { ["rank"] = rank.ToString(), ["count"] = lastWeekCount.ToString() },
-				["reward"] = lastWeekRewarded.Contains(id) ? "true" : "false"
+				["0"] = new JsonObject { ["rank"] = rank.ToString(), ["count"] = lastWeekCount.ToString(),
+					["reward"] = lastWeekRewarded.Contains(id) ? "true" : "false" }
 			};
 			lastWeekRewarded.Add(id);
 			return Answer("0", data);

@@ -53,6 +53,16 @@ public class BootTests {
 	}
 
 	[Fact]
+	public void ADownloadedConfigThatFailsToParseIsReplacedByThePreviousVersion() {
+		using (World world = new World()) {
+			EditableValues.EditConfig(ConfBase.Replace("\"lowPassFilterFactor\": 0.2,", "\"lowPassFilterFactor\": 0.5,").Replace("\"stepToSugest\": 5,", "\"stepToSugest\": \"five\","));
+			Assert.True(Engine.RunUntil(() => GameLoader.wsCall, 100));
+			Assert.Equal(0.2f, TubeAndGyro.lowPassFilterFactor);
+			Assert.Equal(5, SugestRatting.stepToSugest);
+		}
+	}
+
+	[Fact]
 	public void FirstRunWithoutServerAppliesConfBase() {
 		using (World world = new World(serverUp: false)) {
 			Assert.Empty(Engine.Exceptions);
@@ -105,9 +115,40 @@ public class BootTests {
 			Assert.True(click.isPlaying);
 			Engine.RunFrames(60);
 			Assert.Equal(sources, GameObject.Find("GUIObject").GetComponents<AudioSource>().Length);
+			SoundManager.IsHoveringEnabled = true;
+			Assert.True(SoundManager.IsHoveringEnabled);
 			SoundManager.SetEnabled(false);
 			SoundManager.PlaySound(GameSounds.MenuBtnClick);
 			Assert.Equal(sources, GameObject.Find("GUIObject").GetComponents<AudioSource>().Length);
+			Assert.Empty(Engine.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheNearWallLoopStopsWithTheSoundAndTheRoarRestartsWholeAtHome() {
+		using (World world = new World()) {
+			World.StartRun(); // the start tap began the roar's pitch rise and fade
+			GameObject gui = GameObject.Find("GUIObject");
+			AudioSource nearWall = gui.GetComponents<AudioSource>().First(s => s.loop && s.clip.name == "NearWall");
+			RaycastTrigger.SetRayStartTrigger(true);
+			Engine.Step();
+			Assert.True(nearWall.isPlaying);
+			SoundManager.SetEnabled(false);
+			Assert.False(nearWall.isPlaying);
+			SoundManager.SetEnabled(true);
+			Engine.Step();
+			Assert.True(nearWall.isPlaying);
+
+			// home before the roar's seven seconds are over
+			World.FrontHit();
+			Assert.True(Engine.RunUntil(() => GUIController.revivePopup.activeInHierarchy, 200));
+			World.Tap("GUIController.HUDReviveNoOnClickBtn");
+			World.Tap("GUIController.EndScreenHome");
+			Engine.RunFrames(150);
+			AudioSource roar = gui.GetComponents<AudioSource>().First(s => s.clip.name == "shipRoar");
+			Assert.True(roar.isPlaying);
+			Assert.Equal(1.2f, roar.pitch);
+			Assert.Equal(0.3f, roar.volume);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}

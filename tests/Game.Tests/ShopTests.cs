@@ -77,6 +77,8 @@ public class ShopTests {
 			gui.ShopPwInfoCloseOnClick(infoButton);
 			Assert.True(infoButton.activeSelf);
 			Assert.False(gui.popupBoostDesc.activeSelf);
+			gui.ShopPwInfoMagnetOnClick(infoButton);
+			Assert.True(gui.priceBooster.gameObject.activeSelf);
 			Assert.Empty(Engine.Exceptions);
 		}
 	}
