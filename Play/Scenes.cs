@@ -173,7 +173,7 @@ public static class Scenes {
 		lb.slotListGeneral = Rows(lb.globalRect, "Rank", "Player", "Score");
 		lb.slotListWeekly = Rows(lb.weeklyRect, "Rank", "Reward", "Player", "Score");
 		lb.slotListFb = Rows(lb.fbRect, "Rank", "Name", "Score");
-		lb.tempSlotListGeneral = new List<Vector2>(new Vector2[11]);
+		lb.tempSlotListGeneral = new List<Vector2>(new Vector2[lb.slotListGeneral.Count]);
 	}
 
 	static List<GameObject> Rows(GameObject board, params string[] texts) {
@@ -214,7 +214,7 @@ public static class Scenes {
 			wantedCoinsImage1 = Child(packs, "Pack1_Img", typeof(Image)).GetComponent<Image>(),
 			wantedCoinsPrice2 = Child(packs, "Pack2_Txt_Price", typeof(Text)).GetComponent<Text>(), wantedCoinsCount2 = Child(packs, "Pack2_Txt_Count", typeof(Text)).GetComponent<Text>(),
 			wantedCoinsImage2 = Child(packs, "Pack2_Img", typeof(Image)).GetComponent<Image>() };
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < endShopManager.endShopCoinsVar.coinsPackImagesToChoose.Length; i++) {
 			endShopManager.endShopCoinsVar.coinsPackImagesToChoose[i] = new Sprite { name = "CoinsPack" + (i + 1) };
 		}
 	}
@@ -245,7 +245,7 @@ public static class Scenes {
 		Child(icon, "Icon_Txt_Name", typeof(Text));
 		gui.boostDescImg.transform.parent = icon.transform;
 		gui.boostDescLvl.transform.parent = desc;
-		for (int i = 0; i < 4; i++) {
+		for (int i = 0; i < PWManager.maxBoostLvl; i++) {
 			Child(gui.boostDescLvl, "Lvl" + i, typeof(Image));
 		}
 		Child(gui.boostDescLvl, "LvlLabel", typeof(Text));
@@ -295,8 +295,7 @@ public static class Scenes {
 	}
 
 	static T ShopItem<T>(GameObject gui, string name) where T : Component {
-		GameObject go = Child(gui, name, typeof(Button));
-		return go.AddComponent<T>();
+		return Child(gui, name, typeof(Button)).AddComponent<T>();
 	}
 
 	/// What death, revive, end screen and tutorial rely on in the game scene.

@@ -200,7 +200,7 @@ namespace UnityEngine {
 	public static class Time {
 		internal static double now, real;
 		public static float time => (float)now;
-		public static float deltaTime { get; private set; } = 0.02f;
+		public static float deltaTime { get; private set; } = Engine.FixedStep;
 		public static float realtimeSinceStartup => (float)real;
 		public static float timeScale { get; set; } = 1f;
 		internal static void Advance() { deltaTime = Engine.FixedStep * timeScale; now += deltaTime; real += Engine.FixedStep; }

@@ -11,7 +11,7 @@ namespace UnityEngine {
 		internal readonly List<Component> comps = new List<Component>();
 		internal Transform tr;
 		// self: activeSelf; live: activeInHierarchy as last announced to the scripts; keep: DontDestroyOnLoad;
-		// outOfScene: a prefab template (root only); placeholder: stands for a scene object nobody built (see DESIGN.md).
+		// outOfScene: a prefab template (root only); placeholder: stands for a scene object nobody built.
 		// fresh: built by a level's builder, announced when the whole level is built.
 		internal bool self = true, live, keep, outOfScene, placeholder, fresh;
 
@@ -201,7 +201,7 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	// The scene stand-in (DESIGN.md): what the scene file would have filled in.
+	// The scene stand-in: what the scene file would have filled in.
 	static class Placeholders {
 		static readonly Assembly engine = typeof(Object).Assembly;
 		[ThreadStatic] static int depth;

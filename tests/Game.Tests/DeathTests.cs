@@ -314,7 +314,7 @@ public class DeathTests {
 			Engine.RunFrames(55);
 			Assert.False(GUIController.revivePopup.activeSelf);
 			Assert.True(EventGame.isCalibration);
-			Assert.InRange(Vector3.Angle(new Vector3(0f, 0f, 1f), Ship.transform.forward), 0f, 1f);
+			Assert.InRange(Vector3.Angle(Vector3.forward, Ship.transform.forward), 0f, 1f);
 			Assert.True(TutoRobotManager.robotShip.transform.position.z < Ship.transform.position.z);
 			Assert.True(Engine.RunUntil(() => EventGame.isTutorial, 400));
 			Engine.RunFrames(20);

@@ -43,7 +43,6 @@ public class OnlineTests {
 		return GameLoader.jr.ChooseText(key);
 	}
 
-	// 25
 	[Fact]
 	public void DailyGiftGivesDayOneThenDayTwoAFullDayLater() {
 		using (World w = new World()) {
@@ -135,7 +134,6 @@ public class OnlineTests {
 		}
 	}
 
-	// 26
 	[Fact]
 	public void WeeklyRewardIsGivenOnceFromLastWeeksRank() {
 		using (World w = new World()) {
@@ -172,7 +170,6 @@ public class OnlineTests {
 		}
 	}
 
-	// 27
 	[Fact]
 	public void LeaderboardsShowTheBoardsTheCountdownAndThePlayer() {
 		using (World w = new World()) {
@@ -217,7 +214,6 @@ public class OnlineTests {
 		}
 	}
 
-	// 28
 	[Fact]
 	public void SubscriptionCreatesTheAccountAndRunScoresArePushed() {
 		using (World w = new World()) {
@@ -250,7 +246,6 @@ public class OnlineTests {
 		}
 	}
 
-	// 29
 	[Fact]
 	public void FacebookConnectPaysOnceAndSharesPay() {
 		using (World w = new World()) {

@@ -257,7 +257,7 @@ public class RunTests {
 
 	/// A pickup placed as Point.CreateItem places it, at an offset from the ship.
 	static Item Spawn(string prefab, Vector3 offset) {
-		return ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Items/" + prefab), Ship.transform.position + offset, Quaternion.identity)).GetComponent<Item>();
+		return Object.Instantiate(Resources.Load<GameObject>("Items/" + prefab), Ship.transform.position + offset, Quaternion.identity).GetComponent<Item>();
 	}
 
 	[Fact]

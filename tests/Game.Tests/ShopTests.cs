@@ -64,7 +64,7 @@ public class ShopTests {
 	public void InfoPageAtTheTopLevelShowsTheLitRackAndNoPurchase() {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
-			PWManager.boost_shield_current_lvl = 4;
+			PWManager.boost_shield_current_lvl = PWManager.maxBoostLvl;
 			GameObject infoButton = new GameObject("ShieldInfoBtn");
 			gui.ShopPwInfoShieldOnClick(infoButton);
 			Engine.Step();
@@ -88,7 +88,7 @@ public class ShopTests {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
 			// The shop button opens nothing, and a second YES on the last level's popup shows the max-level popup.
-			PWManager.boost_shield_current_lvl = 4;
+			PWManager.boost_shield_current_lvl = PWManager.maxBoostLvl;
 			World.Tap("GUIController.ShopPwBuy1OnClick");
 			Assert.False(gui.popupBuyBooster.activeSelf);
 			PWManager.boost_score_current_lvl = 3;
@@ -97,7 +97,7 @@ public class ShopTests {
 			World.Tap("GUIController.ShopPopupBuyConfirmationYESOnClick");
 			World.Tap("GUIController.ShopPopupBuyConfirmationYESOnClick");
 			Engine.RunFrames(60);
-			Assert.Equal(4, PWManager.boost_score_current_lvl);
+			Assert.Equal(PWManager.maxBoostLvl, PWManager.boost_score_current_lvl);
 			Assert.Equal(0, GUIController.coins);
 			Assert.True(gui.boostLvlMaxPopup.activeSelf);
 			Assert.Empty(Engine.Exceptions);
@@ -109,9 +109,9 @@ public class ShopTests {
 		using (World world = new World()) {
 			GUIController gui = GameLoader.guiController;
 			GUIController.coins = 100000;
-			PWManager.boost_shield_current_lvl = 4;
-			PWManager.boost_magnet_current_lvl = 4;
-			PWManager.boost_score_current_lvl = 4;
+			PWManager.boost_shield_current_lvl = PWManager.maxBoostLvl;
+			PWManager.boost_magnet_current_lvl = PWManager.maxBoostLvl;
+			PWManager.boost_score_current_lvl = PWManager.maxBoostLvl;
 			gui.CheckBoosterPrice();
 			Assert.False(gui.shopChip.activeSelf);
 			PWManager.boost_magnet_current_lvl = 3;

@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 public class ToolTests {
 
-	// Job 30: the debug buttons of the main menu.
+	// The debug buttons of the main menu.
 	[Fact]
 	public void DebugButtonsAddCurrencyTogglePanelAndResetPrefs() {
 		using (World world = new World()) {
@@ -31,7 +31,7 @@ public class ToolTests {
 		}
 	}
 
-	// Job 30: the consume toggle sends the next shop purchase to the billing's consume call: an owned pack is consumed
+	// The consume toggle sends the next shop purchase to the billing's consume call: an owned pack is consumed
 	// (completed again without paying), a pack no longer owned fails.
 	[Fact]
 	public void ConsumeToggleConsumesTheOwnedPackInsteadOfBuyingIt() {
@@ -55,7 +55,7 @@ public class ToolTests {
 		}
 	}
 
-	// Job 30: the game level's DebugMod shows then hides its debug objects.
+	// The game level's DebugMod shows then hides its debug objects.
 	[Fact]
 	public void DebugModSwitchesItsObjects() {
 		using (World world = new World()) {
@@ -69,7 +69,7 @@ public class ToolTests {
 		}
 	}
 
-	// Job 30: the tool level's AnimatorFeedBack: its OnGUI buttons drive the death and side-shock overlays.
+	// The tool level's AnimatorFeedBack: its OnGUI buttons drive the death and side-shock overlays.
 	[Fact]
 	public void AnimatorFeedBackButtonsShowAndHideTheOverlays() {
 		ToolScene(() => {
@@ -90,7 +90,7 @@ public class ToolTests {
 		});
 	}
 
-	// Job 31: the pattern tool's level (the tool ItemController with its gizmos, a portion carrying the tool) regenerates
+	// The pattern tool's level (the tool ItemController with its gizmos, a portion carrying the tool) regenerates
 	// each coin pattern in turn on the portion, the previous pattern's items and colliding marks gone.
 	[Fact]
 	public void PatternToolRegeneratesEveryCoinPattern() {
@@ -112,7 +112,7 @@ public class ToolTests {
 		});
 	}
 
-	// Job 31: the spline export writes the lanes the game reads back: the shipped splines re-export to the same values.
+	// The spline export writes the lanes the game reads back: the shipped splines re-export to the same values.
 	[Fact]
 	public void SplineExportWritesTheShippedSplines() {
 		ToolScene(() => {
@@ -125,7 +125,7 @@ public class ToolTests {
 		});
 	}
 
-	// Job 31: a lane built from two guide meshes splits; its export reads back with the split point and both branches.
+	// A lane built from two guide meshes splits; its export reads back with the split point and both branches.
 	[Fact]
 	public void SplitLaneExportReadsBackWithItsBranches() {
 		ToolScene(() => {
@@ -145,7 +145,7 @@ public class ToolTests {
 		});
 	}
 
-	// Job 32: the level chooser survives the load of the level it picks and shows the game panel there.
+	// The level chooser survives the load of the level it picks and shows the game panel there.
 	[Fact]
 	public void LevelChooserLoadsTheGameLevelAndShowsItsPanel() {
 		using (World world = new World()) {
@@ -154,7 +154,7 @@ public class ToolTests {
 			LvlChanger chooser = Object.FindObjectOfType<LvlChanger>();
 			Assert.Equal("1", chooser.lvlText.text);
 			Assert.False(chooser.gamePanel.activeSelf);
-			World.Tap("LvlChanger.LoadGameLevel", "1");
+			World.Tap("LvlChanger.LoadGameLevel", Scenes.levelGame.ToString());
 			Assert.Equal(Scenes.levelGame, Application.loadedLevel);
 			Assert.True(chooser.gamePanel.activeSelf);
 			Assert.False(chooser.lvlChoosePanel.activeSelf);
@@ -163,14 +163,14 @@ public class ToolTests {
 		}
 	}
 
-	// Job 32: back on the chooser's level, the copy its scene brings destroys itself and the chooser panel is shown again.
+	// Back on the chooser's level, the copy its scene brings destroys itself and the chooser panel is shown again.
 	[Fact]
 	public void LevelChooserStaysSingleAndShowsTheChooserOnOtherLevels() {
 		using (World world = new World()) {
 			Application.LoadLevel(Scenes.levelChooser);
 			Engine.Step();
 			LvlChanger chooser = Object.FindObjectOfType<LvlChanger>();
-			World.Tap("LvlChanger.LoadGameLevel", "1");
+			World.Tap("LvlChanger.LoadGameLevel", Scenes.levelGame.ToString());
 			World.Tap("LvlChanger.LoadGameLevel", Scenes.levelChooser.ToString());
 			Engine.Step();
 			Assert.Single(Object.FindObjectsOfType<LvlChanger>());
@@ -180,7 +180,7 @@ public class ToolTests {
 		}
 	}
 
-	// Job 32: the loading screen shows its progress up to 100% and then lets the next level in.
+	// The loading screen shows its progress up to 100% and then lets the next level in.
 	[Fact]
 	public void LoadingScreenCountsToFullAndLoadsTheNextLevel() {
 		using (World world = new World()) {
@@ -195,7 +195,7 @@ public class ToolTests {
 		}
 	}
 
-	// Job 32: a level index past the build's levels goes to the credits; a level name is loaded by name.
+	// A level index past the build's levels goes to the credits; a level name is loaded by name.
 	[Fact]
 	public void LoadingScreenFallsBackToCreditsAndLoadsByName() {
 		using (World world = new World()) {
