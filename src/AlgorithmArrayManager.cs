@@ -124,11 +124,11 @@ public class AlgorithmArrayManager : MonoBehaviour
                 {
                     if (ty == 0)
                     {
-                        curPanier[ty, tx] = Mathf.FloorToInt(Mathf.Exp(((float)tx) * pond) + algoArray[curL - 1][9, tx]);
+                        curPanier[ty, tx] = Mathf.FloorToInt(Mathf.Exp(tx * pond) + algoArray[curL - 1][9, tx]);
                     }
                     else
                     {
-                        curPanier[ty, tx] = Mathf.FloorToInt(Mathf.Exp(((float)tx) * pond) + curPanier[ty - 1, tx]);
+                        curPanier[ty, tx] = Mathf.FloorToInt(Mathf.Exp(tx * pond) + curPanier[ty - 1, tx]);
                     }
 
                 }

@@ -55,8 +55,7 @@ public class BasketPicker : MonoBehaviour {
                 {
                     // ChooseBasketDifficulty is called twice but returns the same array both
                     // times. An empty Resources folder gives Length 0 and the index fails.
-                    Object pieceOfCurrentDifficulty = ChooseBasketDifficulty(i)[Random.Range(0, ChooseBasketDifficulty(i).Length)];
-                    piece = pieceOfCurrentDifficulty;
+                    piece = ChooseBasketDifficulty(i)[Random.Range(0, ChooseBasketDifficulty(i).Length)];
                     curBasket.Add(piece);
                 }
             }

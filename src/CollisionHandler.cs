@@ -289,7 +289,7 @@ public class CollisionHandler : MonoBehaviour
             {
                 obstacleTriggerScript.ResetGaugeValue(sideHit);
 
-                collisionName = collision.transform.root.gameObject.name.ToString();
+                collisionName = collision.transform.root.gameObject.name;
 
                 //Nornal death
                 if (!EventGame.isTutorial)
@@ -382,9 +382,6 @@ public class CollisionHandler : MonoBehaviour
         }
 
         deathAnimation.ActivateDeath();
-
-        Transform root = collision.transform.root;
-        Piece piece = root.GetComponentInChildren<Piece>();
 
         if (collision.gameObject.tag == "obstacles")
         {

@@ -239,7 +239,7 @@ public class CreatePath : MonoBehaviour {
                 }
                 // Maps progress through the level onto steps 0 to 9. For example, with 2 portions
                 // per level and pieceCount 1, Ceil(Lerp(0,9,0.5)) = Ceil(4.5) = 5.
-                currentLvlStep = (int)Mathf.Ceil(Mathf.Lerp(0, 9, (float)pieceCount / (float)portionsPerLevel[currentLevel]));
+                currentLvlStep = (int)Mathf.Ceil(Mathf.Lerp(0, 9, (float)pieceCount / portionsPerLevel[currentLevel]));
             }
         }
     }

@@ -351,9 +351,7 @@ public class DailyGiftManager : MonoBehaviour
 
 	private int ConvertDayToHour(int day)
 	{
-		int hour = day * 24;
-
-		return hour;
+		return day * 24;
 	}
 
 	private int ConvertMonthToHour(int month, int year)
@@ -376,9 +374,7 @@ public class DailyGiftManager : MonoBehaviour
 		// years differ by that year span in hours.
 		int days = (int)(new DateTime(year, 1, 1) - DateTime.MinValue).TotalDays;
 
-		int hour = days * 24;
-
-		return hour;
+		return days * 24;
 	}
 
 	private bool CanCompareHour(int lastHour, int currentHour)

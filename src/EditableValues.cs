@@ -603,22 +603,16 @@ public class EditableValues : MonoBehaviour {
         {
             if(jsonNodeFeed["data"]["2"]["top"].Count == 1)
             {
-                System.Random r = new System.Random();
-                int ran = r.Next(51, 100);
                 lbRankData[1] = 2;
                 lbNameData[1] = "Anonymous";
                 lbScoreData[1] = 19;
 
-                ran = r.Next(10, 20);
                 lbRankData[2] = 3;
                 lbNameData[2] = "Anonymous";
                 lbScoreData[2] = 12;
             }
             else if (jsonNodeFeed["data"]["2"]["top"].Count == 2)
             {
-                System.Random r = new System.Random();
-                int ran = r.Next(10, 20);
-
                 lbRankData[2] = 3;
                 lbNameData[2] = "Anonymous";
                 lbScoreData[2] = 12;

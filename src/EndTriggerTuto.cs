@@ -31,8 +31,6 @@ public class EndTriggerTuto : MonoBehaviour
 			{
 				TutorialManager.IsFirstDeath = true;
 				CollisionHandler.Instance.firstDeathWording.SetActive(true);
-
-				int _score = ItemController.collectedCoins + TutorialManager.FreeReviveGift;
 			}
 
 			TutorialManager.nbOfTutoFinished++;

@@ -1588,7 +1588,7 @@ public class GUIController : MonoBehaviour {
 
 			string tempDesc = GameLoader.jr.ChooseText("PopupBG_Txt_LabelTypeConfirmationBought");
 			string toReplace = "{value1}";
-			string withThis = PWManager.boost_shield_name.ToString() + " " + PWManager.levelLabel + " " + (PWManager.boost_shield_current_lvl+1).ToString();
+			string withThis = PWManager.boost_shield_name + " " + PWManager.levelLabel + " " + (PWManager.boost_shield_current_lvl+1).ToString();
 			tempDesc = DRASAREXUtility.ReplaceKeyInString(tempDesc, toReplace, withThis);
 			
 			toReplace = "{value2}";
@@ -1608,7 +1608,7 @@ public class GUIController : MonoBehaviour {
 			
 			string tempDesc = GameLoader.jr.ChooseText("PopupBG_Txt_LabelTypeConfirmationBought");
 			string toReplace = "{value1}";
-			string withThis = PWManager.boost_magnet_name.ToString() + " " + PWManager.levelLabel + " " + (PWManager.boost_magnet_current_lvl+1).ToString();
+			string withThis = PWManager.boost_magnet_name + " " + PWManager.levelLabel + " " + (PWManager.boost_magnet_current_lvl+1).ToString();
 			tempDesc = DRASAREXUtility.ReplaceKeyInString(tempDesc, toReplace, withThis);
 			
 			toReplace = "{value2}";
@@ -1628,7 +1628,7 @@ public class GUIController : MonoBehaviour {
 			
 			string tempDesc = GameLoader.jr.ChooseText("PopupBG_Txt_LabelTypeConfirmationBought");
 			string toReplace = "{value1}";
-			string withThis = PWManager.boost_score_name.ToString() + " " + PWManager.levelLabel + " " + (PWManager.boost_score_current_lvl+1).ToString();
+			string withThis = PWManager.boost_score_name + " " + PWManager.levelLabel + " " + (PWManager.boost_score_current_lvl+1).ToString();
 			tempDesc = DRASAREXUtility.ReplaceKeyInString(tempDesc, toReplace, withThis);
 			
 			toReplace = "{value2}";
@@ -2183,9 +2183,7 @@ public class GUIController : MonoBehaviour {
 	}
 
 	public void OptionTutoOnClick(Toggle thisToggle) {
-		bool isFiring = thisToggle.isOn;
-		
-		if(isFiring) {
+		if(thisToggle.isOn) {
 			tutoPanelOn.SetActive(true);
 			tutoPanelOff.SetActive(false);
 
@@ -2207,8 +2205,7 @@ public class GUIController : MonoBehaviour {
 	}
 
 	public void OptionSoundsFXOnClick(Toggle thisToggle) {
-		bool isFiring = thisToggle.isOn;
-		if(isFiring) {
+		if(thisToggle.isOn) {
 			soundFXPanelOn.SetActive(true);
 			soundFXPanelOff.SetActive(false);
 
@@ -2228,8 +2225,7 @@ public class GUIController : MonoBehaviour {
 	}
 
 	public void OptionMusicOnClick(Toggle thisToggle) {
-		bool isFiring = thisToggle.isOn;
-		if(isFiring) {
+		if(thisToggle.isOn) {
 			musicPanelOn.SetActive(true);
 			musicPanelOff.SetActive(false);
 
@@ -2575,8 +2571,7 @@ public class GUIController : MonoBehaviour {
 	}
 
 	public void MMHideBtn() {
-		bool tempBool = canvasDebug.activeSelf;
-		canvasDebug.SetActive(!tempBool);
+		canvasDebug.SetActive(!canvasDebug.activeSelf);
 	}
 
 	//MM USE FOR DEBUG

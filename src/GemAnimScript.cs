@@ -14,7 +14,7 @@ public class GemAnimScript : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		gemGo = transform.GetComponentInChildren<Collider> ().gameObject;
-		gemShockWave = transform.GetChild (1).transform;
+		gemShockWave = transform.GetChild (1);
 	}
 
 	void Update () {

@@ -314,9 +314,7 @@ public class ItemController : MonoBehaviour {
 			pos[i] = new Vector3(pos[i].x, pos[i].y / maxCoinPerLine, pos[i].z);
 		}
 
-		ItemPattern finalPattern = new ItemPattern(pos, maxCoinPerLine);
-
-		return finalPattern;
+		return new ItemPattern(pos, maxCoinPerLine);
 	}
 	#region Static Get Prefabs
 

@@ -79,8 +79,6 @@ public class JsonReader : MonoBehaviour {
         if (!GameLoader.guiController.optionScreen.activeInHierarchy) GameLoader.guiController.HighLightFlag(lang);
 
         PWManager.MakeArrayDescription();
-
-        return;
     }
 
     void GetAllTextsName()
@@ -112,8 +110,6 @@ public class JsonReader : MonoBehaviour {
 
     void ChangeAllText()
     {
-
-        List<string> keys = json.Keys.ToList();
 
         string[] list = json.Keys.ToArray();
 
@@ -237,7 +233,6 @@ public class JsonReader : MonoBehaviour {
 
     public static string ChooseGoodPopupTitle(bool success, bool reset = false)
     {
-        string title;
         string txt;
 
         if (reset)
@@ -250,14 +245,11 @@ public class JsonReader : MonoBehaviour {
         }
 
         // With reset, the base key is used. Otherwise the key gets a "Confirm" or "Failed" suffix.
-        title = instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelTitleRestore" + txt);
-
-        return title;
+        return instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelTitleRestore" + txt);
     }
 
     public static string ChooseGoodPopupDesc(bool success, bool reset = false)
     {
-        string desc;
         string txt;
 
         if (reset)
@@ -269,9 +261,7 @@ public class JsonReader : MonoBehaviour {
             txt = success ? "Confirm" : "Failed";
         }
 
-        desc = instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelDescRestore" + txt);
-
-        return desc;
+        return instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelDescRestore" + txt);
     }
 
     void ChooseLanguage(string lang)
@@ -298,9 +288,7 @@ public class JsonReader : MonoBehaviour {
     public static string LoadConfBase()
     {
         TextAsset jsonTextr = Resources.Load("Plugins/StreamLanguage/conf_base") as TextAsset;
-        string src = jsonTextr.ToString();
-        return src;
-
+        return jsonTextr.ToString();
     }
     public static string LoadConf()
     {

@@ -79,8 +79,7 @@ public class LeaderBoardManager : MonoBehaviour
         // because it is written by index, not added to.
         for (int i = 0; i < slotListGeneral.Count; i++)
         {
-            var temp = slotListGeneral[i].transform.position;
-            tempSlotListGeneral[i] = temp;
+            tempSlotListGeneral[i] = slotListGeneral[i].transform.position;
         }
     }
 
@@ -241,8 +240,7 @@ public class LeaderBoardManager : MonoBehaviour
     private Text[] GetTextsFromPlayerSlot(GameObject slotNumber)
     {
         // Without the true argument, texts on inactive children are left out.
-        var texts = slotNumber.GetComponentsInChildren<Text>();
-        return texts;
+        return slotNumber.GetComponentsInChildren<Text>();
     }
 
     /// <summary>

@@ -16,10 +16,10 @@ public class LoadingScript : MonoBehaviour
 
     void Start()
     {
-        loadingTexteStyle.fontSize = (int)(Screen.width / 15);
+        loadingTexteStyle.fontSize = Screen.width / 15;
         loadingTexteStyle.normal.textColor = Color.white;
         loadingTexteStyle.alignment = TextAnchor.MiddleCenter;
-        loadingStyle.fontSize = (int)(Screen.width / 30);
+        loadingStyle.fontSize = Screen.width / 30;
         loadingStyle.normal.textColor = Color.white;
         loadingStyle.alignment = TextAnchor.MiddleCenter;
         loadingIsComplet = false;

@@ -71,9 +71,9 @@ public class MATScript : MonoBehaviour
 	{
 		MATItem item = new MATItem("Item " + itemName);
 		item.name = itemName;
-			item.unitPrice = ((double)itemPrice / (double)itemQuantity);
-		item.quantity = (int)itemQuantity;
-		item.revenue = (double)itemPrice;
+		item.unitPrice = itemPrice / itemQuantity;
+		item.quantity = itemQuantity;
+		item.revenue = itemPrice;
 		item.attribute1 = "Test attribut supplémentaire " + itemName;
 		
 		

@@ -257,9 +257,7 @@ public class PWManager : MonoBehaviour
 
 	public static void ChangeTextColorToAlphaZero(Text txtToChange, Color baseColor)
 	{
-		float alphaFloat = 0f;
-		Color alphaColor = new Color (baseColor.r, baseColor.g, baseColor.b, alphaFloat);
-		txtToChange.color = alphaColor;
+		txtToChange.color = new Color (baseColor.r, baseColor.g, baseColor.b, 0f);
 	}
 
 	public static void RefreshScoreTexture()

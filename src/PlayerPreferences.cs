@@ -93,8 +93,7 @@ public class PlayerPreferences : MonoBehaviour
 
 	public static void saveScore()
 	{
-		int cnt30scores = Mathf.FloorToInt (GameManager.distanceTravelled);
-		PlayerPrefs.SetInt (GameManager.distanceName, cnt30scores);
+		PlayerPrefs.SetInt (GameManager.distanceName, Mathf.FloorToInt (GameManager.distanceTravelled));
 	}
 
 	public static void BoosterAchat(string typeBooster)

@@ -89,9 +89,7 @@ public class ScoresCounter : MonoBehaviour {
         MultiplierText.text = MultiplierTextShadow.text = 'x' + (scoreMultiplier * boosterMultiplier).ToString();
 
         // Without the booster, the text is yellow from a multiplier of 5 and up.
-        Color newCol = scoreMultiplier >= 5 ? Color.yellow : multiTextColor;
-
-        MultiplierText.color = newCol;
+        MultiplierText.color = scoreMultiplier >= 5 ? Color.yellow : multiTextColor;
 
         Instance.ActiveScoreFeedback(false);
     }

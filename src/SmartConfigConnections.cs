@@ -455,7 +455,7 @@ public class SmartConfigConnections:MonoBehaviour {
                 errorLeaderboard.gameObject.SetActive(false);
                 var N = JSON.Parse(www.text);
                 eValues.lBManager.ResetColorPlayers();
-                EditCountDownWeekly((string)N["data"]["2"]["server_date"], (string)N["data"]["2"]["end_date"]);
+                EditCountDownWeekly(N["data"]["2"]["server_date"], N["data"]["2"]["end_date"]);
                 lbManager.ResetLbPosition();
                 if (idLb.Contains("1"))
                 {
@@ -551,7 +551,7 @@ public class SmartConfigConnections:MonoBehaviour {
             {
 
                 var N = JSON.Parse(wwwTime.text);
-                DailyGiftManager.timeServer = (string)N["data"]["date"];
+                DailyGiftManager.timeServer = N["data"]["date"];
                 DailyGiftManager.instance.CheckPlayerLastDailyGift();
 
             }
@@ -572,14 +572,12 @@ public class SmartConfigConnections:MonoBehaviour {
         public void UpdateUserDrasarex()
         {
             urlInscription = urlBaseUserDRASAREXProd + "account/update?";
-            string fbEmailLocal = "fallback@mail.example";
-            fbEmailLocal = FBManager.fbMail;
 
             Dictionary<string, string> postParam = new Dictionary<string, string>();
             postParam.Add("user_id", idPlayer);
             postParam.Add("facebook_id", FB.UserId);
             postParam.Add("service_id", PlayerInfo.serviceId);
-            postParam.Add("facebook_email", fbEmailLocal);
+            postParam.Add("facebook_email", FBManager.fbMail);
             postParam.Add("extradata", PlayerInfo.fbData);
             PostUpdateUserDrasarex(urlInscription, postParam);
         }
@@ -675,7 +673,7 @@ public class SmartConfigConnections:MonoBehaviour {
                 {
                     PlayerInfo.isSubscribeWithFbData = 1;
                 }
-                idPlayer = (string)N["data"]["user_id"];
+                idPlayer = N["data"]["user_id"];
                 namePlayer = PlayerInfo.userDrasarexName;
                 if (FBManager.isFirstLoginFb == 0)
                 {

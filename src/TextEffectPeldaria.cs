@@ -50,8 +50,7 @@ public class TextEffectPeldaria : MonoBehaviour
         {
             // Starts _offset codes below the target and moves up one code per frame, so each
             // character takes 10 to 29 frames to settle.
-            int num = _currentCharCode - _offset;
-            char character = (char)(num + _counter);
+            char character = (char)(_currentCharCode - _offset + _counter);
             _text.text = _text.text.Substring(0, _charPos) + character + cursor;
 
             if (character == _currentCharCode)

@@ -44,7 +44,6 @@ public class WeeklyRewards : MonoBehaviour {
     public static int ChooseWeeklyReward(string data)
     {
         float personalRank = 0;
-        int valueReturn = 0;
 
         var N = JSON.Parse(data);
         if (N["data"].Count > 0)
@@ -58,20 +57,17 @@ public class WeeklyRewards : MonoBehaviour {
                 //Donnast reward and preReward gold
                 if (rankLastWeekly == 1)
                 {
-                    valueReturn = EditableValues.lbRewardDataGold;
-                    return valueReturn;
+                    return EditableValues.lbRewardDataGold;
                 }
                 //Donnast reward and preReward Silver
                 else if (rankLastWeekly == 2)
                 {
-                    valueReturn = EditableValues.lbRewardDataSilver;
-                    return valueReturn;
+                    return EditableValues.lbRewardDataSilver;
                 }
                 //Donnast reward and preReward Silver Bronze
                 else if (rankLastWeekly == 3)
                 {
-                    valueReturn = EditableValues.lbRewardDataBronze;
-                    return valueReturn;
+                    return EditableValues.lbRewardDataBronze;
                 }
                 //Donnast reward and preReward random standard util le cash est kapout!
                 else

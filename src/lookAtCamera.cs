@@ -10,6 +10,6 @@ public class lookAtCamera : MonoBehaviour
 	
 	// Update is called once per frame
 	void Update () {
-        transform.LookAt(actuelCam.transform.transform);
+        transform.LookAt(actuelCam.transform);
     }
 }
