@@ -191,12 +191,12 @@ public class AdMobGUI : MonoBehaviour
 
         if (test && timer <= 0)
         {
-            StartCoroutine(TestTest());
+            StartCoroutine(TestDestroyInterstitial());
             timer = 2.0f;
         }
     }
 
-    IEnumerator TestTest ()
+    IEnumerator TestDestroyInterstitial ()
     {
        interstitial.Destroy();
         yield return new WaitForSeconds(1f);

@@ -8,7 +8,7 @@ public class CoinsAnimScript : MonoBehaviour {
 	public bool objectCatched;
 	public static float rotateValue = 50f;
 	Transform tform;
-	Vector3 newPos;
+	Vector3 playerOffset;
 	Vector3 coinIconScreenPosition;
 	Vector3 coinIconWorldPosition;
 	bool savePos;
@@ -50,7 +50,7 @@ public class CoinsAnimScript : MonoBehaviour {
 			tform.localScale = Vector3.Lerp(Vector3.one, Vector3.one * 0.02f, (lerpRatio * 4) - 1);
 			try
 			{
-				tform.position = Vector3.Lerp(newPos + m_Player.position, targetTransform.position, lerpRatio);
+				tform.position = Vector3.Lerp(playerOffset + m_Player.position, targetTransform.position, lerpRatio);
 			}
 			catch
 			{
@@ -61,7 +61,7 @@ public class CoinsAnimScript : MonoBehaviour {
 
 	void SaveCoinsPosition()
 	{
-		newPos = tform.position - m_Player.position;
+		playerOffset = tform.position - m_Player.position;
 
 		savePos = true;
 		lerpRatio = 0;

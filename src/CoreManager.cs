@@ -44,8 +44,8 @@ public class CoreManager : MonoBehaviour {
 		coreShop[index] = pack;
 	}
 
-	public void SaveCorePrice(int[] countArray){
-		for (int it = 0; it < coreShop.Count;it++){PlayerPrefs.SetInt ("corePrice"+it, countArray[it]);}
+	public void SaveCorePrice(int[] priceArray){
+		for (int it = 0; it < coreShop.Count;it++){PlayerPrefs.SetInt ("corePrice"+it, priceArray[it]);}
 		LoadCorePrice ();
 	}
 

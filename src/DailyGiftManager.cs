@@ -379,9 +379,9 @@ public class DailyGiftManager : MonoBehaviour
 
 	private bool CanCompareHour(int lastHour, int currentHour)
 	{
-		int weight = currentHour - lastHour;
+		int elapsedHours = currentHour - lastHour;
 
-		if(weight > 0)
+		if(elapsedHours > 0)
 		{
 			return true;
 		}
@@ -391,9 +391,9 @@ public class DailyGiftManager : MonoBehaviour
 		}
 	}
 
-	private void CompareHour(int lastDate, int currentDate)
+	private void CompareHour(int lastHour, int currentHour)
 	{
-		int elapsedTime = currentDate - lastDate;
+		int elapsedTime = currentHour - lastHour;
 
 		// Between 24 and 48 hours inclusive a reward is due; under 24 nothing changes.
 		if(elapsedTime >= minDailyGiftHour && elapsedTime <= maxDailyGiftHour)

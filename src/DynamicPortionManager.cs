@@ -65,9 +65,9 @@ public class DynamicPortionManager : MonoBehaviour
             // The upper bound of Random.Range is exclusive. For example, with 20 portions at 25
             // and 35 percent, the range is 5 to 6, so the result is 5 and the frequency is 20/5 =
             // 4 (20/6 would round up to 4).
-            int randomPercent = Random.Range(portPerLvl * minPercentOfDynamicPortion / 100, portPerLvl * maxPercentOfDynamicPortion / 100);
-            randomPercent = Mathf.Max(1, randomPercent);
-            instanceFrequency = Mathf.CeilToInt((float)portPerLvl / randomPercent);
+            int dynamicPortionCount = Random.Range(portPerLvl * minPercentOfDynamicPortion / 100, portPerLvl * maxPercentOfDynamicPortion / 100);
+            dynamicPortionCount = Mathf.Max(1, dynamicPortionCount);
+            instanceFrequency = Mathf.CeilToInt((float)portPerLvl / dynamicPortionCount);
             instanceFrequency = Mathf.CeilToInt(instanceFrequency);
         } else {
             // The upper bound is exclusive, so this always gives 4.
@@ -80,9 +80,9 @@ public class DynamicPortionManager : MonoBehaviour
         if (currentLevel != 0) {
 
             int portPerLvl = CreatePath.instance.portionsPerLevel[currentLevel];
-            int randomPercent = Random.Range(portPerLvl * minPercentOfDynamicPortion / 100, portPerLvl * maxPercentOfDynamicPortion / 100);
-            randomPercent = Mathf.Max(1, randomPercent);
-            instanceFrequency = Mathf.CeilToInt((float)portPerLvl / randomPercent);
+            int dynamicPortionCount = Random.Range(portPerLvl * minPercentOfDynamicPortion / 100, portPerLvl * maxPercentOfDynamicPortion / 100);
+            dynamicPortionCount = Mathf.Max(1, dynamicPortionCount);
+            instanceFrequency = Mathf.CeilToInt((float)portPerLvl / dynamicPortionCount);
             instanceFrequency = Mathf.CeilToInt(instanceFrequency);
         } else {
             instanceFrequency = Random.Range(4, 5);

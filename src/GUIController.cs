@@ -183,7 +183,7 @@ public class GUIController : MonoBehaviour {
 
 	private ScoresCounter sc;
 	private Scores scoresInstance;
-	private GameObject score;
+	private GameObject scoresObject;
 
 	//****popupDescription
 	public GameObject popupBoostDesc;
@@ -197,9 +197,9 @@ public class GUIController : MonoBehaviour {
 	RectTransform gameCoinsTrans;
 	RectTransform gameGemTrans;
 
-	Vector2 positionCoinsInit;
-	Vector2 positionGemInit;
-	Vector2 positionEnd = new Vector2(0,0);
+	Vector2 coinsSizeInit;
+	Vector2 gemSizeInit;
+	Vector2 sizeEnd = new Vector2(0,0);
 
 	Text tScore;
 	int scoreInc;
@@ -481,7 +481,7 @@ public class GUIController : MonoBehaviour {
 
 		panelReviveAndDaily = GameObject.Find("Canvas_EndScreen_/EndScreen_Panel_ReviveDailyGift");
 
-		score = GameObject.Find("Scores");
+		scoresObject = GameObject.Find("Scores");
 
 		//<!--- POPUP INFO PW ANDLEGA
 		pwupInfoPopup = Resources.Load("Prefabs/UI_Menu/Popups/PwUpPage_Panel_InfoPopup_") as GameObject;
@@ -493,8 +493,8 @@ public class GUIController : MonoBehaviour {
 		// VideoRevive_Panel_CountDown_ breaks it.
 		countDownRevive = countDownReviveGo.transform.GetChild(1).GetComponent<Image>();
 
-		sc = score.GetComponent<ScoresCounter>();
-		scoresInstance = score.GetComponent<Scores>();
+		sc = scoresObject.GetComponent<ScoresCounter>();
+		scoresInstance = scoresObject.GetComponent<Scores>();
 
 		// This runs while initSettings is still true. Applying the saved toggles at startup
 		// therefore sends no settings analytics.
@@ -800,17 +800,17 @@ public class GUIController : MonoBehaviour {
 	void SaveEndScreenCounterSizeDelta() {
 		// The start sizes are stored once. The animate methods move from them (factor 0) to zero
 		// size (factor 1).
-		positionCoinsInit = gameCoinsTrans.sizeDelta;
-		positionGemInit = gameGemTrans.sizeDelta;
+		coinsSizeInit = gameCoinsTrans.sizeDelta;
+		gemSizeInit = gameGemTrans.sizeDelta;
 	}
 
 	void AnimateGameCoinsCountersEndscreen(float factor) {
 		// Animées sur le canvas
-		gameCoinsTrans.sizeDelta = Vector2.Lerp(positionCoinsInit, positionEnd, factor);
+		gameCoinsTrans.sizeDelta = Vector2.Lerp(coinsSizeInit, sizeEnd, factor);
 	}
 
 	void AnimateGameGemCountersEndscreen(float factor) {
-		gameGemTrans.sizeDelta = Vector2.Lerp(positionGemInit, positionEnd, factor);
+		gameGemTrans.sizeDelta = Vector2.Lerp(gemSizeInit, sizeEnd, factor);
 	}
 
 	//Click from end to see high score
@@ -886,92 +886,92 @@ public class GUIController : MonoBehaviour {
 	//Chip reminder checker
 	public void CheckBoosterPrice () {
 
-		int tempPw = 0;
-		int shopChecker = 0;
-		bool returnMax = false;
+		int nextLevelPrice = 0;
+		int affordableCount = 0;
+		bool isMaxed = false;
 
 		// The next level's price is looked up as current level + 1. Levels 0 to 3 map to prices 1
 		// to 4, and level 4 or higher falls to default, meaning maxed. A maxed booster is never
 		// counted.
 		switch(PWManager.boost_shield_current_lvl + 1) {
 			case 1:
-				tempPw = PWManager.boost_shield_price_1;
+				nextLevelPrice = PWManager.boost_shield_price_1;
 				break;
 			case 2:
-				tempPw = PWManager.boost_shield_price_2;
+				nextLevelPrice = PWManager.boost_shield_price_2;
 				break;
 			case 3:
-				tempPw =  PWManager.boost_shield_price_3;
+				nextLevelPrice =  PWManager.boost_shield_price_3;
 				break;
 			case 4:
-				tempPw = PWManager.boost_shield_price_4;
+				nextLevelPrice = PWManager.boost_shield_price_4;
 				break;
 			default:
-				returnMax = true;
+				isMaxed = true;
 				break;
 		}
 
-		// tempPw may still hold the previous booster's price on the maxed path. The returnMax test
+		// nextLevelPrice may still hold the previous booster's price on the maxed path. The isMaxed test
 		// keeps that stale value from being counted.
-		if(tempPw <= coins && !returnMax) {
-			shopChecker += 1;
+		if(nextLevelPrice <= coins && !isMaxed) {
+			affordableCount += 1;
 		}
 
 		// The flag is reset before each booster's switch, so one maxed booster does not hide the
 		// next.
-		returnMax = false;
+		isMaxed = false;
 
 		switch(PWManager.boost_magnet_current_lvl + 1) {
 			case 1:
-				tempPw = PWManager.boost_magnet_price_1;
+				nextLevelPrice = PWManager.boost_magnet_price_1;
 				break;
 			case 2:
-				tempPw = PWManager.boost_magnet_price_2;
+				nextLevelPrice = PWManager.boost_magnet_price_2;
 				break;
 			case 3:
-				tempPw =  PWManager.boost_magnet_price_3;
+				nextLevelPrice =  PWManager.boost_magnet_price_3;
 				break;
 			case 4:
-				tempPw = PWManager.boost_magnet_price_4;
+				nextLevelPrice = PWManager.boost_magnet_price_4;
 				break;
 			default:
-				returnMax = true;
+				isMaxed = true;
 				break;
 		}
 		
-		if(tempPw <= coins && !returnMax) {
-			shopChecker += 1;
+		if(nextLevelPrice <= coins && !isMaxed) {
+			affordableCount += 1;
 		}
 
-		returnMax = false;
+		isMaxed = false;
 
 		switch(PWManager.boost_score_current_lvl + 1) {
 			case 1:
-				tempPw = PWManager.boost_score_price_1;
+				nextLevelPrice = PWManager.boost_score_price_1;
 				break;
 			case 2:
-				tempPw = PWManager.boost_score_price_2;
+				nextLevelPrice = PWManager.boost_score_price_2;
 				break;
 			case 3:
-				tempPw =  PWManager.boost_score_price_3;
+				nextLevelPrice =  PWManager.boost_score_price_3;
 				break;
 			case 4:
-				tempPw = PWManager.boost_score_price_4;
+				nextLevelPrice = PWManager.boost_score_price_4;
 				break;
 			default:
-				returnMax = true;
+				isMaxed = true;
 				break;
 		}
 		
-		if(tempPw <= coins && !returnMax) {
-			shopChecker += 1;
+		if(nextLevelPrice <= coins && !isMaxed) {
+			affordableCount += 1;
 		}
 
 		// The chip shows how many of the three boosters can be upgraded right now, from 1 to 3,
 		// and hides when none can.
-		if(shopChecker > 0) {
+		if(affordableCount > 0) {
 			shopChip.SetActive(true);
-			shopChip.transform.GetChild(0).GetComponent<Text>().text = shopChecker.ToString();
+			shopChip.transform.GetChild(0).GetComponent<Text>().text = affordableCount.ToString();
 		}
 		else {
 			shopChip.SetActive(false);
@@ -1665,15 +1665,15 @@ public class GUIController : MonoBehaviour {
 		popupBoostDesc.SetActive(true);
 		//Setup level rack
 		
-		Image[] temp = boostDescLvl.GetComponentsInChildren<Image>();
+		Image[] levelImages = boostDescLvl.GetComponentsInChildren<Image>();
 		// The first current-level images of the rack take the active color and the rest the
 		// disabled one. Level 2 lights two segments.
 		for(int i = 0; i < PWManager.boost_magnet_current_lvl; i++) {
-			temp[i].color = PWManager.activeLevelColor;
+			levelImages[i].color = PWManager.activeLevelColor;
 		}
 		
-		for(int i = PWManager.boost_magnet_current_lvl; i < temp.Length; i++) {
-			temp[i].color = PWManager.desableLevelColor;
+		for(int i = PWManager.boost_magnet_current_lvl; i < levelImages.Length; i++) {
+			levelImages[i].color = PWManager.desableLevelColor;
 		}
 
 		Text tLvl = boostDescLvl.GetComponentInChildren<Text>();
@@ -1718,13 +1718,13 @@ public class GUIController : MonoBehaviour {
 		popupBoostDesc.SetActive(true);
 		//Setup level rack
 		
-		Image[] temp = boostDescLvl.GetComponentsInChildren<Image>();
+		Image[] levelImages = boostDescLvl.GetComponentsInChildren<Image>();
 		for (int i = 0; i < PWManager.boost_shield_current_lvl; i++) {
-			temp[i].color = PWManager.activeLevelColor;
+			levelImages[i].color = PWManager.activeLevelColor;
 		}
 
-		for (int i = PWManager.boost_shield_current_lvl; i < temp.Length; i++) {
-			temp[i].color = PWManager.desableLevelColor;
+		for (int i = PWManager.boost_shield_current_lvl; i < levelImages.Length; i++) {
+			levelImages[i].color = PWManager.desableLevelColor;
 		}
 
 		Text tLvl = boostDescLvl.GetComponentInChildren<Text>();
@@ -1762,13 +1762,13 @@ public class GUIController : MonoBehaviour {
 		popupBoostDesc.SetActive(true);
 		//Setup level rack
 		
-		Image[] temp = boostDescLvl.GetComponentsInChildren<Image>();
+		Image[] levelImages = boostDescLvl.GetComponentsInChildren<Image>();
 		for(int i = 0; i < PWManager.boost_score_current_lvl; i++) {
-			temp[i].color = PWManager.activeLevelColor;
+			levelImages[i].color = PWManager.activeLevelColor;
 		}
 		
-		for(int i = PWManager.boost_score_current_lvl; i < temp.Length; i++) {
-			temp[i].color = PWManager.desableLevelColor;
+		for(int i = PWManager.boost_score_current_lvl; i < levelImages.Length; i++) {
+			levelImages[i].color = PWManager.desableLevelColor;
 		}
 
 		Text tLvl = boostDescLvl.GetComponentInChildren<Text>();

@@ -81,7 +81,7 @@ public class JsonReader : MonoBehaviour {
         PWManager.MakeArrayDescription();
     }
 
-    void GetAllTextsName()
+    void BlankAllTexts()
     {
         foreach (Text t in AllTextsList)
         {
@@ -233,35 +233,35 @@ public class JsonReader : MonoBehaviour {
 
     public static string ChooseGoodPopupTitle(bool success, bool reset = false)
     {
-        string txt;
+        string suffix;
 
         if (reset)
         {
-            txt = string.Empty;
+            suffix = string.Empty;
         }
         else
         {
-            txt = success ? "Confirm" : "Failed";
+            suffix = success ? "Confirm" : "Failed";
         }
 
         // With reset, the base key is used. Otherwise the key gets a "Confirm" or "Failed" suffix.
-        return instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelTitleRestore" + txt);
+        return instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelTitleRestore" + suffix);
     }
 
     public static string ChooseGoodPopupDesc(bool success, bool reset = false)
     {
-        string txt;
+        string suffix;
 
         if (reset)
         {
-            txt = string.Empty;
+            suffix = string.Empty;
         }
         else
         {
-            txt = success ? "Confirm" : "Failed";
+            suffix = success ? "Confirm" : "Failed";
         }
 
-        return instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelDescRestore" + txt);
+        return instance.ChooseText("PopupInAppRestoreReturnBG_Txt_LabelDescRestore" + suffix);
     }
 
     void ChooseLanguage(string lang)

@@ -39,7 +39,7 @@ public class LeaderBoardManager : MonoBehaviour
 
     public Vector2 globalRectSavePos;
 
-    public static int saveMyLifePlease;
+    public static int globalBoardFillCount;
 
     private Color black = new Color(0f, 0f, 0f, 1f);
     private Color white = new Color(1f, 1f, 1f, 1f);
@@ -151,7 +151,7 @@ public class LeaderBoardManager : MonoBehaviour
             }
         }
         // Counts how many times the global board has been filled.
-        saveMyLifePlease++;
+        globalBoardFillCount++;
     }
 
     public void ResetLbPosition()
@@ -237,10 +237,10 @@ public class LeaderBoardManager : MonoBehaviour
         lbMenuInstance.SetActive(true);
     }
 
-    private Text[] GetTextsFromPlayerSlot(GameObject slotNumber)
+    private Text[] GetTextsFromPlayerSlot(GameObject slot)
     {
         // Without the true argument, texts on inactive children are left out.
-        return slotNumber.GetComponentsInChildren<Text>();
+        return slot.GetComponentsInChildren<Text>();
     }
 
     /// <summary>

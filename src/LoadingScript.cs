@@ -9,7 +9,7 @@ public class LoadingScript : MonoBehaviour
     public Texture2D fullProgressBar;
     public Texture2D emptyProgressBar;
     private AsyncOperation async;
-    private float loadingComplete;
+    private float loadingProgress;
     public static string levelToLoadString;
     public static int levelToLoadInt;
     private bool loadingIsComplet;
@@ -32,7 +32,7 @@ public class LoadingScript : MonoBehaviour
 
     private void LateUpdate()
     {
-        if (loadingComplete >= 0.9f)
+        if (loadingProgress >= 0.9f)
         {
             loadingIsComplet = true;
         }
@@ -44,12 +44,12 @@ public class LoadingScript : MonoBehaviour
         {
             if (!loadingIsComplet)
             {
-                loadingComplete = this.async.progress;
+                loadingProgress = this.async.progress;
             }
             else
             {
-                loadingComplete = Mathf.MoveTowards(loadingComplete, 1, 2 * Time.deltaTime);
-                if (loadingComplete == 1)
+                loadingProgress = Mathf.MoveTowards(loadingProgress, 1, 2 * Time.deltaTime);
+                if (loadingProgress == 1)
                 {
                     StartCoroutine(waitAbitMore(0.25f));
                 }
@@ -57,12 +57,12 @@ public class LoadingScript : MonoBehaviour
         }
         else
         {
-            loadingComplete = 0;
+            loadingProgress = 0;
         }
         GUI.Label(new Rect(Screen.width * 0.5f, Screen.height * 0.5f, 0, 0), "CHARGEMENT", loadingTexteStyle);
         GUI.Label(new Rect(Screen.width * 0.025f, Screen.height * 0.95f, Screen.width * 0.03f, 0), LoadingProgressPercent(), loadingStyle);
         GUI.DrawTexture(new Rect(0f, Screen.height - Screen.height * 0.019f, Screen.width, Screen.height * 0.02f), emptyProgressBar);
-        GUI.DrawTexture(new Rect(0f, Screen.height - Screen.height * 0.019f, Screen.width * loadingComplete, Screen.height * 0.02f), fullProgressBar);
+        GUI.DrawTexture(new Rect(0f, Screen.height - Screen.height * 0.019f, Screen.width * loadingProgress, Screen.height * 0.02f), fullProgressBar);
     }
 
     IEnumerator waitAbitMore(float waitTime)
@@ -106,16 +106,16 @@ public class LoadingScript : MonoBehaviour
 
     string LoadingProgressPercent()
     {
-        float num;
+        float progress;
         if (this.async != null)
         {
-            num = loadingComplete;
+            progress = loadingProgress;
         }
         else
         {
-            num = 0f;
+            progress = 0f;
         }
-        return num.ToString("0%");
+        return progress.ToString("0%");
     }
 
 

@@ -262,17 +262,17 @@ public class PWManager : MonoBehaviour
 
 	public static void RefreshScoreTexture()
     {
-        Image[] li = boost_score_lvlPanel.GetComponentsInChildren<Image>(true);
+        Image[] levelImages = boost_score_lvlPanel.GetComponentsInChildren<Image>(true);
 		
         //set image to active color (like bracelet or ring)
 		for (int i = 0; i < boost_score_current_lvl; i++)
         {
-			li [i].color = activeLevelColor;
+			levelImages [i].color = activeLevelColor;
         }
 		
-		Text[] lf = boost_score_lvlPanel.GetComponentsInChildren<Text>(true);
+		Text[] levelTexts = boost_score_lvlPanel.GetComponentsInChildren<Text>(true);
 		
-		lf[0].text = levelLabel + " " + boost_score_current_lvl.ToString();
+		levelTexts[0].text = levelLabel + " " + boost_score_current_lvl.ToString();
 
         if (GetPrice("score", boost_score_current_lvl) != 0)
         {
@@ -291,17 +291,17 @@ public class PWManager : MonoBehaviour
 	
     public static void RefreshShieldTexture()
     {
-        Image[] li = boost_shield_lvlPanel.GetComponentsInChildren<Image>(true);
+        Image[] levelImages = boost_shield_lvlPanel.GetComponentsInChildren<Image>(true);
 
         //set image to active color (like bracelet or ring)
         for (int i = 0; i < boost_shield_current_lvl; i++)
         {
-            li[i].color = activeLevelColor;
+            levelImages[i].color = activeLevelColor;
         }
 
-        Text[] lf = boost_shield_lvlPanel.GetComponentsInChildren<Text>(true);
+        Text[] levelTexts = boost_shield_lvlPanel.GetComponentsInChildren<Text>(true);
 
-        lf[0].text = levelLabel + " " + boost_shield_current_lvl.ToString();
+        levelTexts[0].text = levelLabel + " " + boost_shield_current_lvl.ToString();
 
         if (GetPrice("shield",boost_shield_current_lvl) != 0)
         {
@@ -320,17 +320,17 @@ public class PWManager : MonoBehaviour
 
 	public static void RefreshMagnetTexture()
     {
-        Image[] li = boost_magnet_lvlPanel.GetComponentsInChildren<Image>(true);
+        Image[] levelImages = boost_magnet_lvlPanel.GetComponentsInChildren<Image>(true);
 
         //set image to active color (like bracelet or ring)
         for (int i = 0; i < boost_magnet_current_lvl; i++)
         {
-            li[i].color = activeLevelColor;
+            levelImages[i].color = activeLevelColor;
         }
 
-        Text[] lf = boost_magnet_lvlPanel.GetComponentsInChildren<Text>(true);
+        Text[] levelTexts = boost_magnet_lvlPanel.GetComponentsInChildren<Text>(true);
 
-        lf[0].text = levelLabel + " " + boost_magnet_current_lvl.ToString();
+        levelTexts[0].text = levelLabel + " " + boost_magnet_current_lvl.ToString();
 
         if (GetPrice("magnet", boost_magnet_current_lvl) != 0)
         {

@@ -93,10 +93,10 @@ public class Piece : MonoBehaviour
 
     public void DestroyObstacles()
     {
-        Transform nextPieceTform = cachePieceGO.transform;
-        Transform[] trans2 = nextPieceTform.GetComponentsInChildren<Transform>();
+        Transform pieceTform = cachePieceGO.transform;
+        Transform[] transforms = pieceTform.GetComponentsInChildren<Transform>();
 
-        foreach (Transform curTrans in trans2)
+        foreach (Transform curTrans in transforms)
         {
             if (curTrans.CompareTag("obstacles") || curTrans.CompareTag("item"))
             {

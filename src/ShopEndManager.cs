@@ -149,10 +149,10 @@ public class ShopEndManager : MonoBehaviour {
 	}
 
 	public void OnClickPurchaseCore(GameObject corePanel){
-		Text countLabel = corePanel.transform.GetChild (3).GetChild (1).GetComponent<Text>();
-		Text priceLabel = corePanel.transform.GetChild (2).GetChild (1).GetComponent<Text>();
-		int price = int.Parse(countLabel.text);
-		int count = int.Parse(priceLabel.text);
+		Text priceLabel = corePanel.transform.GetChild (3).GetChild (1).GetComponent<Text>();
+		Text countLabel = corePanel.transform.GetChild (2).GetChild (1).GetComponent<Text>();
+		int price = int.Parse(priceLabel.text);
+		int count = int.Parse(countLabel.text);
         lerpStartGems = GUIController.lifeGems;
         lerpEndGems = GUIController.lifeGems + count - GameLoader.guiController.revivePrice;
 

@@ -193,18 +193,18 @@ public class SmartConfigConnections:MonoBehaviour {
 
             yield return wwwGetConfig;
 
-            string callIsValid = CallResultValidator(wwwGetConfig);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(wwwGetConfig);
+            if (callResult == callSucess)
             {
                 EditableValues.EditConfig(wwwGetConfig.text);
             }
             // After a timeout CallTimer has already applied the saved config (and set wsCall).
-            else if (callIsValid == callError && !GameLoader.wsCall)
+            else if (callResult == callError && !GameLoader.wsCall)
             {
                 GameLoader.wsCall = true;
                 EditableValues.EditConfig(JsonReader.LoadConf(), true);
             }
-            else if (callIsValid == callNoInternet && !GameLoader.wsCall)
+            else if (callResult == callNoInternet && !GameLoader.wsCall)
             {
                 GameLoader.wsCall = true;
                 EditableValues.EditConfig(JsonReader.LoadConf(), true);
@@ -315,16 +315,16 @@ public class SmartConfigConnections:MonoBehaviour {
             StartCoroutine(CallTimer(wwwGetConfig, timerSlowCall, true));
             yield return wwwGetConfig;
 
-            string callIsValid = CallResultValidator(wwwGetConfig);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(wwwGetConfig);
+            if (callResult == callSucess)
             {
                 EditableValues.EditConfig(wwwGetConfig.text);
             }
-            else if (callIsValid == callError)
+            else if (callResult == callError)
             {
                 GameLoader.wsCall = true;
             }
-            else if (callIsValid == callNoInternet)
+            else if (callResult == callNoInternet)
             {
                 GameLoader.wsCall = true;
             }
@@ -449,8 +449,8 @@ public class SmartConfigConnections:MonoBehaviour {
 
 
             isLbRunning = false;
-            string callIsValid = CallResultValidator(www);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(www);
+            if (callResult == callSucess)
             {
                 errorLeaderboard.gameObject.SetActive(false);
                 var N = JSON.Parse(www.text);
@@ -470,7 +470,7 @@ public class SmartConfigConnections:MonoBehaviour {
                     eValues.EditFacebookLeaderBoard(www.text, idPlayer);
                 }
             }
-            else if (callIsValid == callError)
+            else if (callResult == callError)
             {
 
                 errorLeaderboard.gameObject.SetActive(true);
@@ -478,7 +478,7 @@ public class SmartConfigConnections:MonoBehaviour {
                 lbManager.loaderPanel.SetActive(false);
                 timerRequestLB = 0;
             }
-            else if (callIsValid == callNoInternet)
+            else if (callResult == callNoInternet)
             {
                 timerRequestLB = 0;
                 errorLeaderboard.gameObject.SetActive(true);
@@ -515,16 +515,16 @@ public class SmartConfigConnections:MonoBehaviour {
 
             yield return www;
 
-            string callIsValid = CallResultValidator(www);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(www);
+            if (callResult == callSucess)
             {
                 WeeklyRewards.GiveWeeklyReward(www.text);
             }
-            else if (callIsValid == callError)
+            else if (callResult == callError)
             {
 
             }
-            else if (callIsValid == callNoInternet)
+            else if (callResult == callNoInternet)
             {
 
                 //nothing ce requet ne bloque pas l'user.
@@ -546,8 +546,8 @@ public class SmartConfigConnections:MonoBehaviour {
 
             yield return wwwTime;
 
-            string callIsValid = CallResultValidator(wwwTime);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(wwwTime);
+            if (callResult == callSucess)
             {
 
                 var N = JSON.Parse(wwwTime.text);
@@ -555,11 +555,11 @@ public class SmartConfigConnections:MonoBehaviour {
                 DailyGiftManager.instance.CheckPlayerLastDailyGift();
 
             }
-            else if (callIsValid == callError)
+            else if (callResult == callError)
             {
 
             }
-            else if (callIsValid == callNoInternet)
+            else if (callResult == callNoInternet)
             {
 
                 //nothing ce requet ne bloque pas l'user.
@@ -599,15 +599,15 @@ public class SmartConfigConnections:MonoBehaviour {
             StartCoroutine(CallTimer(www, timerFastCall, false));
 
             yield return www;
-            string callIsValid = CallResultValidator(www);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(www);
+            if (callResult == callSucess)
             {
                 PlayerInfo.isSubscribeWithFbData = 1;
             }
-            else if (callIsValid == callError)
+            else if (callResult == callError)
             {
             }
-            else if (callIsValid == callNoInternet)
+            else if (callResult == callNoInternet)
             {
             }
         }
@@ -664,8 +664,8 @@ public class SmartConfigConnections:MonoBehaviour {
             StartCoroutine(CallTimer(www, timerSlowCall, false));
 
             yield return www;
-            string callIsValid = CallResultValidator(www);
-            if (callIsValid == callSucess)
+            string callResult = CallResultValidator(www);
+            if (callResult == callSucess)
             {
                 var N = JSON.Parse(www.text);
 
@@ -682,7 +682,7 @@ public class SmartConfigConnections:MonoBehaviour {
                 isSubscribe = 1;
                 StartCoroutine(SendScore(PlayerPrefs.GetInt("HighScores_score"), false));
             }
-            else if (callIsValid == callError)
+            else if (callResult == callError)
             {
                 try
                 {
@@ -698,7 +698,7 @@ public class SmartConfigConnections:MonoBehaviour {
                 {
                 }
             }
-            else if (callIsValid == callNoInternet)
+            else if (callResult == callNoInternet)
             {
 
             }

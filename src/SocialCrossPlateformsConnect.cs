@@ -21,12 +21,12 @@ public class SocialCrossPlateformsConnect : MonoBehaviour
             
         }
 
-        GPGManager.authenticationFailedEvent += (string authenticationSucceededEvent) =>
+        GPGManager.authenticationFailedEvent += (string error) =>
         {
             return;
         };
 
-        GPGManager.authenticationSucceededEvent += (string authenticationSucceededEvent) =>
+        GPGManager.authenticationSucceededEvent += (string playerId) =>
         {
             PlayerPrefs.SetString(pPrefKeyPlayerName, PlayGameServices.getLocalPlayerInfo().name);
             PlayerInfo.userDrasarexTempName = PlayGameServices.getLocalPlayerInfo().name;

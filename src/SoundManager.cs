@@ -130,7 +130,7 @@ public class SoundManager : MonoBehaviour
     bool needFadeOutShield;
     float multiVolume;
     float magnetVolume;
-    float fadeOutFactor;
+    float multiFadeOutFactor;
     float magnetFadeOutFactor;
 
     bool needUpdateCoinPitch;
@@ -234,14 +234,14 @@ public class SoundManager : MonoBehaviour
         }
         if (needFadeOutMulti)
         {
-            fadeOutFactor -= Time.deltaTime / fadeOutTime;
-            multiBoosterAudioSource.volume = Mathf.Lerp(0f, multiVolume, fadeOutFactor);
+            multiFadeOutFactor -= Time.deltaTime / fadeOutTime;
+            multiBoosterAudioSource.volume = Mathf.Lerp(0f, multiVolume, multiFadeOutFactor);
 
-            if (fadeOutFactor < 0f)
+            if (multiFadeOutFactor < 0f)
             {
                 needFadeOutMulti = false;
                 Destroy(multiBoosterAudioSource);
-                fadeOutFactor = 1f;
+                multiFadeOutFactor = 1f;
             }
         }
     }
@@ -389,11 +389,11 @@ public class SoundManager : MonoBehaviour
                 case GameSounds.CollectMagnet:
                     // Magnet and multiplier use long-lived sources so they can be faded out later
                     // instead of being fire-and-forget.
-                    PlayerMagnetBoosterSound(0.7f);
+                    PlayMagnetBoosterSound(0.7f);
                     break;
 
                 case GameSounds.CollectX2Multiplier:
-                    PlayerMultiBoosterSound(0.8f);
+                    PlayMultiBoosterSound(0.8f);
                     break;
 
                 case GameSounds.CollectCoin:
@@ -517,7 +517,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    static void PlayerMultiBoosterSound(float volume = 1)
+    static void PlayMultiBoosterSound(float volume = 1)
     {
         if (Enabled)
         {
@@ -544,7 +544,7 @@ public class SoundManager : MonoBehaviour
         }
     }
 
-    static void PlayerMagnetBoosterSound(float volume = 1)
+    static void PlayMagnetBoosterSound(float volume = 1)
     {
         if (Enabled)
         {
@@ -580,7 +580,7 @@ public class SoundManager : MonoBehaviour
                     if (instance.multiBoosterAudioSource != null)
                     {
                         instance.needFadeOutMulti = true;
-                        instance.fadeOutFactor = 1f;
+                        instance.multiFadeOutFactor = 1f;
                     }
                     break;
                 case BoosterType.magnet:

@@ -13,7 +13,7 @@ public class StartVideo : MonoBehaviour {
 	public GameObject eventSystem;
 	public Image titleFull;
 	public Text tipsAndTricks;
-	private float y;
+	private float targetFillAmount;
 	public static GameObject introDecorGO;
 	public static string loadingText = "LOADING";
 	
@@ -55,17 +55,17 @@ public class StartVideo : MonoBehaviour {
 		StartCoroutine (PlayVideoCoroutine ());
 	
 		int randomIndex = Random.Range(0, tipsAndTricksFR.Length);
-        string levelLoad;
+        string language;
         if (PlayerPrefs.HasKey("Language"))
         {
-            levelLoad = PlayerPrefs.GetString("Language");
+            language = PlayerPrefs.GetString("Language");
         }
         else
         {
-            levelLoad = Application.systemLanguage.ToString();
+            language = Application.systemLanguage.ToString();
         }
 
-		switch (levelLoad) 
+		switch (language) 
 		{
 			case "French":
 				tipsAndTricks.text = tipsAndTricksFR[randomIndex];
@@ -93,7 +93,7 @@ public class StartVideo : MonoBehaviour {
 	{
 		if (launchLoader) 
 		{
-			titleFull.fillAmount = Mathf.Lerp(titleFull.fillAmount, y, Time.deltaTime * 1000f);
+			titleFull.fillAmount = Mathf.Lerp(titleFull.fillAmount, targetFillAmount, Time.deltaTime * 1000f);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class StartVideo : MonoBehaviour {
 		launchLoader = true;
 		while (!loadLevel.isDone) {
 			int percent = (int) (loadLevel.progress * 100);
-			y = percent / 100f;
+			targetFillAmount = percent / 100f;
 			percentDebug.text = loadingText +" "+percent.ToString()+" %";
 			yield return new WaitForEndOfFrame();
 		}

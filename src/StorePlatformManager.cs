@@ -118,10 +118,10 @@ public class StorePlatformManager : MonoBehaviour {
 
 	public string GetFormattedPrice(string productID)
 	{
-		if(itemsList.Find(GoogleSkuInfo => GoogleSkuInfo.productId == productID) != null)
+		if(itemsList.Find(sku => sku.productId == productID) != null)
 		{
-			GoogleSkuInfo packPrice = itemsList.Find(GoogleSkuInfo => GoogleSkuInfo.productId == productID);
-			return packPrice.price;
+			GoogleSkuInfo skuInfo = itemsList.Find(sku => sku.productId == productID);
+			return skuInfo.price;
 		}
 		return String.Empty;
 	}

@@ -150,23 +150,23 @@ public class TutoRobotManager : MonoBehaviour
             {
                 if (GameLoader.wsCall == true && EventGame.isCalibration == false)
                 {
-                    // This is an angle in degrees (0 to 180) between the camera's forward and the
-                    // direction to the robot, not a distance.
-                    var distance = Vector3.Angle(cam.transform.forward, robotShip.transform.position - player.transform.position);
+                    // An angle in degrees (0 to 180) between the camera's forward and the direction
+                    // to the robot.
+                    var angle = Vector3.Angle(cam.transform.forward, robotShip.transform.position - player.transform.position);
 
                     float scaleA = 1f;
 
                     #region Time scale
                     
                     // Looking exactly at the robot gives 0, so the division is skipped.
-                    if (distance != 0)
+                    if (angle != 0)
                     {
-                        scaleA = 1f / distance;
+                        scaleA = 1f / angle;
                     }
 
                     
 
-                    if (distance < 5f)
+                    if (angle < 5f)
                     {
                         scaleA = 1f;
                         Time.timeScale = 1;
@@ -182,7 +182,7 @@ public class TutoRobotManager : MonoBehaviour
                     // is. From 5 to 30 degrees 1/angle is at most 0.2, so the clamp holds the
                     // target at 0.2 (10° gives 0.1, which clamps to 0.2). Below 5 the target is 1.
                     // The Lerp uses scaled deltaTime, so easing slows down as time slows.
-                    if (distance > 30f)
+                    if (angle > 30f)
                     {
                         player.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePosition;
                     }
@@ -213,8 +213,8 @@ public class TutoRobotManager : MonoBehaviour
 
                     // The heading aims at waypoint pointOfWay. The index moves on once the robot
                     // is within 50 units of that point, back to the start after the circuit's last point.
-                    var lookPos2 = instWaypointCircuit.points[pointOfWay] - robotShip.transform.position;
-                    robotShip.transform.forward = Vector3.Lerp(robotShip.transform.forward, lookPos2, Time.deltaTime * 10f);
+                    var lookDirection = instWaypointCircuit.points[pointOfWay] - robotShip.transform.position;
+                    robotShip.transform.forward = Vector3.Lerp(robotShip.transform.forward, lookDirection, Time.deltaTime * 10f);
 
                     if (Vector3.Distance(robotShip.transform.position, instWaypointCircuit.points[pointOfWay]) < minWayPointDistance)
                     {
@@ -345,7 +345,7 @@ public class TutoRobotManager : MonoBehaviour
     /// </summary>
     public void Death() {
         Time.timeScale = 1;
-        float distance = 1000000;
+        float nearestDistance = 1000000;
         Vector3 pos = Vector3.zero;
         int i = 0;
 
@@ -353,11 +353,11 @@ public class TutoRobotManager : MonoBehaviour
 
         for (int j = 0 ; j < instWaypointCircuit.Waypoints.Length; j++)
         {
-            float loToSeeDis = Vector3.Distance(instWaypointCircuit.Waypoints[j].position, player.transform.position);
+            float waypointDistance = Vector3.Distance(instWaypointCircuit.Waypoints[j].position, player.transform.position);
 
-            if (loToSeeDis < distance)
+            if (waypointDistance < nearestDistance)
             {
-                distance = loToSeeDis;
+                nearestDistance = waypointDistance;
                 pos = instWaypointCircuit.Waypoints[j].position;
                 i = j;
             }

@@ -43,13 +43,13 @@ public class WeeklyRewards : MonoBehaviour {
     
     public static int ChooseWeeklyReward(string data)
     {
-        float personalRank = 0;
+        float playerCount = 0;
 
         var N = JSON.Parse(data);
         if (N["data"].Count > 0)
         {
             rankLastWeekly = int.Parse(N["data"][0]["rank"].Value);
-            personalRank = int.Parse(N["data"][0]["count"].Value);
+            playerCount = int.Parse(N["data"][0]["count"].Value);
 
 
             if (N["data"][0]["reward"].Value == "false")
@@ -73,7 +73,7 @@ public class WeeklyRewards : MonoBehaviour {
                 else
                 {
                     //calculer poucentage de successus!
-                    float pourcentage = (rankLastWeekly / personalRank);
+                    float pourcentage = (rankLastWeekly / playerCount);
                     if (pourcentage <= 0.33f)
                     {
                         return firstPoolReward;
