@@ -33,8 +33,8 @@ public class AnimatedOffset : MonoBehaviour
         {
             if (animateOffset)
             {
-                // Speed is both the rate and the accumulated offset, so scrolling slowly
-                // accelerates by 0.25 per second.
+                // Speed is the accumulated offset, so the texture scrolls at a steady 0.25 per
+                // second.
                 speed += Time.deltaTime * 0.25F;
 
                 offset = new Vector2(0, speed);

@@ -170,7 +170,7 @@ public class CollisionHandler : MonoBehaviour
     public static bool IsInCollision(){
         // This is false while the stored contact point sits at the origin, which is the case after
         // Reset or a revive puts in a default ContactPoint.
-        return (lastCollisionPoint.point - Vector3.zero).sqrMagnitude >= 0.01f;
+        return lastCollisionPoint.point.sqrMagnitude >= 0.01f;
     }
 
     //Detect the surprised hit trigger
@@ -207,7 +207,7 @@ public class CollisionHandler : MonoBehaviour
         hitNormalCollision = collision.contacts[0].normal;
 
         //Normal test side hit or not
-        bool sideHit = Vector3.Angle(transform.forward, collision.contacts[0].normal) > 35f && (TutorialManager.isTutoPlaying() ? true : sideCollisionCount<1);
+        bool sideHit = Vector3.Angle(transform.forward, collision.contacts[0].normal) > 35f && (TutorialManager.isTutoPlaying() || sideCollisionCount<1);
         
         if(sideHit)
         {

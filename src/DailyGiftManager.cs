@@ -242,8 +242,8 @@ public class DailyGiftManager : MonoBehaviour
 		}
 		}
 
-		// The target is taken before the wait; the currency is already added by the caller, so the
-		// start value read here may already include the reward.
+		// Start and target are taken before the wait, before the caller adds the currency: the
+		// start is the old balance and the target the new one.
 		lerpWantedReward = lerpStartReward + rewardCoins;
 
 		yield return new WaitForSeconds(timeToWait);

@@ -38,7 +38,7 @@ public class DynamicPortionManager : MonoBehaviour
 
     public bool CheckIfDynamicPortionIsNeeded(int _pieceCount) {
         // Modulo by instanceFrequency. A value of 0 would throw, and that can happen when
-        // portionsPerLevel is smaller than randomPercent.
+        // portionsPerLevel is 0.
         if (_pieceCount != 0 && _pieceCount % instanceFrequency == 0 && CreatePath.instance.currentLevel != 0) {
             return true;
         } else
@@ -63,12 +63,11 @@ public class DynamicPortionManager : MonoBehaviour
 
             int portPerLvl = CreatePath.instance.portionsPerLevel[CreatePath.instance.currentLevel];
             // The upper bound of Random.Range is exclusive. For example, with 20 portions at 25
-            // and 35 percent, the range is 5 to 6, so the result is 5 and the frequency is 20/5 =
-            // 4 (20/6 would round up to 4).
+            // and 35 percent, the range is 5 to 7, so the result is 5 or 6 and the frequency is
+            // 20/5 = 4 or 20/6 rounded up = 4.
             int dynamicPortionCount = Random.Range(portPerLvl * minPercentOfDynamicPortion / 100, portPerLvl * maxPercentOfDynamicPortion / 100);
             dynamicPortionCount = Mathf.Max(1, dynamicPortionCount);
             instanceFrequency = Mathf.CeilToInt((float)portPerLvl / dynamicPortionCount);
-            instanceFrequency = Mathf.CeilToInt(instanceFrequency);
         } else {
             // The upper bound is exclusive, so this always gives 4.
             instanceFrequency = Random.Range(4, 5);
@@ -83,7 +82,6 @@ public class DynamicPortionManager : MonoBehaviour
             int dynamicPortionCount = Random.Range(portPerLvl * minPercentOfDynamicPortion / 100, portPerLvl * maxPercentOfDynamicPortion / 100);
             dynamicPortionCount = Mathf.Max(1, dynamicPortionCount);
             instanceFrequency = Mathf.CeilToInt((float)portPerLvl / dynamicPortionCount);
-            instanceFrequency = Mathf.CeilToInt(instanceFrequency);
         } else {
             instanceFrequency = Random.Range(4, 5);
         }

@@ -102,7 +102,7 @@ public class EventGame : MonoBehaviour
     public static void PauseGame()
     {
         if (PauseEvent != null)
-            PauseEvent(); ;
+            PauseEvent();
         Instance.currentState = GameState.menu;
     }
     public void ResetGame()

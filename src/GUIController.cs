@@ -507,7 +507,7 @@ public class GUIController : MonoBehaviour {
 		// sizeDelta as the animation start.
 		SaveEndScreenCounterSizeDelta();
 
-		// All deactivations come after every GameObject.Find in this method. Find returns only
+		// These deactivations come after the GameObject.Find lookups above. Find returns only
 		// active objects, so moving one of them earlier would make later lookups under that object
 		// return null.
 		loaderBilling.SetActive(false);
@@ -614,8 +614,8 @@ public class GUIController : MonoBehaviour {
 
         tHighScore.text = PlayerPrefs.GetInt(Scores.prefKey + "_" + Scores.scoreKey).ToString() + " " + Scores.scoreWording;
 		tTotalCoins.text = coins.ToString();
-		tGameCoins.text = 0.ToString();
-		tGameGems.text = 0.ToString();
+		tGameCoins.text = "0";
+		tGameGems.text = "0";
 		tTotalGems.text = lifeGems.ToString();
 
 		GAManager.SendEvent(GAEventCategories.end_game_collect, GAEventActions.life_gems_CurrentGame, ItemController.collectedGems.ToString(), 1);
@@ -1580,7 +1580,7 @@ public class GUIController : MonoBehaviour {
 	public void ShopPwBuy1OnClick(bool fromDesc = false) {
 		// Level 4 is the top level, so nothing opens once it is reached. The label below shows the
 		// level about to be bought, which is current + 1.
-		if(PWManager.boost_shield_current_lvl != 4) {
+		if(PWManager.boost_shield_current_lvl != PWManager.maxBoostLvl) {
 			popupBuyBooster.SetActive(true);
 			savedBoosterPurchaseFromDesc = fromDesc;
 			
@@ -1599,7 +1599,7 @@ public class GUIController : MonoBehaviour {
 	}
 	
 	public void ShopPwBuy2OnClick(bool fromDesc = false) {
-		if(PWManager.boost_magnet_current_lvl != 4) {
+		if(PWManager.boost_magnet_current_lvl != PWManager.maxBoostLvl) {
 			popupBuyBooster.SetActive(true);
 
 			savedBoosterPurchaseFromDesc = fromDesc;
@@ -1619,7 +1619,7 @@ public class GUIController : MonoBehaviour {
 	}
 	
 	public void ShopPwBuy3OnClick(bool fromDesc = false) {
-        if(PWManager.boost_score_current_lvl != 4) {
+        if(PWManager.boost_score_current_lvl != PWManager.maxBoostLvl) {
 			popupBuyBooster.SetActive(true);
 
 			savedBoosterPurchaseFromDesc = fromDesc;
@@ -1707,7 +1707,7 @@ public class GUIController : MonoBehaviour {
 		}
 		
 		// Child 5 of the description popup stays visible only below level 4.
-		popupBoostDesc.transform.GetChild(5).gameObject.SetActive((PWManager.boost_magnet_current_lvl < 4));
+		popupBoostDesc.transform.GetChild(5).gameObject.SetActive(PWManager.boost_magnet_current_lvl < PWManager.maxBoostLvl);
 	}
 	
 	public void ShopPwInfoShieldOnClick(Object myObject) {
@@ -1751,7 +1751,7 @@ public class GUIController : MonoBehaviour {
 			pwupBuyByDesc.GetComponent<Button>().enabled = false;
 		}
 		
-		popupBoostDesc.transform.GetChild(5).gameObject.SetActive((PWManager.boost_shield_current_lvl < 4));
+		popupBoostDesc.transform.GetChild(5).gameObject.SetActive(PWManager.boost_shield_current_lvl < PWManager.maxBoostLvl);
 	}
 
 	public void ShopPwInfoMultiOnClick(Object myObject) {
@@ -1795,7 +1795,7 @@ public class GUIController : MonoBehaviour {
 			pwupBuyByDesc.GetComponent<Button>().enabled = false;
 		}
 		
-		popupBoostDesc.transform.GetChild(5).gameObject.SetActive((PWManager.boost_score_current_lvl < 4));
+		popupBoostDesc.transform.GetChild(5).gameObject.SetActive(PWManager.boost_score_current_lvl < PWManager.maxBoostLvl);
 	}
 	//Close desc and back to shop
 	public void ShopPwInfoCloseOnClick(Object myObject) {
@@ -2253,8 +2253,8 @@ public class GUIController : MonoBehaviour {
 		int music = PlayerPrefs.GetInt("IsMusicEnabled", 1);
 
 		tutoTog.isOn = (tuto == 0);
-		musicTog.isOn = !(music == 0);
-		fxTog.isOn = !(soundFX == 0);
+		musicTog.isOn = music != 0;
+		fxTog.isOn = soundFX != 0;
 
 		// Calling the handlers directly applies the saved state to the panels and managers even if
 		// isOn did not change.

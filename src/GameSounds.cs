@@ -10,7 +10,7 @@ public enum GameSounds
 	CollectX2Multiplier,
 	CollectCoin,
 	Dodge,
-	// SoundManager holds these clips but PlaySound has no case for them (nothing plays).
+	// SoundManager holds these two clips but PlaySound has no case for them (nothing plays).
 	DodgePerfect,
 	DodgeGood,
 	MultiplierLevelUp,

@@ -183,7 +183,7 @@ public class ItemController : MonoBehaviour {
 
 			prefabLength = new Dictionary<string, float>();
 			prefabItemPoints = new Dictionary<string, Point[]>();
-            portionsAvailablePatterns = new System.Collections.Generic.Dictionary<string, List<int>>();
+            portionsAvailablePatterns = new Dictionary<string, List<int>>();
 			LoadResources();
 			LoadPrefabs();
 
@@ -396,7 +396,7 @@ public class ItemController : MonoBehaviour {
 		Instance = this;
 		prefabLength = new Dictionary<string, float>();
 		prefabItemPoints = new Dictionary<string, Point[]>();
-        portionsAvailablePatterns = new System.Collections.Generic.Dictionary<string, List<int>>();
+        portionsAvailablePatterns = new Dictionary<string, List<int>>();
 		LoadResources();
 		LoadPrefabs();
 	}

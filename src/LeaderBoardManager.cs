@@ -41,8 +41,8 @@ public class LeaderBoardManager : MonoBehaviour
 
     public static int globalBoardFillCount;
 
-    private Color black = new Color(0f, 0f, 0f, 1f);
-    private Color white = new Color(1f, 1f, 1f, 1f);
+    private Color black = Color.black;
+    private Color white = Color.white;
     private Color gold = new Color(0.95f, 0.80f, 0.14f, 1.0f);
 
     public static GameObject loaderPanelInstance = null;

@@ -16,7 +16,7 @@ public class MusicManager : MonoBehaviour
 
     public static bool Enabled
     {
-        get { return PlayerPrefs.GetInt(IsMusicEnabledKey) == 0 ? false : true; }
+        get { return PlayerPrefs.GetInt(IsMusicEnabledKey) != 0; }
         private set
         {
             PlayerPrefs.SetInt(IsMusicEnabledKey, value ? 1 : 0);
@@ -56,7 +56,7 @@ public class MusicManager : MonoBehaviour
         State = MusicState.Menu;
         WaitForMusicEnding = true;
         
-        if(PlayerPrefs.GetInt("IsMusicEnabled", 1) == 1)
+        if(PlayerPrefs.GetInt(IsMusicEnabledKey, 1) == 1)
         {
             SetEnabled(true);
         }else

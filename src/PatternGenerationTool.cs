@@ -99,7 +99,7 @@ public class PatternGenerationTool : MonoBehaviour
 		// see leftovers.
 		foreach (GameObject _itemToDestroy in GameObject.FindGameObjectsWithTag("item"))
 		{
-			DestroyImmediate(_itemToDestroy.gameObject);
+			DestroyImmediate(_itemToDestroy);
 		}
 
 		GetComponent<ItemGeneration>().CreatePatterns(index);

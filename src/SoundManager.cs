@@ -17,7 +17,7 @@ public class SoundManager : MonoBehaviour
         {
             // A missing key reads as 0 here, so sound counts as off until Awake writes the
             // default.
-            return (PlayerPrefs.GetInt(IsSoundEnabledKey) == 0) ? false : true;
+            return PlayerPrefs.GetInt(IsSoundEnabledKey) != 0;
         }
         private set
         {

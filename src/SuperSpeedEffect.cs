@@ -26,7 +26,7 @@ public class SuperSpeedEffect : MonoBehaviour
         go = gameObject;
         camMain = Camera.main;
         fovOriginal = camMain.fieldOfView;
-        // This value is computed but never read in the code shown.
+        // This value is computed but never read.
         fovDistortion = fovOriginal + 30;
         waitTime = particlesSys.duration;
         StartCoroutine(AnimateCamFocalAndDestroy(waitTime));

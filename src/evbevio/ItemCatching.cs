@@ -9,7 +9,7 @@ namespace evbevio
 
 
         /// <summary>
-        /// Static and shared by every ItemCatching instance; nothing shown here assigns it, so it
+        /// Static and shared by every ItemCatching instance; nothing assigns it, so it
         /// stays null.
         /// </summary>
         static Dictionary<string, int> fi;
