@@ -93,8 +93,7 @@ public class Piece : MonoBehaviour
 
     public void DestroyObstacles()
     {
-        Transform pieceTform = cachePieceGO.transform;
-        Transform[] transforms = pieceTform.GetComponentsInChildren<Transform>();
+        Transform[] transforms = cachePieceGO.transform.GetComponentsInChildren<Transform>();
 
         foreach (Transform curTrans in transforms)
         {

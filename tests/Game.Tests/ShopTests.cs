@@ -97,7 +97,7 @@ public class ShopTests {
 			World.Tap("GUIController.ShopPopupBuyConfirmationYESOnClick");
 			World.Tap("GUIController.ShopPopupBuyConfirmationYESOnClick");
 			Engine.RunFrames(60);
-			Assert.Equal(PWManager.maxBoostLvl, PWManager.boost_score_current_lvl);
+			Assert.Equal(4, PWManager.boost_score_current_lvl);
 			Assert.Equal(0, GUIController.coins);
 			Assert.True(gui.boostLvlMaxPopup.activeSelf);
 			Assert.Empty(Engine.Exceptions);
